@@ -365,13 +365,13 @@ public class afterlevel : MonoBehaviour
 			if (ccnt-i-1 < coinsn)
 			{
 				al_coins[i]	= atlas.create_single(this.atl_place.transform,
-						texpack.tu_byname("candy_154x154"), new Vector2(3,1));
+						texpack.tu_byname("candy_154x154"), new Vector2(3,1), new Vector2(0.5f,0.5f));
 				// Picks frame i of the 3-frame candy sheet.
 				al_coins[i].SetCadr(i);
 			}
 			else
 				al_coins[i]	= atlas.create_single(this.atl_place.transform,
-						texpack.tu_byname("candy_training_150x150"), new Vector2(1,1));
+						texpack.tu_byname("candy_training_150x150"), new Vector2(1,1), new Vector2(0.5f,0.5f));
 			al_coins[i].gameObject.name = "atl_coin_" + i;
 			// Coins are 3.2 apart, centred on index 1.
 			al_coins[i].transform.localPosition = new Vector3(10-place.x+3.2f*(i-1),

@@ -109,7 +109,7 @@ public class batut:entity {
 		return this;
 	}
 	
-	public override void Update() {
+	public virtual void Update() {
 		float dt = Time.deltaTime;
 		if(vel != 0) {
 			rot += vel*dt*10;

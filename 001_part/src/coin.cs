@@ -102,7 +102,7 @@ public class coin:entity {
 		return this;
 	}
 	
-	public override void Update() {
+	public virtual void Update() {
 		float dt = Time.deltaTime;
 		Vector2 p = new Vector2(0,0);
 		if(w_rad > 0) {
@@ -227,7 +227,7 @@ public class coin:entity {
 		}
 	}
 	
-	public override void draw_ctimer(float lk) {
+	public virtual void draw_ctimer(float lk) {
 		int vc = 0;
 		float r1 = 0;
 		float r2 = 0;
@@ -279,7 +279,7 @@ public class coin:entity {
 		msh_mesh.triangles = il;
 	}
 	
-	public override void take() {
+	public virtual void take() {
 		Vector2 mpl = transform.position;
 		trintakle.w.make_take(this);
 		if(is_helpmode) {

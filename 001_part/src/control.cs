@@ -207,7 +207,7 @@ public class control : MonoBehaviour
 			// start menu
 		if(nfc_startmenu.w) {
 				// more games screen active: the key goes to xpromo below
-				if( nfc_startmenu.m_UIMoreGames != 0 && xpromo.GetUIState(nfc_startmenu.m_UIMoreGames) != xpromo.STATE.UI_INACTIVE)
+				if( nfc_startmenu.m_UIMoreGames != 0 && xpromo.GetUIState(nfc_startmenu.m_UIMoreGames) != xpromo.STATE.Minimized)
 				{
 				}
 				else

@@ -294,6 +294,11 @@ public class files : MonoBehaviour
 		sounds.stop_all();
 		
 	}//clean
+	
+	// Folder of the game's own files (room progress), ending in "/".
+	public static string GetDocumentsPath() {
+		return Application.persistentDataPath + "/";
+	}
 
 	/// <summary>
 	/// On error the coroutine exits before menus.all_off is reset, leaving menus disabled.

@@ -74,7 +74,7 @@ public class galaxy_can : MonoBehaviour
     public float steam_3_vistm;
     public float steam_3_vistm0;
 
-    public override void init()
+    public virtual void init()
     {
         float xscl = world.g_xscl();
         gal_tanb = 2.23f;
@@ -255,7 +255,7 @@ public class galaxy_can : MonoBehaviour
         this.transform.localScale = new Vector3(0.25f, 0.25f, 1);
     }
 
-    public override bool is_opened()
+    public virtual bool is_opened()
     {
         bool result = false;
         if (!this.is_newroom)
@@ -279,20 +279,20 @@ public class galaxy_can : MonoBehaviour
         return result;
     }
 
-    public override void move_position(float px, float shk)
+    public virtual void move_position(float px, float shk)
     {
         this.sh_y = px + room_select.d_sh;
     }
 
-    public override void make_focused()
+    public virtual void make_focused()
     {
     }
 
-    public override void make_touched()
+    public virtual void make_touched()
     {
     }
 
-    public override void make_levelghost()
+    public virtual void make_levelghost()
     {
         // The stored local pose is applied again after reparenting. Assigning a parent keeps the
         // world pose, so without this the local position and scale would change.
@@ -309,7 +309,7 @@ public class galaxy_can : MonoBehaviour
         this.tm_r2l = tm_r2l0;
     }
 
-    public override void make_fade(float fk)
+    public virtual void make_fade(float fk)
     {
         Color clr = new Color(1, 1, 1, fk);
         if (this.al_place != null)
@@ -325,13 +325,13 @@ public class galaxy_can : MonoBehaviour
         this.s_can.renderer.material.color = clr;
     }
 
-    public override void update_label()
+    public virtual void update_label()
     {
         if (this.lb_coins != null)
             this.lb_coins.SetText(string.Empty + room_select.snum + " / " + this.opn_cnt);
     }
 
-    public override void Update()
+    public virtual void Update()
     {
         float dt = Time.deltaTime;
         if(this.eye_new_lvl_anim != null)
@@ -498,7 +498,7 @@ public class galaxy_can : MonoBehaviour
 
     }
 
-    public override void update_lastdish_animation()
+    public virtual void update_lastdish_animation()
     {
         // Dividing by game_timescale keeps the mascot at the same speed whatever the game's time
         // scale.
@@ -595,7 +595,7 @@ public class galaxy_can : MonoBehaviour
         }
     }
 
-    public override void Main()
+    public virtual void Main()
     {
     }
 }

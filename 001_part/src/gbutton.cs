@@ -53,7 +53,7 @@ if (c_tch<0){ // поиск
 	// lookup below.
 	for (int r=0; r<tt_count && !w_tch; r++){
 		t_ix = control.ttouch(r);
-		if (control.tcond(t_ix)==ttype.tbegin){ // ищем только касания
+		if (control.tcond(t_ix)==(int)ttype.tbegin){ // ищем только касания
 			w_tch = true;
 			}
 		}
@@ -61,7 +61,7 @@ if (c_tch<0){ // поиск
 	if (w_tch){
 		// Screen position is shifted by the camera's local position so it can be compared with
 		// button world positions.
-		mp = control.tpos(t_ix, POS_SPACE.SCREEN)+(Vector2)world.w.mcam.localPosition;
+		mp = control.tpos(t_ix, (int)POS_SPACE.SCREEN)+(Vector2)control.w.mcam.localPosition;
 		if (mp_button_test(mp)){ // выполняем поиск кнопок
 			ret = true;
 			c_tch = t_ix;
@@ -75,9 +75,9 @@ if (c_tch<0){ // поиск
 	}
 else{ // отслеживание выбранного касания
 	ret = true;
-	ttype ct = control.tcond(c_tch);
+	ttype ct = (ttype)control.tcond(c_tch);
 	if (ct==ttype.tmove){
-		mp = control.tpos(c_tch, POS_SPACE.SCREEN)+(Vector2)world.w.mcam.localPosition;
+		mp = control.tpos(c_tch, (int)POS_SPACE.SCREEN)+(Vector2)control.w.mcam.localPosition;
 		if (is_tch_swipable) { // для свайпаемых кнопок
 			// Swipable buttons (level tiles) drop the press once the finger drifts more than 0.7
 			// units from its start, so a swipe through the list never fires the tile; tch_mmnt is
@@ -96,7 +96,7 @@ else{ // отслеживание выбранного касания
 		}
 	else if (ct==ttype.tbreak || (ct==ttype.tend && tch_mmnt!=0)){ // срабатывание
 		if (selected){
-			particl_mstars.create(control.tpos(c_tch, POS_SPACE.SCREEN)+(Vector2)world.w.mcam.localPosition);
+			particl_mstars.create(control.tpos(c_tch, (int)POS_SPACE.SCREEN)+(Vector2)control.w.mcam.localPosition);
 			menus.button_call(selected.bcn_func, selected.b_tag);
 			sounds.play(snd.sbutton);
 			}
@@ -217,7 +217,7 @@ static public float anm_push_tm0 = 0.11f; // макс время анимаци�
 // // // // методы   // // // // // // // // // // 
 
 // создать кнопку XX с функцией XX, тегом, Xpos, состояние
-static public gbutton make_button(bcn_type btype, menu_funcs bfunc, Vector2 bpos, Transform par, bool bvisible, bool bactive){
+static public gbutton make_button(bcn_type btype, menu_funcs bfunc, Vector2 bpos, Transform par, bool bvisible = true, bool bactive = true){
 // The atlas is created under ambience and reparented to par below; layer 12 and scale 1 are set
 // before init_data positions it.
 atlas atl = atlas.create(entity.ambience.transform, new Vector3(0, 0, 0), null, 1);

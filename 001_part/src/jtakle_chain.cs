@@ -91,5 +91,17 @@ public class jtakle_chain : MonoBehaviour {
         return cj;
 
     }
+    // Hangs this link on the previous one (prev) by a hinge about z at this link's centre; like
+    // make_tjoint it keeps one joint per link, in jt.
+    public HingeJoint make_hjoint(Rigidbody prev) {
+        if (jt)
+            Destroy(jt);
+        HingeJoint hj = trigid.gameObject.AddComponent(typeof(HingeJoint)) as HingeJoint;
+        jt = hj;
+        hj.anchor = new Vector3(0, 0, 0);
+        hj.axis = new Vector3(0, 0, 1);
+        hj.connectedBody = prev;
+        return hj;
+    }
     public void Main() { }
 }

@@ -229,13 +229,13 @@ public class nfc_credits : MonoBehaviour
 		}
 		// The link buttons are parented to text lines 6 and 35 so they scroll with them; those
 		// indices must match the checks in Update.
-		this.gb_g5link = gbutton.make_button(bcn_type.mm_linktype, new m_func(menu_funcs.mf_link_g5), new Vector2(0f, 0f), this.tline[6].transform, true, true);
+		this.gb_g5link = gbutton.make_button(bcn_type.mm_linktype, menu_funcs.mf_link_g5, new Vector2(0f, 0f), this.tline[6].transform, true, true);
 		this.gb_g5link.make_label("from Northwind at www.northwind.example", 0.24f, 0f);
 		this.gb_g5link.transform.localPosition = new Vector3(0f, 0f, -0.1f);
-		this.gb_maxlink = gbutton.make_button(bcn_type.mm_linktype, new m_func(menu_funcs.mf_link_dortador), new Vector2(0f, 0f), this.tline[35].transform, true, true);
+		this.gb_maxlink = gbutton.make_button(bcn_type.mm_linktype, menu_funcs.mf_link_dortador, new Vector2(0f, 0f), this.tline[35].transform, true, true);
 		this.gb_maxlink.transform.localPosition = new Vector3(0f, 0f, -0.1f);
 		this.gb_maxlink.make_label("bluecrest.example", 0.24f, 0f);
-		this.gb_back = gbutton.make_button(bcn_type.prev, new m_func(menu_funcs.mf_credits_back), new Vector2(1.19f, 0.1f), control.w.gui_place, true, true);
+		this.gb_back = gbutton.make_button(bcn_type.prev, menu_funcs.mf_credits_back, new Vector2(1.19f, 0.1f), control.w.gui_place, true, true);
 		this.gb_back.transform.position = new Vector3(-6.1f * world.y2xk, -15f / world.xscl + 3f, -20f);
 		this.gb_back.make_uplabel(world.string4key("lb_back"));
 	}

@@ -172,7 +172,7 @@ public class nfc_options : MonoBehaviour
 			flag = !world.is_andr_nook;
 		}
 		bool flag2 = flag;
-		nfc_options.opt_snd_check = gbutton.make_button(bcn_type.mm_text, new m_func(menu_funcs.mf_opt_snd_swp), new Vector2(0f, 0f), control.w.gui_place, true, true);
+		nfc_options.opt_snd_check = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_snd_swp, new Vector2(0f, 0f), control.w.gui_place, true, true);
 		nfc_options.opt_snd_check.transform.localPosition = new Vector3(10f, num, num2);
 		nfc_options.opt_snd_check.atl.SetCadr(1);
 		// The label shows the current state: the toggle text key plus the on or off key picked
@@ -184,7 +184,7 @@ public class nfc_options : MonoBehaviour
 		// Each button moves the next one down by its own atlas height plus the 0.21 gap, so hiding
 		// the achievement pair shifts credits and reset up.
 		num -= nfc_options.opt_snd_check.atl.asize.y + num4;
-		nfc_options.opt_mus_check = gbutton.make_button(bcn_type.mm_text, new m_func(menu_funcs.mf_opt_mus_swp), new Vector2(0f, 0f), control.w.gui_place, true, true);
+		nfc_options.opt_mus_check = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_mus_swp, new Vector2(0f, 0f), control.w.gui_place, true, true);
 		nfc_options.opt_mus_check.transform.localPosition = new Vector3(10f, num, num2);
 		nfc_options.opt_mus_check.atl.SetCadr(1);
 		nfc_options.opt_mus_check.make_label(RuntimeServices.op_Addition(world.string4key("bt_music"), world.string4key((!sounds.mus_on) ? "bt_off" : "bt_on")), 0.26f, 0.15f);
@@ -194,7 +194,7 @@ public class nfc_options : MonoBehaviour
 		num -= nfc_options.opt_mus_check.atl.asize.y + num4;
 		if (flag2)
 		{
-			nfc_options.gb_ach = gbutton.make_button(bcn_type.mm_text, new m_func(menu_funcs.mf_acheivements), new Vector2(0f, 0f), control.w.gui_place, true, true);
+			nfc_options.gb_ach = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_acheivements, new Vector2(0f, 0f), control.w.gui_place, true, true);
 			nfc_options.gb_ach.transform.localPosition = new Vector3(10f, num, num2);
 			nfc_options.gb_ach.atl.SetCadr(1);
 			nfc_options.gb_ach.make_label(world.string4key("bt_acheivements"), 0.26f, 0.15f);
@@ -203,7 +203,7 @@ public class nfc_options : MonoBehaviour
 			nfc_options.gb_ach.make_bll(16);
 			world.t2accurate(nfc_options.gb_ach.transform);
 			num -= nfc_options.gb_ach.atl.asize.y + num4;
-			nfc_options.gb_lead = gbutton.make_button(bcn_type.mm_text, new m_func(menu_funcs.mf_lboards), new Vector2(0f, 0f), control.w.gui_place, true, true);
+			nfc_options.gb_lead = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_lboards, new Vector2(0f, 0f), control.w.gui_place, true, true);
 			nfc_options.gb_lead.transform.localPosition = new Vector3(10f, num, num2);
 			nfc_options.gb_lead.atl.SetCadr(1);
 			// Spanish and European Portuguese get a smaller leaderboard label size, 0.23 instead
@@ -215,7 +215,7 @@ public class nfc_options : MonoBehaviour
 			world.t2accurate(nfc_options.gb_lead.transform);
 			num -= nfc_options.gb_lead.atl.asize.y + num4;
 		}
-		nfc_options.gb_credit = gbutton.make_button(bcn_type.mm_text, new m_func(menu_funcs.mf_credits), new Vector2(0f, 0f), control.w.gui_place, true, true);
+		nfc_options.gb_credit = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_credits, new Vector2(0f, 0f), control.w.gui_place, true, true);
 		nfc_options.gb_credit.transform.localPosition = new Vector3(10f, num, num2);
 		nfc_options.gb_credit.atl.SetCadr(1);
 		nfc_options.gb_credit.make_label(world.string4key("bt_credits"), 0.26f, 0.15f);
@@ -224,21 +224,21 @@ public class nfc_options : MonoBehaviour
 		nfc_options.gb_credit.make_bll(16);
 		world.t2accurate(nfc_options.gb_credit.transform);
 		num -= nfc_options.gb_credit.atl.asize.y + num4;
-		nfc_options.opt_reset = gbutton.make_button(bcn_type.mm_text, new m_func(menu_funcs.mf_opt_reset), new Vector2(0f, 0f), control.w.gui_place, true, true);
+		nfc_options.opt_reset = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_reset, new Vector2(0f, 0f), control.w.gui_place, true, true);
 		nfc_options.opt_reset.transform.localPosition = new Vector3(10f, num, num2);
 		nfc_options.opt_reset.atl.SetCadr(0);
 		nfc_options.opt_reset.make_label(world.string4key("bt_reset"), 0.26f, 0.15f);
 		nfc_options.opt_reset.make_labelshade(new Vector3(192f, 110f, 2f));
 		nfc_options.opt_reset.make_bll(10);
 		nfc_options.opt_reset.make_showfromzero();
-		nfc_options.opt_back = gbutton.make_button(bcn_type.prev, new m_func(menu_funcs.mf_opt_back), new Vector2(1.19f, 0.1f), control.w.gui_place, true, true);
+		nfc_options.opt_back = gbutton.make_button(bcn_type.prev, menu_funcs.mf_opt_back, new Vector2(1.19f, 0.1f), control.w.gui_place, true, true);
 		// The back button sits at the same place as on the credits screen, scaled by the screen
 		// aspect factors.
 		nfc_options.opt_back.transform.position = new Vector3(-6.1f * world.y2xk, -15f / world.xscl + 3f, -20f);
 		nfc_options.opt_back.make_uplabel(world.string4key("lb_back"));
 		if (menus.is_loadfromserverbutton)
 		{
-			gbutton gbutton = gbutton.make_button(bcn_type.mm_text, new m_func(menu_funcs.mf_opt_loadfromserver), new Vector2(0f, 0f), control.w.gui_place, true, true);
+			gbutton gbutton = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_loadfromserver, new Vector2(0f, 0f), control.w.gui_place, true, true);
 			// The server button sits four 3.2 steps, 12.8 units, below the reset button's row.
 			gbutton.transform.localPosition = new Vector3(14f, num - num3 * 4f, num2);
 			gbutton.atl.SetCadr(4);

@@ -62,17 +62,17 @@ public class nfc_startmenu : MonoBehaviour
 			int tid = control.ttouch(0);
 			Vector2 pointer_pos = control.mp_cl;
 
-			if (control.tcond(tid) == control.touchtype.press)
+			if (control.tcond(tid) == (int)ttype.tbegin)
 				{
 				if (m_UIMoreGames > 0 ) xpromo.OnPointerPressed(m_UIMoreGames, (int)pointer_pos.x, (int)pointer_pos.y);
 				if (m_UIUpsellScreen > 0 && is_upsell_ready ) xpromo.OnPointerPressed(m_UIUpsellScreen, (int)pointer_pos.x, (int)pointer_pos.y);
 				}
-			else if (control.tcond(tid) == control.touchtype.stay) 
+			else if (control.tcond(tid) == (int)ttype.tmove) 
 				{
 				if (m_UIMoreGames > 0 ) xpromo.OnPointerMoved(m_UIMoreGames, (int)pointer_pos.x, (int)pointer_pos.y);
 				if (m_UIUpsellScreen > 0 && is_upsell_ready ) xpromo.OnPointerMoved(m_UIUpsellScreen, (int)pointer_pos.x, (int)pointer_pos.y);
 				}
-			else if (control.tcond(tid) == control.touchtype.release) 
+			else if (control.tcond(tid) == (int)ttype.tend) 
 				{
 				if (m_UIMoreGames > 0 ) xpromo.OnPointerReleased(m_UIMoreGames, (int)pointer_pos.x, (int)pointer_pos.y);
 				if (m_UIUpsellScreen > 0 && is_upsell_ready ) xpromo.OnPointerReleased(m_UIUpsellScreen, (int)pointer_pos.x, (int)pointer_pos.y);
@@ -266,11 +266,11 @@ public class nfc_startmenu : MonoBehaviour
 		print("full purchase: " + is_itemPurchased);
 		bool is_completed = false;
 		
-		if ((callback == SocialTypes.CatchedErrors.SUCCESS) || (callback == SocialTypes.CatchedErrors.NO_NEED_CHECKING))
+		if ((callback == SocialTypes.CatchedErrors.None) || (callback == SocialTypes.CatchedErrors.Duplication))
 			if (world.is_freemium == true) if (is_itemPurchased == true)
 				{
 				print("unlock completion...");
-				if ((is_alreadypaid == false)&&(callback == SocialTypes.CatchedErrors.SUCCESS)) 
+				if ((is_alreadypaid == false)&&(callback == SocialTypes.CatchedErrors.None)) 
 					{
 				 	xpromo.Report("inapp_purchase('" + world.app_full_id + "')\n");
 					}
@@ -294,7 +294,7 @@ public class nfc_startmenu : MonoBehaviour
 		
 		if (is_completed == false)
 			{
-			if (callback != SocialTypes.CatchedErrors.USER_CANCELLED) if (is_silent_purchase == false) dialog.showAlert("dlg_purfail_capt", "dlg_purfail_text", "bt_ok");
+			if (callback != SocialTypes.CatchedErrors.Cancel) if (is_silent_purchase == false) dialog.showAlert("dlg_purfail_capt", "dlg_purfail_text", "bt_ok");
 			if (w) w.unlock_buttons();
 			}
 		

@@ -42,7 +42,7 @@ static public show_landingpage w;
   }
 
   static public bool is_shown() { // если объект есть и анимация на месте - состояние 100
-    if (w && w.landingpage_ui != 0) return (xpromo.GetUIState(w.landingpage_ui) == xpromo.STATE.SHOWN);
+    if (w && w.landingpage_ui != 0) return (xpromo.GetUIState(w.landingpage_ui) == xpromo.STATE.Maximized);
     return false;
   }
 
@@ -57,7 +57,7 @@ static public show_landingpage w;
     int ml = control.ml;
     switch (ccr) { // анализ фаз анимации привета
     case 0: // фаза ожидания - состояние загруженности ресурса
-      if (xpromo.GetUIState(landingpage_ui) == xpromo.STATE.SHOWN) {
+      if (xpromo.GetUIState(landingpage_ui) == xpromo.STATE.Maximized) {
         ccr = 2;
         cr_tm = 0;
 		print("Show xpromo LandingPage");

@@ -80,7 +80,7 @@ using UnityEngine;
 	int ttouch=control.ml;
 	switch (ccr) {
 	case 0: {
-			if (xpromo.GetUIState(landingpage_ui)==xpromo.STATE.VIEWING_SUCCESS)
+			if (xpromo.GetUIState(landingpage_ui)==xpromo.STATE.Maximized)
 				{ ccr=2; cr_tm=0; print("Show xpromo LandingPage"); }
 			else if (cr_tm>20 || ttouch==3) {ccr=2;} break;
 		}
@@ -94,7 +94,7 @@ using UnityEngine;
 			}
 			// When the landing page closes, its UI is destroyed and the id zeroed so OnGUI stops
 			// rendering it, and portrait is restored.
-			if (xpromo.GetUIState(landingpage_ui)==xpromo.STATE.NOT_VIEWING)
+			if (xpromo.GetUIState(landingpage_ui)==xpromo.STATE.Minimized)
 				{
 				  ccr++; cr_tm=0; 
 				  print("stop landing.");

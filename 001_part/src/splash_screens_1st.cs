@@ -88,7 +88,7 @@ ccr=2;
  switch (ccr) {
 	case 0: {
 			// A zero id skips straight to the logo stage.
-			if (landingpage_ui==0 || xpromo.GetUIState(landingpage_ui)==xpromo.STATE.VIEWING_SUCCESS)
+			if (landingpage_ui==0 || xpromo.GetUIState(landingpage_ui)==xpromo.STATE.Maximized)
 				{ ccr=2; tm=0; print("Show xpromo LandingPage"); }
 			else if (tm>20 || ttouch==3) ccr=2;
 		}  
@@ -103,7 +103,7 @@ ccr=2;
 			    	
 			    	}
 
-			if (landingpage_ui==0 || xpromo.GetUIState(landingpage_ui)==xpromo.STATE.NOT_VIEWING)  
+			if (landingpage_ui==0 || xpromo.GetUIState(landingpage_ui)==xpromo.STATE.Minimized)  
 				{
 				  ccr++; tm=0;
 				  print("stop landing.");

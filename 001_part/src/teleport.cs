@@ -96,7 +96,7 @@ public class teleport : entity
 		
 	}
 	
-	public override void Update ()		
+	public virtual void Update ()		
 	{
 		float dt = Time.deltaTime;		
 		trintakle jw = trintakle.w;
@@ -237,7 +237,7 @@ public class teleport : entity
 	}
 	
 	
-	public override void make_chpok()
+	public virtual void make_chpok()
 	{
 		Vector2 pp = transform.position;
 		if (!is_helpmode)

@@ -148,7 +148,7 @@ public class trintakle : entity
 		
 		// A new grab only starts while the creature is already held, a tentacle is still reaching
 		// for a wall, or the body is frozen, and only within 2 units of the touch.
-		if (ml == (int)tbt.btn_down)
+		if (ml == (int)ttype.tbegin)
 		if (jt_conn_cnt>0 || jtakle.twalling || rigidbody.isKinematic)
 		{
 			Vector2 pp = transform.position;
@@ -170,7 +170,7 @@ public class trintakle : entity
 	}
 	
 	
-	public override jtakle make_ghostpulling()
+	public virtual jtakle make_ghostpulling()
 	{
 		
 		jtakle tk=null;		
@@ -186,7 +186,7 @@ public class trintakle : entity
 		
 	}
 	
-	public override void make_pulling(Vector2 pp)
+	public virtual void make_pulling(Vector2 pp)
 	{
 		if (!is_available  && !final_gra) return;		
 		int nt = free_takle();		
@@ -202,7 +202,7 @@ public class trintakle : entity
 	/// not released and not a ghost, and that either has no joint or has an unconnected one.
 	/// Returns -1 if there is none.
 	/// </summary>
-	public override int free_takle(){
+	public virtual int free_takle(){
 	int nt = -1;
 		for (int i=0; i < n_takles && nt < 0; i++)		
 		{
@@ -223,7 +223,7 @@ public class trintakle : entity
 	}
 	
 	
-	public override void g_start_activate (float sz, bool is_fin)
+	public virtual void g_start_activate (float sz, bool is_fin)
 	{
 		if (is_fin)
 		{
@@ -234,7 +234,7 @@ public class trintakle : entity
 	}
 	
 	#region anim_off
-	public override void make_final_gra (Transform gra)
+	public virtual void make_final_gra (Transform gra)
 	{		
 		final_gra = gra;
 		final_gra_anc = new Vector2(0, 0);
@@ -251,7 +251,7 @@ public class trintakle : entity
 		jtakle.twalling = null;
 	}
 	
-	public override void make_fading (float f_tm)
+	public virtual void make_fading (float f_tm)
 	{		
 		
 		if (jbody.g_scl > 0)
@@ -265,7 +265,7 @@ public class trintakle : entity
 		
 	}
 	
-	public override void make_jump (Vector2 jvel, bool jbrk)
+	public virtual void make_jump (Vector2 jvel, bool jbrk)
 	{
 		break_wait ();
 		jump_vel = jvel;
@@ -285,7 +285,7 @@ public class trintakle : entity
 				
 	}
 	
-	public override void make_teleportation (Vector2 nps, float dan)
+	public virtual void make_teleportation (Vector2 nps, float dan)
 	{
 		transform.position = new Vector3(nps.x, nps.y, transform.position.z);
 		ppos = nps;
@@ -295,7 +295,7 @@ public class trintakle : entity
 		if (!is_helpmode) jbody.trtrace.time = 0;
 	}
 	
-	public override void come_thru_tlprt(int t_id)
+	public virtual void come_thru_tlprt(int t_id)
 	{
 		// A different portal, or an id below zero, starts a new count at 1. Each repeat of the
 		// same portal adds one, and the fourth pass in a row kills with cause 4.
@@ -314,7 +314,7 @@ public class trintakle : entity
 	#endregion
 	
 	
-	public override void make_take (entity e)
+	public virtual void make_take (entity e)
 	{
 		if (e.tp == w_type.coin) {if (!is_helpmode) jbody.make_animation(cmpr_anim.a_candy);}
 
@@ -326,7 +326,7 @@ public class trintakle : entity
 	}
 	
 	#region atc_off
-	public override void make_attach(int ctk)
+	public virtual void make_attach(int ctk)
 	{
 		c_takle = ctk;
 		jt_conn_cnt++;
@@ -340,7 +340,7 @@ public class trintakle : entity
 		
 	}
 	
-	public override void make_detach()
+	public virtual void make_detach()
 	{
 		jt_conn_cnt--;
 		
@@ -351,7 +351,7 @@ public class trintakle : entity
 	#endregion
 		
 	
-	public override void make_othercolor (Color clr, float ck)
+	public virtual void make_othercolor (Color clr, float ck)
 	{
 		Color cr = new Color(245.0f/255, 78.0f/255, 111.0f/255, 1.0f);
 		if (is_helpmode) cr = new Color (0.7529412f,0.5529412f,0.3058824f,1);
@@ -363,7 +363,7 @@ public class trintakle : entity
 	}
 	
 	
-	public override void break_wait ()
+	public virtual void break_wait ()
 	{
 		t_wait = 0;
 		float rt = 3.4f + Random.value*5.5f;
@@ -382,7 +382,7 @@ public class trintakle : entity
 		
 	}
 		
-	public override void make_visible (bool _vis)
+	public virtual void make_visible (bool _vis)
 	{
 		if (is_visible != _vis)
 		{
@@ -392,7 +392,7 @@ public class trintakle : entity
 		
 	}
 	
-	public override void make_hide (bool _hid)
+	public virtual void make_hide (bool _hid)
 	{
 		if (!_hid && is_hidden)
 		{
@@ -421,7 +421,7 @@ public class trintakle : entity
 		
 	}
 	
-	public override void make_death (int cse)
+	public virtual void make_death (int cse)
 	{
 		// Only the first death counts. While hidden or already dead, later causes do nothing.
 		if (!is_available) return ;
@@ -483,7 +483,7 @@ public class trintakle : entity
 	}
 	
 	
-	public override void FixedUpdate ()		
+	public virtual void FixedUpdate ()		
 	{
 		// Cleared every physics step, before the tentacles update, so only this step's tentacle
 		// state can set it again.
@@ -498,7 +498,7 @@ public class trintakle : entity
 		explore ();
 	}
 	
-	public override void explore()
+	public virtual void explore()
 	{
 		float dt = Time.deltaTime;
 		
@@ -781,7 +781,7 @@ public class trintakle : entity
 	}	
 	
 	
-	public override void Update ()		
+	public virtual void Update ()		
 	{
 		// Keeps the positions of the last two frames. Portals test the move from ppos1 to the
 		// current position.

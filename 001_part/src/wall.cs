@@ -51,7 +51,7 @@ public class wall : entity {
 		return this;
 	}
 	
-	public override void Update() {
+	public virtual void Update() {
 		float dt=Time.deltaTime;
 		
 		// НЕ работает connect

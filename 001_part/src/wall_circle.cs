@@ -37,7 +37,7 @@ public class wall_circle : entity {
 	public float[] jtf_an;
 	public float[] jtf_len;
 	
-	public override void OnDrawGizmos() {
+	public virtual void OnDrawGizmos() {
 
 		Gizmos.color=Color.green;
 		
@@ -160,7 +160,7 @@ public class wall_circle : entity {
 		return this;
 	}
 	
-	public override void Update() {
+	public virtual void Update() {
 		// Смещение
 		float dt=Time.deltaTime;
 		float k=0;
@@ -203,7 +203,7 @@ public class wall_circle : entity {
 		}
 	}
 
-	public override void make_dot_perimetr() {
+	public virtual void make_dot_perimetr() {
 		int n=vcn.Length;
 		vc2=new Vector2[n*4];
 		tr2=new int[n*6];
@@ -225,7 +225,7 @@ public class wall_circle : entity {
 		}
 	}
 	
-	public override void make_entire_perimetr() {
+	public virtual void make_entire_perimetr() {
 		int n=vcn.Length;
 		
 		vc2=new Vector2[n*2];

@@ -231,9 +231,23 @@ public class world : MonoBehaviour
 	//-----------------
 
 	
+	public virtual void Awake(){
+		w=this;
+		xscl=g_xscl();
+		y2xk=1.5F*sw/sh/xscl;	// половина ширины экрана в 10 ед.
+		entity.ambience=GameObject.Find("ambience");
+		entity.amb_onlevel=GameObject.Find("amb_onlevel");
+		entity.scene=GameObject.Find("scene");
+		entity.creatures=GameObject.Find("creatures");
+		texpack.initialize();
+	}
+	
 	public virtual void start_interface(){
 		
 		Social.localUser.Authenticate(acheivement.auth_result);
+		
+		// покупка, сделанная на этом устройстве
+		if(PlayerPrefs.GetInt("full_purchased")==1 && PlayerPrefs.GetString("full_purchase_devId")==logic.crypt_md5(id_string())) is_freemium=false;
 		
 		make_localization();
 
@@ -1011,3 +1025,47 @@ public enum j_pose{p_static=0, p_free, p_tensed1, p_tensed2, p_tensed3, p_cnt}
 
 [Serializable]
 public enum l_snd{ls_can_rotation=0,ls_elcity_clock=1,ls_elcity_work=2,ls_spike_rotation=3,ls_timer=4,ls_cnt}
+
+[Serializable]
+public enum lang{en=0,ru,fr,it,de,es,ja,zh,ko,pt_PT,pt_BR}
+
+[Serializable]
+public enum world_cond{statik=0,pre_play,play,pre_restart,pre_final}
+
+// Objects are sorted by type after a level loads (entity.en_sort).
+[Serializable]
+public enum w_type{wall=0,wall_circle,wall_circle_h,block,spike,elcity,coin,finish,teleport,batut,character,trash_bad,trash_good}
+
+[Serializable]
+public enum menu_funcs{
+	mf_main_menu=0,mf_restart,mf_selectroom,mf_selroom_back,mf_skip,mf_playroom,mf_acheivements,mf_lboards,
+	mf_options,mf_level,mf_afterlevel_immed,mf_credits,mf_credits_back,mf_tellafriend,mf_opt_back,
+	mf_opt_loadfromserver,mf_opt_snd_swp,mf_opt_mus_swp,mf_opt_reset,mf_hiper_replay,mf_dlgbtn,
+	mf_playgame_shift,mf_unlock,mf_fbconn,mf_fbpostresult,mf_link_g5,mf_link_dortador}
+
+// One value per source that sounds.sss_by_snd maps: 60 in all, as stop_all and pause_snds count.
+[Serializable]
+public enum snd{
+	sbubble_blow=0,sbubble_inflate,ssurprise,schaaw,schew,shrap,sdrop,sfinal,sflight_airline,sflight_simple,
+	spull,spull1,spull2,sstart,stakle_cut,sflyout,sdead_by_spin,sdead_by_clock,sdead_by_elcity,
+	snewspaper,szomboyashik,
+	swin,sroom_ch,sroom_sel,sbutton,scount,scount1,scount2,shiscore,
+	sbatut_jump,scan_hang0,scan_hang,scan_rotation,scancap_fall,scoin_get0,scoin_get1,scoin_get2,scoin_proyob,
+	selcity_clock,selcity_fade,selcity_get,selcity_work,sgoodtrash_get,sspike_rotation,steleport_ation,steleport_ation1,stimer,
+	sc_jelly_fill,sc_jelly_out,sc_refreg_close,sc_idea,sc_blink,sc_mouse_sorrw,sc_lick,sc_refreg_open,sc_thought,
+	sc_look_up,sc_jump_down,sc_surprised,sc_step}
+
+// Music tracks; smusic_off is the value past the last track, so asking for oggs_count stops the music.
+[Serializable]
+public enum snd_bg{smusic_0=0,smusic_0a=1,smusic_menu=2,oggs_count=3,smusic_off=oggs_count}
+
+[Serializable]
+public enum texv_type{tv_transparent=0}
+
+// Touch states as control.tcond returns them: 0 none or lost, 1 began, 2 held or moved, 3 ended.
+[Serializable]
+public enum ttype{tbreak=0,tbegin=1,tmove=2,tend=3}
+
+// Spaces of control.tpos.
+[Serializable]
+public enum POS_SPACE{SCREEN=0}

@@ -3,8 +3,8 @@ using System.Collections;
 using System;
 using LitJson;
 using AssemblyCSharp;
-using Receiver = AssemblyCSharp.SocialTypes.Receiver;
-using ErrorReceiver = AssemblyCSharp.SocialTypes.ErrorReceiver;
+using Receiver = SocialTypes.Receiver;
+using ErrorReceiver = SocialTypes.ErrorReceiver;
 
 public class SocialFacade : MonoBehaviour {
 	public static string URL_PUSH_MESSAGE = "http://203.0.113.10/push/push_service.php?gid=" + PluginDefine.pushGameId;
@@ -66,7 +66,7 @@ public class SocialFacade : MonoBehaviour {
 	public static SocialTypes.Session[] sessionsListFromServer;
 	public static SocialTypes.Bill billFromServer;
 	public static string lastMessage;
-	public static PlayerData currentPlayerData;
+	public static SocialTypes.User currentPlayerData;
 	
 	private static bool fbInitiated = false;
 	private static bool vkInitiated = false;
@@ -293,7 +293,7 @@ public class SocialFacade : MonoBehaviour {
 		Debug.Log(json);
 		try {
 			JsonData reader = JsonMapper.ToObject(json);
-			if(!reader.has("error")){
+			if(!reader.ContainsKey("error")){
 				fbFriends = new SocialTypes.User[reader["data"].Count];
 				for (int i = 0; i < reader["data"].Count;i++){
 					fbFriends[i] = new  SocialTypes.User();
@@ -302,7 +302,7 @@ public class SocialFacade : MonoBehaviour {
 						fbFriends[i].socialId=(string)reader["data"][i]["id"];
 						fbFriends[i].name=(string)reader["data"][i]["name"];
 						fbFriends[i].photo=((string)reader["data"][i]["picture"]["data"]["url"]).Replace("q.jpg","n.jpg");
-						fbFriends[i].appInstalled=reader["data"][i].has("installed");
+						fbFriends[i].appInstalled=reader["data"][i].ContainsKey("installed");
 					}catch (JsonException e){
 						Debug.Log(e);
 					}
@@ -1273,11 +1273,11 @@ public class SocialFacade : MonoBehaviour {
 				{
 					user[i] = new SocialTypes.User();
 					user[i].serverId = (string)reader["response"][i]["uid"];
-					if (reader["response"][i].has("fbid")){
+					if (reader["response"][i].ContainsKey("fbid")){
 						user[i].socialId = (string)reader["response"][i]["fbid"];
 						user[i].social = 0;
 					}
-					if (reader["response"][i].has("vkid")){
+					if (reader["response"][i].ContainsKey("vkid")){
 						user[i].socialId = (string)reader["response"][i]["vkid"];
 						user[i].social = 1;
 					}
@@ -1389,7 +1389,7 @@ public class SocialFacade : MonoBehaviour {
 			} else {
 				try {
 					JsonData reader = JsonMapper.ToObject (request.text);
-                    if (reader.has("response")&&reader["response"] != null)
+                    if (reader.ContainsKey("response")&&reader["response"] != null)
                     {
                         user.serverId = (string)reader["response"][0]["id"];
                         uid = (string)reader["response"][0]["id"];

@@ -32,6 +32,14 @@ namespace SocialTypes
 	public delegate void DialogReceiver(int result);
 	
 	/// <summary>
+	/// Results passed to a DialogReceiver: the first button answers Ok, the second Cancel.
+	/// </summary>
+	public static class Answers{
+		public const int Ok = 0;
+		public const int Cancel = 1;
+	}
+	
+	/// <summary>
 	/// Member names are spelled as they stand; renaming one changes its string form wherever values
 	/// are printed or parsed by name.
 	/// </summary>

@@ -1,0 +1,98 @@
+// Stand-in for the device's Java side (UnityEngine.AndroidJavaClass, AndroidJNI): the activity class and the social proxy
+// answer from the device settings that the start gives (package name, language, network, device id). Native dialogs wait
+// for the person's answer (the start's `answer ok|cancel`) and send their message back to the receiver that the game
+// registered, as the engine's send-message call does. Billing answers unpaid; only a test's own call may set it paid.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Device
+	{
+		public static string package_name = "com.example.jelly.free", language = "en", id = "0123456789abcdef";
+		public static bool network = true;
+		static bool paid;
+		static string receiver, receiver_method, social_receiver, social_method;
+		static Queue<string[]> dialogs = new Queue<string[]>();
+		static HashSet<string> social_connected = new HashSet<string>();
+
+		// Only a test calls this: the billing service then answers that the item is bought.
+		public static void set_paid_for_test(bool value) { paid = value; }
+		public static void reset() { paid = false; receiver = social_receiver = null; dialogs.Clear(); social_connected.Clear(); }
+		public static int open_dialogs { get { return dialogs.Count; } }
+
+		static void send(string to, string method, string message)
+		{
+			Console.WriteLine("device -> " + method + "(" + message + ")");
+			Host.post(() => { GameObject g = to == null ? null : GameObject.Find(to); if (g) g.SendMessage(method, message); });
+		}
+		static void dialog(string text, string ok_message, string cancel_message)
+		{
+			Console.WriteLine("device: dialog \"" + text + "\" (answer ok|cancel)");
+			dialogs.Enqueue(new[] { ok_message, cancel_message });
+		}
+		// The person answers the oldest native dialog on screen.
+		public static void answer(bool ok)
+		{
+			if (dialogs.Count == 0) { Console.WriteLine("device: no dialog to answer"); return; }
+			string m = dialogs.Dequeue()[ok ? 0 : 1];
+			if (m != null) send(receiver, receiver_method, m);
+		}
+
+		internal static object call(string cls, string method, object[] a)
+		{
+			string arg = a.Length > 0 ? Convert.ToString(a[0]) : "";
+			Console.WriteLine("device: " + method + "(" + string.Join(", ", a) + ")");
+			switch (method)
+			{
+				case "registerMessageReciever": receiver = arg; receiver_method = Convert.ToString(a[1]); return null;
+				case "registerReciever": social_receiver = arg; social_method = a.Length > 1 ? Convert.ToString(a[1]) : "ProcessMessageFromJava"; return null;
+				case "getPackageNameFunc": return package_name;
+				case "getLanguage": return language;
+				case "isNetworkAvailable": return network;
+				case "getToken": return id;
+				case "checkPurchasedItem": return paid;
+				case "buyItem": send(receiver, receiver_method, paid ? "PurchaseComplete" : "TransactionCanceled"); return null;
+				case "restoreAllPurchasedItems": send(receiver, receiver_method, paid ? "RestoredPurchaseComplete" : "RestoreTransactionError"); return null;
+				case "s3eDSUtilsGotoNOOKShop": return network ? 0 : 1;
+				case "showDialog": dialog(arg, Convert.ToString(a[4]), Convert.ToString(a[5])); return null;
+				case "HideDialog": bool had = dialogs.Count > 0; dialogs.Clear(); return had;
+				case "showExitQuery": dialog("exit?", "NeedExitProgram", null); return null;
+				case "showRateQuery": dialog("rate the game?", "RateOk", "RateCancel"); return null;
+				case "promptForStatisticReset": dialog("reset statistics?", "NeedResetStatistic", null); return null;
+				case "openMoreGamesWindow": send(receiver, receiver_method, network ? "WebWindowClosed" : "WebWindowError"); return null;
+				case "fbLogin": case "vkLogin":
+					if (network) social_connected.Add(method.Substring(0, 2));
+					send(social_receiver, social_method, method.Substring(0, 2) + (network ? "LoginSuccess" : "LoginError"));
+					return null;
+				case "fbLogout": case "vkLogout": social_connected.Remove(method.Substring(0, 2)); return null;
+				case "fbIsConnected": case "vkIsConnected": return social_connected.Contains(method.Substring(0, 2));
+				case "fbGetMessage": case "vkGetMessage": return "";
+			}
+			return null;
+		}
+	}
+
+	public class AndroidJavaClass : IDisposable
+	{
+		string name;
+		public AndroidJavaClass(string name) { this.name = name; }
+		public void CallStatic(string method, params object[] args) { Device.call(name, method, args); }
+		public T CallStatic<T>(string method, params object[] args)
+		{
+			object r = Device.call(name, method, args);
+			return r == null ? default(T) : (T)Convert.ChangeType(r, typeof(T));
+		}
+		public void Dispose() { }
+	}
+
+	public struct jvalue { public IntPtr l; public int i; public bool z; public float f; }
+	public static class AndroidJNI
+	{
+		public static int AttachCurrentThread() { return 0; }
+		public static IntPtr FindClass(string name) { return new IntPtr(1); }
+		public static IntPtr GetStaticMethodID(IntPtr cls, string name, string sig) { Console.WriteLine("device: " + name); return new IntPtr(1); }
+		public static IntPtr NewStringUTF(string s) { return new IntPtr(1); }
+		public static void CallStaticVoidMethod(IntPtr cls, IntPtr method, jvalue[] args) { }
+	}
+}
