@@ -32,7 +32,7 @@ public static class scenes
 			make("PluginMessageReciever", null, Vector3.zero).AddComponent<PluginMessageReciever>();
 			if (level != "gamescene") { make("splash", null, Vector3.zero).AddComponent<splash_screens_1st>(); return; }
 
-			Transform gui = make("gui_place", cam.transform, new Vector3(0, 0, 50)).transform;
+			Transform gui = make("gui_place", cam.transform, new Vector3(-10, -15, 50)).transform;
 			GameObject fader = make("m_fader", cam.transform, new Vector3(-555, -555, 60));
 			fader.AddComponent<MeshFilter>();
 			fader.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Added/SimpleAlpha")) { color = new Color(0, 0, 0, 0) };
@@ -71,7 +71,7 @@ public static class scenes
 		{
 			if (!g || !g.activeInHierarchy) continue;
 			Vector3 p = cam != null ? cam.WorldToScreenPoint(g.transform.position) : g.transform.position;
-			if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) continue;
+			if (Environment.GetEnvironmentVariable("SCREEN_ALL") == null && (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height)) continue;
 			string at = " at (" + (int)p.x + ", " + (int)p.y + ")";
 			gbutton b = g.GetComponent<gbutton>();
 			mlabel l = g.GetComponent<mlabel>();

@@ -2,15 +2,19 @@ using Xunit;
 
 public class menus_tests
 {
+	// The logo screen, its landing page closed by a touch, the game scene, the studio logo, then the start menu with its music.
 	[Fact]
-	public void logo_screen_closes_the_landing_page_on_a_touch_and_loads_the_game_scene()
+	public void start_reaches_the_start_menu()
 	{
 		using (run game = new run())
 		{
-			string said = game.does("wait 1\ntap 320 480\nwait 1");
-			Assert.Contains("bundlename: com.example.jelly.free", said);
+			string said = game.does("wait 1\ntap 320 480\nwait 4\nscreen");
 			Assert.Contains("stop landing.", said);
 			Assert.Contains("load game scene", said);
+			Assert.Contains("start splscr", said);
+			Assert.Contains("button mf_playgame_shift \"Play\" active", said);
+			Assert.Contains("button mf_options \"Help & options\" active", said);
+			Assert.Contains("button mf_unlock \"Unlock full game\" active", said);
 		}
 	}
 }

@@ -27,5 +27,5 @@ public class run : IDisposable
 		return output.ToString().Substring(from);
 	}
 	public string printed { get { return output.ToString(); } }
-	public void Dispose() { Console.SetOut(console); }
+	public void Dispose() { Console.SetOut(console); Directory.Delete(dir, true); }
 }

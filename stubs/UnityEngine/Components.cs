@@ -24,8 +24,9 @@ namespace UnityEngine
 
 	public class Texture2D : Texture
 	{
-		Color[] pixels;
-		public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
+		Color[] pixel_store;
+		Color[] pixels { get { return pixel_store ?? (pixel_store = new Color[width * height]); } set { pixel_store = value; } }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		// A blank image of the size that a PNG file's header gives.
 		internal Texture2D(string file)
@@ -34,7 +35,6 @@ namespace UnityEngine
 			using (FileStream f = File.OpenRead(file)) f.Read(h, 0, 24);
 			width = h[16] << 24 | h[17] << 16 | h[18] << 8 | h[19];
 			height = h[20] << 24 | h[21] << 16 | h[22] << 8 | h[23];
-			pixels = new Color[width * height];
 		}
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = c; }
@@ -42,7 +42,7 @@ namespace UnityEngine
 		public void SetPixels(Color[] c) { pixels = (Color[])c.Clone(); }
 		public Color32[] GetPixels32() { return Array.ConvertAll(pixels, c => (Color32)c); }
 		public void SetPixels32(Color32[] c) { pixels = Array.ConvertAll(c, p => (Color)p); }
-		public bool Resize(int w, int h, TextureFormat f, bool mipmap) { width = w; height = h; pixels = new Color[w * h]; return true; }
+		public bool Resize(int w, int h, TextureFormat f, bool mipmap) { width = w; height = h; pixels = null; return true; }
 		public void Apply() { }
 	}
 
@@ -119,7 +119,7 @@ namespace UnityEngine
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 	public enum TextAlignment { Left, Center, Right }
-	public class Font : Object { public Material material; }
+	public class Font : Object { public Material material = new Material(Shader.Find("GUI/Text Shader")); }
 	public class TextMesh : Component
 	{
 		public string text = "";

@@ -298,6 +298,7 @@ namespace UnityEngine
 					{
 						string ext = Path.GetExtension(file).ToLowerInvariant();
 						if (ext == ".png" || ext == ".jpg") o = new Texture2D(file);
+						else if (ext == ".ttf") o = new Font();
 						else o = new TextAsset(File.ReadAllBytes(file));
 						o.name = Path.GetFileName(path);
 						break;
