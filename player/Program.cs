@@ -17,6 +17,7 @@ public static class player
 		Device.language = Environment.GetEnvironmentVariable("DEVICE_LANGUAGE") ?? Device.language;
 		Device.id = Environment.GetEnvironmentVariable("DEVICE_ID") ?? Device.id;
 		Device.network = Environment.GetEnvironmentVariable("DEVICE_NETWORK") != "off";
+		SocialFacade.server = Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:8080";	// the game's server on this machine, never the fixed address
 		scenes.register_prefabs();
 		Host.scene_builder = scenes.build;
 		scenes.build("logo");
@@ -43,7 +44,7 @@ public static class player
 			case "move": touch(TouchPhase.Moved, p); break;
 			case "up": touch(TouchPhase.Ended, p); break;
 			case "key": Input.press_key((KeyCode)Enum.Parse(typeof(KeyCode), a[1])); Host.frame(); break;
-			case "answer": Device.answer(a[1] == "ok"); frames(0.1f); break;
+			case "answer": Device.answer(a[1]); frames(0.1f); break;
 			case "pause": Host.pause(true); Host.frame(); break;
 			case "resume": Host.pause(false); Host.frame(); break;
 			case "screen": scenes.print_screen(); break;

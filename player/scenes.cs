@@ -60,7 +60,12 @@ public static class scenes
 		});
 	}
 
-	public static void register_prefabs() { prefabs.register(); }
+	// The room select's place (its script and the camera that sees the rooms), then the other prefabs.
+	public static void register_prefabs()
+	{
+		Host.prefab_builders["objs/roomsel_place"] = () => { GameObject g = new GameObject("roomsel_place"); g.AddComponent<room_select>().galcam = make("galcam", g.transform, Vector3.zero).AddComponent<Camera>().transform; return g; };
+		prefabs.register();
+	}
 
 	// What is on screen: each button with its label and state, and each label, at its screen point (origin bottom left).
 	public static void print_screen()
@@ -70,13 +75,24 @@ public static class scenes
 		foreach (GameObject g in Host.objects.ToArray())
 		{
 			if (!g || !g.activeInHierarchy) continue;
-			Vector3 p = cam != null ? cam.WorldToScreenPoint(g.transform.position) : g.transform.position;
+			Camera c = g.layer == 8 && room_select.w ? room_select.w.galcam.camera : cam;	// the rooms' own camera sees layer 8
+			Vector3 p = c != null ? c.WorldToScreenPoint(g.transform.position) : g.transform.position;
 			if (Environment.GetEnvironmentVariable("SCREEN_ALL") == null && (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height)) continue;
 			string at = " at (" + (int)p.x + ", " + (int)p.y + ")";
 			gbutton b = g.GetComponent<gbutton>();
 			mlabel l = g.GetComponent<mlabel>();
+			if (b != null && !b.b_visible) continue;	// hidden: not drawn and not touched
 			if (b != null) Console.WriteLine("  button " + b.bcn_func + (b.ml != null ? " \"" + b.ml.stext + "\"" : "") + (b.b_active ? " active" : " inactive") + at);
 			else if (l != null && l.transform.parent != null && l.transform.parent.GetComponent<gbutton>() == null) Console.WriteLine("  label \"" + l.stext + "\"" + at);
 		}
+		// The level's objects (the creature among them) at their screen points through the level camera.
+		if (entity.objs != null && camcontrol.gcam)
+			foreach (object o in entity.objs)
+			{
+				entity e = o as entity;
+				if (!e) continue;
+				Vector3 p = camcontrol.gcam.WorldToScreenPoint(e.transform.position);
+				Console.WriteLine("  " + e.tp + " at (" + (int)p.x + ", " + (int)p.y + ")" + (e.transform.localScale.x == 0 ? " hidden" : ""));
+			}
 	}
 }

@@ -64,7 +64,7 @@ public class logic
 
 	// позиция меню (доли) в единицы экрана: y 0..1 снизу вверх, x в тех же 15 единицах от левого края
 	public static Vector2 ppos(Vector2 p) {
-		return new Vector2(-10*world.y2xk+15*world.y2xk*p.x, -15/world.xscl+30/world.xscl*p.y);
+		return new Vector2(15*world.y2xk*p.x, 30/world.xscl*p.y);
 	}
 
 	public static string crypt_md5(string s) {

@@ -113,6 +113,7 @@ static public float sss1_dl = 0.0f;
 
   public void Awake() {
 	w = this;
+	snd_on = PlayerPrefs.GetInt("snd_on", 1) == 1; mus_on = PlayerPrefs.GetInt("mus_on", 1) == 1;
     float all_vol = 1.0f; // уменьшение звука
     
 	selcity_work.volume = all_vol * 0.7f;

@@ -245,6 +245,7 @@ public class world : MonoBehaviour
 	public virtual void start_interface(){
 		
 		Social.localUser.Authenticate(acheivement.auth_result);
+		if(is_andr_amzn) init_amzn_gamecircle();
 		
 		// покупка, сделанная на этом устройстве
 		if(PlayerPrefs.GetInt("full_purchased")==1 && PlayerPrefs.GetString("full_purchase_devId")==logic.crypt_md5(id_string())) is_freemium=false;

@@ -575,7 +575,7 @@ public class PluginMessageReciever : MonoBehaviour
     {
         // Runs as a coroutine because WWW completes asynchronously; the yield waits for the
         // response.
-        WWW request = new WWW(URL_GET_TIME);
+        WWW request = new WWW(SocialFacade.atServer(URL_GET_TIME));
         yield return request;
 
         if(request.error == null)

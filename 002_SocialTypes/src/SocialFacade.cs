@@ -29,6 +29,9 @@ public class SocialFacade : MonoBehaviour {
 	public static string URL_GET_MESSAGE = "http://203.0.113.10/services/get_message_service.php?gid="+PluginDefine.pushGameId;
 	public static string URL_UPDATE_STATUS = "http://203.0.113.10/users/update_status.php";
 	public static string URL_GET_STATUSES = "http://203.0.113.10/users/get_users_status.php";
+	// Set by the start (e.g. "http://127.0.0.1:8080"): the game's server at another host; null keeps the fixed address.
+	public static string server = null;
+	public static string atServer(string url){ return server == null ? url : server + url.Substring(url.IndexOf('/', 7)); }
 	public static SocialTypes.User[] players;
 	public static SocialTypes.User[] friendsWithApp;
 	public static SocialTypes.User[] friendsWithoutApp;
@@ -866,7 +869,7 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField("name", bundleName);
 		form.AddField("locale", locale);
 		form.AddField("comment", comment);
-		WWW request = new WWW(URL_SEND_PURCHASE_INFO, form);
+		WWW request = new WWW(atServer(URL_SEND_PURCHASE_INFO), form);
 		yield return request;
 		if (request.error != null){
 			Debug.Log ("Send Purchase error:"+request.error);
@@ -889,7 +892,7 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField("messageAndroid", androidMessage);
 		form.AddField("title", androidTitle);
 		form.AddField("type", androidParameter);
-		WWW request = new WWW(URL_PUSH_MESSAGE, form);
+		WWW request = new WWW(atServer(URL_PUSH_MESSAGE), form);
 		yield return request;
 		if (request.error != null){
 			Debug.Log ("Push send error:"+request.error);
@@ -903,7 +906,7 @@ public class SocialFacade : MonoBehaviour {
 
 		form.AddField ("sessionId", sessionId.ToString());
 		form.AddBinaryData("save", save, "save.sv");
-		WWW request = new WWW (URL_SEND_SAVE, form);
+		WWW request = new WWW (atServer(URL_SEND_SAVE), form);
 		Debug.Log ("BEFORE SEND REQUEST");
 		yield return request;
 		if (request.error != null) {
@@ -921,7 +924,7 @@ public class SocialFacade : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		
 		form.AddField ("session", SessionId.ToString());
-		WWW request = new WWW (URL_GET_SAVE, form);
+		WWW request = new WWW (atServer(URL_GET_SAVE), form);
 	
 		yield return request;
 		if (request.error != null) {
@@ -943,7 +946,7 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField ("state", state.ToString());
 		form.AddField ("stamp", stamp.ToString());
 		form.AddField ("sessionId", sessionId.ToString());
-		WWW request = new WWW (URL_SEND_SESSION, form);
+		WWW request = new WWW (atServer(URL_SEND_SESSION), form);
 		yield return request;
 		if (request.error != null) {
 			isLastTransactionToServerSuccessful = false;
@@ -958,7 +961,7 @@ public class SocialFacade : MonoBehaviour {
 	public static IEnumerator GetSessionInfo(ulong SessionId, ErrorReceiver resultDelegate = null){
 		WWWForm form = new WWWForm();
 		form.AddField ("session", SessionId.ToString());
-		WWW request = new WWW (URL_GET_SESSION, form);
+		WWW request = new WWW (atServer(URL_GET_SESSION), form);
 		yield return request;	
 		Debug.Log (request.text);
 		SocialTypes.Session session;
@@ -979,7 +982,7 @@ public class SocialFacade : MonoBehaviour {
 					session.hasOnServer = ((string)reader["session"][i]["hasValue"]) == "1";
 				}
 			}
-		} catch (JsonException e) {
+		} catch (Exception e) {
 			isLastTransactionToServerSuccessful = false;
 			Debug.Log("Session parce error: "+e.Message+request.text);
 			if (resultDelegate!=null){resultDelegate(SocialTypes.CatchedErrors.ParceError);}
@@ -1002,7 +1005,7 @@ public class SocialFacade : MonoBehaviour {
 			SessionIds+=SessionId[i].ToString()+";";
 		}
 		form.AddField ("session", SessionIds);
-		WWW request = new WWW (URL_GET_SESSION, form);
+		WWW request = new WWW (atServer(URL_GET_SESSION), form);
 		yield return request;	
 		Debug.Log (request.text);
 		try
@@ -1019,7 +1022,7 @@ public class SocialFacade : MonoBehaviour {
 					sessionsListFromServer[i].hasOnServer = ((string)reader["session"][i]["hasValue"]) == "1";
 				}
 			}
-		} catch (JsonException e) {
+		} catch (Exception e) {
 			isLastTransactionToServerSuccessful = false;
 			Debug.Log("Session parce error: "+e.Message+request.text);
 			if (resultDelegate!=null){resultDelegate(SocialTypes.CatchedErrors.ParceError);}
@@ -1040,7 +1043,7 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField ("uid", uid);
 		form.AddField ("AchievmentId", AchievmentId.ToString());
 		form.AddField ("value", Value.ToString());
-		WWW request = new WWW (URL_SEND_ACHIEVMENT, form);
+		WWW request = new WWW (atServer(URL_SEND_ACHIEVMENT), form);
 		yield return request;
 		if (request.error != null) {
 			Debug.Log("Achievment sended error:"+request.error);
@@ -1053,7 +1056,7 @@ public class SocialFacade : MonoBehaviour {
 	public static IEnumerator GetAchievmentsInfo (ErrorReceiver resultDelegate = null){
 		WWWForm form = new WWWForm();
 		form.AddField ("uid", uid);
-		WWW request = new WWW (URL_GET_ACHIEVMENTS, form);
+		WWW request = new WWW (atServer(URL_GET_ACHIEVMENTS), form);
 		yield return request;	
 		Debug.Log (request.text);	
 		SocialTypes.Achievement[] Achievments = new SocialTypes.Achievement[0];
@@ -1069,7 +1072,7 @@ public class SocialFacade : MonoBehaviour {
 					Achievments[i].val = int.Parse((string)reader["achievement"][i]["Value"]);
 				}
 			}
-		} catch (JsonException e) {
+		} catch (Exception e) {
 			isLastTransactionToServerSuccessful = false;
 			Debug.Log("Achievments parce error: "+e.Message+request.text);
 			if (resultDelegate!=null){resultDelegate(SocialTypes.CatchedErrors.ParceError);}
@@ -1094,7 +1097,7 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField ("freeGames", freeGames.ToString());
 		form.AddField ("pay", pay.ToString());
 		form.AddField ("state", state.ToString());
-		WWW request = new WWW (URL_SEND_BILL, form);
+		WWW request = new WWW (atServer(URL_SEND_BILL), form);
 		yield return request;
 		if (request.error != null) {
 			Debug.Log("Bill send error:"+request.error);
@@ -1107,7 +1110,7 @@ public class SocialFacade : MonoBehaviour {
 	public static IEnumerator GetBillInfo (ErrorReceiver resultDelegate = null){
 		WWWForm form = new WWWForm();
 		form.AddField ("uid", uid);
-		WWW request = new WWW (URL_GET_BILL, form);
+		WWW request = new WWW (atServer(URL_GET_BILL), form);
 		yield return request;	
 		Debug.Log (request.text);
 		
@@ -1132,7 +1135,7 @@ public class SocialFacade : MonoBehaviour {
 					}
 				}
 			}
-		} catch (JsonException e) {
+		} catch (Exception e) {
 			isLastTransactionToServerSuccessful = false;
 			Debug.Log("Bill parce error: "+e.Message+request.text);
 			if (resultDelegate!=null){resultDelegate(SocialTypes.CatchedErrors.ParceError);}
@@ -1157,7 +1160,7 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField ("points", points.ToString());
 		form.AddField ("enemypoints", enemyPoints.ToString());
 		form.AddField ("comment", comment);
-		WWW request = new WWW (URL_SEND_STATISTIC, form);
+		WWW request = new WWW (atServer(URL_SEND_STATISTIC), form);
 		yield return request;
 		if (request.error != null) {
 			isLastTransactionToServerSuccessful = false;
@@ -1175,7 +1178,7 @@ public class SocialFacade : MonoBehaviour {
 		Debug.Log("GetUserInfo");
 		WWWForm form = new WWWForm();
 		form.AddField ("uid", userId);
-		WWW request = new WWW (URL_GET_USER, form);
+		WWW request = new WWW (atServer(URL_GET_USER), form);
 		yield return request;
 		try
 		{
@@ -1189,7 +1192,7 @@ public class SocialFacade : MonoBehaviour {
 				userInfo.wins = int.Parse((string)reader["response"][0]["wins"]);
 				userInfo.losses = int.Parse((string)reader["response"][0]["losses"]);
 			}
-		} catch (JsonException e) {
+		} catch (Exception e) {
 			if (resultReceiver != null){resultReceiver(SocialTypes.CatchedErrors.ParceError);}
 			Debug.Log(e.ToString());
 			isLastTransactionToServerSuccessful = false;
@@ -1209,7 +1212,7 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField ("senderId", senderId);
 		form.AddField ("message", message);
 		
-		WWW request = new WWW (URL_SEND_MESSAGE, form);
+		WWW request = new WWW (atServer(URL_SEND_MESSAGE), form);
 		yield return request;
 		if (request.error != null) {
 			Debug.Log ("SendMessage send error:" + request.error);
@@ -1227,7 +1230,7 @@ public class SocialFacade : MonoBehaviour {
 		WWWForm form = new WWWForm();
 		form.AddField("uid", userId);
 		
-		WWW request = new WWW(URL_GET_MESSAGE, form);
+		WWW request = new WWW(atServer(URL_GET_MESSAGE), form);
 		yield return request;
 		if(request.error !=null){
 			Debug.Log("getMessage error:"+request.error);
@@ -1261,7 +1264,7 @@ public class SocialFacade : MonoBehaviour {
 			fid += usr.socialId+";";
 		}
 		form.AddField("friends", fid);
-		WWW request = new WWW (URL_GET_FRIENDS, form);
+		WWW request = new WWW (atServer(URL_GET_FRIENDS), form);
 		yield return request;
 		SocialTypes.User[] user = new SocialTypes.User[0];
 		try {
@@ -1291,7 +1294,7 @@ public class SocialFacade : MonoBehaviour {
 		
 			}
 			isLastTransactionToServerSuccessful = true;
-		} catch (JsonException e) {
+		} catch (Exception e) {
 			if (resultReceiver != null){resultReceiver(SocialTypes.CatchedErrors.ParceError);}
 			Debug.Log(e.ToString());
 			isLastTransactionToServerSuccessful = false;
@@ -1327,7 +1330,7 @@ public class SocialFacade : MonoBehaviour {
             form.AddField("fbid", fbUser.serverId);
         }
         
-        WWW request = new WWW(URL_GET_USERS, form);
+        WWW request = new WWW(atServer(URL_GET_USERS), form);
         yield return request;
         try
         {
@@ -1379,7 +1382,7 @@ public class SocialFacade : MonoBehaviour {
 					form.AddField ("fbid", fbUser.socialId);
 				}
 			}
-			WWW request = new WWW (URL_GET_USER, form);
+			WWW request = new WWW (atServer(URL_GET_USER), form);
 			yield return request;
 			if (request.error != null) {
 				if (resultReceiver != null) {
@@ -1430,7 +1433,7 @@ public class SocialFacade : MonoBehaviour {
 		if (androidToken!=null){
 			form.AddField("user_android_token",androidToken);
 		}
-		WWW request = new WWW(URL_ADD_USER,form);
+		WWW request = new WWW(atServer(URL_ADD_USER),form);
 		yield return request;
 		if (request.error == null){
 			int Num;
@@ -1473,7 +1476,7 @@ public class SocialFacade : MonoBehaviour {
 		if (androidToken!=null){
 			form.AddField("user_android_token",androidToken);
 		}
-		WWW request = new WWW(URL_ADD_USER,form);
+		WWW request = new WWW(atServer(URL_ADD_USER),form);
 		yield return request;
 		if (request.error == null){
 			int Num;
@@ -1507,7 +1510,7 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField ("uid", uid);
 		form.AddField ("status", ((int)status).ToString());
 		user.onlineStatus = status;
-		WWW request = new WWW (URL_UPDATE_STATUS, form);
+		WWW request = new WWW (atServer(URL_UPDATE_STATUS), form);
 		yield return request;
 		if (request.error == null) {
 			if (resultReceiver!=null){resultReceiver(SocialTypes.CatchedErrors.None);}
@@ -1524,7 +1527,7 @@ public class SocialFacade : MonoBehaviour {
 		}
 		fid += "\"" + uid + "\"";
 		form.AddField ("uids", fid);
-		WWW request = new WWW (URL_GET_STATUSES, form);
+		WWW request = new WWW (atServer(URL_GET_STATUSES), form);
 		yield return request;
 		if (request.error != null) {
 			Debug.Log(request.text);

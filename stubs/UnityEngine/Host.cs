@@ -36,6 +36,7 @@ namespace UnityEngine
 		// Clears every object and setting between runs (tests start several games in one process).
 		public static void reset()
 		{
+			foreach (GameObject g in objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }	// the last run's objects are gone
 			objects.Clear(); behaviours.Clear(); doomed.Clear(); assets.Clear(); coroutines.Clear(); invokes.Clear();
 			prefab_builders.Clear(); posted.Clear(); scene_builder = null; Device.reset(); quit = false; level_to_load = null;
 			Time.reset(); Input.reset(); PlayerPrefs.reset(); Social.reset();
