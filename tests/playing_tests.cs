@@ -1,0 +1,204 @@
+using UnityEngine;
+using Xunit;
+
+// Playing: the first free level (Levels/room_1/Level_101: walls in a zigzag, three candies, a spike, the finish at the top)
+// driven from the start menu with the person's touches. Screen points: level (x, y) is (320+32(x-10), 480+32(y-15)).
+public class playing_tests
+{
+	// Start menu, first Play, the intro clip skipped with Escape; the level's helper file plays first.
+	const string to_helper = "wait 1\ntap 320 480\nwait 4\ntap 320 597\nwait 1\nkey Escape\nwait 0.1";
+	// The creature at (10,4): a tentacle pulled up to the wall at (10,7) takes hold.
+	const string hook_first = "down 320 128\nmove 320 160\nmove 320 190\nmove 320 220\nwait 0.5\nup 320 224\nwait 1.5";
+	// From there up the zigzag of walls to the finish, past the three candies.
+	const string to_finish = hook_first +
+		"\ndown 320 160\nmove 340 200\nmove 400 260\nmove 448 320\nwait 0.6\nup 448 320\nwait 1" +
+		"\ndown 387 258\nmove 360 300\nmove 330 380\nmove 320 416\nwait 0.6\nup 320 416\nwait 1" +
+		"\ndown 358 320\nmove 400 400\nmove 440 480\nmove 448 512\nwait 0.6\nup 448 512\nwait 1" +
+		"\ndown 413 409\nmove 380 480\nmove 340 560\nmove 320 608\nwait 0.6\nup 320 608\nwait 1" +
+		"\ndown 347 523\nmove 380 600\nmove 430 680\nmove 448 704\nwait 0.6\nup 448 704\nwait 1" +
+		"\ndown 415 620\nmove 400 680\nmove 360 760\nmove 320 800\nwait 0.6\nup 320 800\nwait 1.5" +
+		"\ndown 357 702\nmove 370 760\nmove 384 832\nwait 1\nup 384 832";
+	// Hanging from the first wall, a tentacle pulled to the screen's bottom drags the creature under the level's bottom border.
+	const string fall_out = hook_first + "\ndown 320 144\nmove 320 100\nmove 320 50\nmove 330 1\nwait 0.6\nup 330 1";
+
+	// A game at its first start, the statics an earlier test changed set back as a new process has them.
+	static run fresh(string package = null)
+	{
+		run game = new run(package);
+		clip_start.is_played = false; help_sym.is_exist = false; world.is_freemium = true;
+		files.lst_lv = files.lst_rm = -1; files.is_tryhelper_loaded = files.is_helper_exist = false;
+		return game;
+	}
+	// Runs to the level proper (its helper done); returns all that was printed meanwhile.
+	static string to_level(run game, string said = null)
+	{
+		if (said == null) said = game.does(to_helper);
+		for (int i = 0; i < 300 && !said.Contains("Levels/room_1/Level_101 loading"); i++) said += game.does("wait 0.1");
+		return said;
+	}
+
+	[Fact]
+	public void level_loads_with_camera_grows_in_and_shows_its_number()
+	{
+		using (run game = fresh())
+		{
+			to_level(game);
+			string said = game.does("tap 320 128\nscreen");	// a touch while the objects grow in: nothing moves
+			Assert.Equal(world_cond.pre_play, world.w.cond);
+			Assert.Contains("finish at (384, 832) hidden", said);
+			Assert.Contains("character at (320, 128)\n", said);
+			Assert.Equal(new Vector3(10, 15, 0), camcontrol.gcam.transform.position);
+			Assert.Equal(30, camcontrol.ar_t);
+			said = game.does("wait 2\nscreen");
+			Assert.Equal(world_cond.play, world.w.cond);
+			Assert.Contains("wall at (320, 224)\n", said);
+			Assert.Contains("finish at (384, 832)\n", said);
+			Assert.Equal("0 - 1", level_num.w.lv_l.stext);
+		}
+	}
+
+	[Fact]
+	public void tentacles_take_hold_and_pull_the_creature()
+	{
+		using (run game = fresh())
+		{
+			to_level(game);
+			game.does("wait 2\ndown 500 500\nmove 520 520");	// away from the creature: a slide trace, no tentacle
+			Assert.True(control.w.slidetrace.d_cnt > 1);
+			game.does("up 520 520\nwait 1");
+			Assert.True(trintakle.w.rigidbody.isKinematic && trintakle.w.jt_conn_cnt == 0);
+			Assert.Contains("tlprt loop break", game.does(hook_first));
+			Assert.Equal(1, trintakle.w.jt_conn_cnt);
+			Assert.False(trintakle.w.rigidbody.isKinematic);
+			game.does("down 320 160\nmove 340 200\nmove 400 260\nmove 448 320\nwait 0.6\nup 448 320\nwait 1");
+			Assert.Equal(2, trintakle.w.jt_conn_cnt);
+			Assert.True(trintakle.w.transform.position.y > 7);	// pulled up between the two walls
+		}
+	}
+
+	[Fact]
+	public void candies_count_the_spike_and_the_border_kill_and_the_level_restarts()
+	{
+		using (run game = fresh())
+		{
+			to_level(game);
+			game.does("wait 2\n" + hook_first + "\ndown 320 150\nmove 260 170\nmove 200 192\nwait 0.6\nup 200 192");
+			Assert.Equal(world_cond.pre_restart, world.w.cond);	// pulled onto the spike at (8,7.2)
+			Assert.False(trintakle.w.is_alive);
+			game.does("wait 2.5");
+			Assert.Equal(world_cond.play, world.w.cond);
+			Assert.Equal(new Vector2(10, 4), (Vector2)trintakle.w.transform.position);
+			game.does(fall_out);
+			Assert.Equal(world_cond.pre_restart, world.w.cond);
+			game.does("wait 1");
+			Assert.True(trintakle.w.is_alive);
+			string said = game.does(to_finish.Substring(0, to_finish.IndexOf("\ndown 415")));
+			Assert.Contains("coin snd 3", said);
+			Assert.Equal(3, world.w.coinsn);
+			Assert.Equal(3, coin_place.w.ac_cnt);
+		}
+	}
+
+	[Fact]
+	public void finish_shows_results_keeps_progress_and_next_opens_the_next_level()
+	{
+		using (run game = fresh())
+		{
+			to_level(game);
+			string said = game.does("wait 2\n" + to_finish + "\ntap 600 900\nwait 5\nscreen");	// a touch off the plate changes nothing
+			Assert.Contains("finish take", said);
+			Assert.Contains("label \"3000\"", said);
+			Assert.Contains("label \"Total\"", said);
+			Assert.Contains("label \"" + world.w.pts_04 + "\"", said);
+			Assert.True(world.w.is_bestscore && afterlevel.w.atl_bestscore.visible);
+			Assert.Contains("button mf_skip active at (320, 89)", said);
+			Assert.DoesNotContain("mf_restart", said);	// the free version: only next
+			Assert.Contains("Levels/room_1/Level_102h loading", game.does("tap 320 89\nwait 1"));
+			player.start(game.dir);
+			Assert.True(info_room.lv_info(-1, 0).is_completed && info_room.lv_info(-1, 0).star_cnt == 3 && info_room.lv_info(-1, 1).is_opened);
+			Assert.False(info_room.lv_info(-1, 2).is_opened);
+		}
+	}
+
+	[Fact]
+	public void pause_menu_stops_time_and_restart_acts()
+	{
+		using (run game = fresh())
+		{
+			to_level(game);
+			string said = game.does("wait 2\n" + hook_first + "\ntap 60 902\nscreen");
+			Assert.Contains("button mf_main_menu active at (108, 128)", said);
+			Assert.Contains("button mf_playroom active at (531, 128)", said);
+			Assert.DoesNotContain("mf_skip", said);
+			Assert.Equal(0, Time.timeScale);
+			Vector3 p = trintakle.w.transform.position;
+			game.does("wait 1");
+			Assert.Equal(p, trintakle.w.transform.position);
+			game.does("key Escape");
+			Assert.False(menus.is_show);
+			Assert.Equal(1.5f, Time.timeScale);
+			said = game.does("key Escape\nwait 0.3\ntap 320 128\nwait 1");
+			Assert.Contains("Levels/room_1/Level_101h loading...  helper", said);
+		}
+	}
+
+	[Fact]
+	public void helper_plays_first_then_the_level_proper()
+	{
+		using (run game = fresh())
+		{
+			string said = game.does(to_helper + "\ntap 320 128\nwait 0.5");	// a touch in the helper: the helper plays on
+			Assert.Contains("Levels/room_1/Level_101h loading...  helper", said);
+			Assert.True(world.w.is_helpmode && help_sym.is_exist);
+			said = to_level(game, said);
+			Assert.Contains("finish helper", said);
+			Assert.False(world.w.is_helpmode || help_sym.is_exist);
+			said = game.does("wait 2\ntap 60 902\ntap 320 128\nwait 0.5\nkey Escape\nwait 1.5");
+			Assert.Contains("load helper", said);	// restart brings the helper back; Escape in it ends it at once
+			Assert.Contains("finish helper", said);
+			Assert.Contains("Levels/room_1/Level_101 loading", said);
+		}
+	}
+
+	[Fact]
+	public void last_free_level_leads_to_the_room_select_with_the_final_clip()
+	{
+		using (run game = fresh())
+		{
+			to_level(game);
+			world.w.level = world.max_freelevel - 1;	// as if this were the sixth free level
+			PlayerPrefs.SetInt("is_rated", 1);	// rated before: no review dialog on this level's results
+			string said = game.does("wait 2\n" + to_finish + "\nwait 1\ntap 320 89\nwait 5\ntap 320 89\nwait 1\nscreen");
+			Assert.Contains("start clip_final", said);
+			Assert.Contains("finish clip_final", said);
+			Assert.Contains("room: 1", said);	// the room select moved the next room in and opened it
+			Assert.Contains("button mf_selectroom active", said);
+			Assert.Equal(1, world.w.room);
+		}
+	}
+
+	[Fact]
+	public void achievements_count_on_amazon_only_and_options_open_them()
+	{
+		using (run game = fresh("com.example.jelly.amzn"))
+		{
+			to_level(game);
+			string said = game.does("wait 2\n" + fall_out);
+			Assert.Contains("GameCircle: achievement looser at 2%", said);
+			Assert.Equal(1, PlayerPrefs.GetInt("ache_Looser_cnt"));
+			said = game.does("wait 1\n" + to_finish);
+			Assert.Contains("GameCircle: score " + info_room.score_inroom(0) + " on grnjlcakesamzn", said);
+			player.start(game.dir);
+			said = game.does("wait 1\ntap 320 480\nwait 4\ntap 320 513\nwait 1\ntap 320 556\nwait 1\ntap 320 485\nwait 1");
+			Assert.Contains("GameCircle achievements:\n  looser 2%", said);
+			Assert.Contains("GameCircle leaderboards:\n  grnjlcakesamzn", said);
+		}
+		using (run game = fresh("com.example.jelly.free"))
+		{
+			to_level(game);
+			Assert.DoesNotContain("ache_Looser", game.does("wait 2\n" + fall_out));
+			Assert.Equal(world_cond.pre_restart, world.w.cond);
+			Assert.Equal(0, PlayerPrefs.GetInt("ache_Looser_cnt"));
+		}
+	}
+}
