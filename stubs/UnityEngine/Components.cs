@@ -15,11 +15,7 @@ namespace UnityEngine
 	public class Texture : Object
 	{
 		public int width, height;
-		public FilterMode filterMode;
-		public TextureWrapMode wrapMode;
 	}
-	public enum FilterMode { Point, Bilinear, Trilinear }
-	public enum TextureWrapMode { Repeat, Clamp }
 	public enum TextureFormat { Alpha8 = 1, ARGB4444, RGB24, RGBA32, ARGB32 }
 
 	public class Texture2D : Texture
@@ -75,7 +71,6 @@ namespace UnityEngine
 	}
 	public class MeshRenderer : Renderer { }
 	public class TrailRenderer : Renderer { public float time, startWidth, endWidth; }
-	public class LineRenderer : Renderer { }
 
 	public class Mesh : Object
 	{
@@ -84,7 +79,6 @@ namespace UnityEngine
 		public Color[] colors = new Color[0];
 		public int[] triangles = new int[0];
 		public void Clear() { vertices = normals = new Vector3[0]; uv = uv2 = new Vector2[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateNormals() { }
 		public void RecalculateBounds() { }
 		// The box around the vertices, as the engine keeps it when vertices are set.
 		public Bounds bounds
@@ -97,7 +91,6 @@ namespace UnityEngine
 				return new Bounds((lo + hi) * 0.5f, hi - lo);
 			}
 		}
-		public void Optimize() { }
 	}
 	public class MeshFilter : Component
 	{
@@ -118,16 +111,13 @@ namespace UnityEngine
 	}
 
 	public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-	public enum TextAlignment { Left, Center, Right }
 	public class Font : Object { public Material material = new Material(Shader.Find("GUI/Text Shader")); }
 	public class TextMesh : Component
 	{
 		public string text = "";
 		public Font font;
 		public float characterSize = 1, offsetZ;
-		public int fontSize;
 		public TextAnchor anchor;
-		public TextAlignment alignment;
 		public Color color = Color.white;
 	}
 
@@ -159,35 +149,26 @@ namespace UnityEngine
 		public bool loop = true, playOnAwake = true, isPlaying;
 		public float emissionRate, startSpeed, startSize, startLifetime = 5, duration = 5;
 		public Color startColor = Color.white;
-		public int particleCount { get { return particles.Count; } }
 		public void Play() { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
-		public void Clear() { particles.Clear(); }
 		public void Emit(int n) { for (int i = 0; i < n; i++) particles.Add(new Particle { position = transform.position, lifetime = startLifetime, startLifetime = startLifetime, size = startSize, color = startColor }); }
 		public int GetParticles(Particle[] a) { int n = Math.Min(a.Length, particles.Count); particles.CopyTo(0, a, 0, n); return n; }
 		public void SetParticles(Particle[] a, int n) { particles = new List<Particle>(a).GetRange(0, n); }
 	}
 
-	public class AudioClip : Object { public float length; }
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1, pitch = 1, time;
 		public bool loop, mute, playOnAwake = true, isPlaying;
 		public void Play() { isPlaying = true; }
 		public void Play(ulong delay) { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
 		public void Pause() { isPlaying = false; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float v) { }
 	}
-	public class AudioListener : Behaviour { public static float volume = 1; }
 
 	public class Collider : Component { public bool isTrigger, enabled = true; }
 	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
-	public class SphereCollider : Collider { public Vector3 center; public float radius = 0.5f; }
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeAll = 126 }
 	public class Rigidbody : Component
 	{
@@ -196,20 +177,9 @@ namespace UnityEngine
 		public bool isKinematic, useGravity = true, freezeRotation;
 		public RigidbodyConstraints constraints;
 		Vector3 force;
-		public void AddForce(Vector3 f) { AddForce(f, ForceMode.Force); }
-		public void AddForce(Vector3 f, ForceMode m)
-		{
-			if (m == ForceMode.Force) force += f / mass;
-			else if (m == ForceMode.Acceleration) force += f;
-			else if (m == ForceMode.Impulse) velocity += f / mass;
-			else velocity += f;
-		}
-		public void AddForce(float x, float y, float z) { AddForce(new Vector3(x, y, z)); }
+		public void AddForce(Vector3 f) { force += f / mass; }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-		public void WakeUp() { }
 		internal void step(float dt)
 		{
 			if (isKinematic) { force = Vector3.zero; return; }
@@ -223,7 +193,6 @@ namespace UnityEngine
 
 	public enum ConfigurableJointMotion { Locked, Limited, Free }
 	public struct SoftJointLimit { public float limit, spring, damper, bounciness; }
-	public struct JointDrive { public float positionSpring, positionDamper, maximumForce; }
 	public class Joint : Component
 	{
 		public Rigidbody connectedBody;
@@ -231,13 +200,10 @@ namespace UnityEngine
 		public float breakForce = Mathf.Infinity, breakTorque = Mathf.Infinity;
 	}
 	public class HingeJoint : Joint { public bool useSpring, useLimits, useMotor; }
-	public class FixedJoint : Joint { }
-	public class SpringJoint : Joint { public float spring, damper, minDistance, maxDistance; }
 	public class ConfigurableJoint : Joint
 	{
 		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
 		public SoftJointLimit linearLimit, lowAngularXLimit, highAngularXLimit, angularYLimit, angularZLimit;
-		public JointDrive xDrive, yDrive, zDrive;
 	}
 
 	public static class Gizmos
@@ -251,6 +217,5 @@ namespace UnityEngine
 	{
 		public static Color color = Color.white;
 		public static void DrawTextureWithTexCoords(Rect r, Texture t, Rect uv) { }
-		public static void Label(Rect r, string text) { }
 	}
 }

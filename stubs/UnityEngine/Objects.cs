@@ -30,7 +30,6 @@ namespace UnityEngine
 
 		public static void Destroy(Object o) { Destroy(o, 0); }
 		public static void Destroy(Object o, float t) { if (o) Host.destroy_later(o, Time.time + t); }
-		public static void DestroyImmediate(Object o) { if (o) Host.destroy_now(o); }
 		public static void DontDestroyOnLoad(Object o)
 		{
 			GameObject g = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
@@ -70,7 +69,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
-		public bool activeSelf { get { return self_active; } }
 		public bool activeInHierarchy { get { return self_active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public void SetActive(bool v) { self_active = v; }
@@ -123,7 +121,6 @@ namespace UnityEngine
 		public Camera camera { get { return go.GetComponent<Camera>(); } }
 		public Collider collider { get { return go.GetComponent<Collider>(); } }
 		public AudioSource audio { get { return go.GetComponent<AudioSource>(); } }
-		public ParticleSystem particleSystem { get { return go.GetComponent<ParticleSystem>(); } }
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 		public Component GetComponent(Type t) { return go.GetComponent(t); }
@@ -144,7 +141,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		internal bool started;
-		public bool useGUILayout = true;
 		public static void print(object message) { Debug.Log(message); }
 		public Coroutine StartCoroutine(IEnumerator routine) { return Host.start_coroutine(this, routine, null); }
 		public Coroutine StartCoroutine(string method) { return StartCoroutine(method, null); }
@@ -153,16 +149,9 @@ namespace UnityEngine
 			IEnumerator e = (IEnumerator)Host.invoke(this, method, value);
 			return e == null ? null : Host.start_coroutine(this, e, method);
 		}
-		public void StopCoroutine(string method) { Host.coroutines.RemoveAll(c => c.owner == this && c.method == method); }
-		public void StopAllCoroutines() { Host.coroutines.RemoveAll(c => c.owner == this); }
 		public void Invoke(string method, float time) { Host.invokes.Add(new Host.Invocation { owner = this, method = method, at = Time.time + time, repeat = -1 }); }
-		public void InvokeRepeating(string method, float time, float repeat) { Host.invokes.Add(new Host.Invocation { owner = this, method = method, at = Time.time + time, repeat = repeat }); }
-		public void CancelInvoke() { Host.invokes.RemoveAll(i => i.owner == this); }
-		public void CancelInvoke(string method) { Host.invokes.RemoveAll(i => i.owner == this && i.method == method); }
-		public bool IsInvoking(string method) { return Host.invokes.Exists(i => i.owner == this && i.method == method); }
 	}
 
-	public enum Space { World, Self }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -233,10 +222,5 @@ namespace UnityEngine
 			return new Vector3(div(q.x, s.x), div(q.y, s.y), div(q.z, s.z));
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public void Translate(Vector3 d) { Translate(d, Space.Self); }
-		public void Translate(Vector3 d, Space s) { position += s == Space.Self ? rotation * d : d; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 e) { localRotation = localRotation * Quaternion.Euler(e); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 	}
 }

@@ -49,7 +49,6 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int b) { return b == 0 && mouse_up; }
 		public static bool GetKeyDown(KeyCode k) { return keys_down.Contains(k); }
 		public static bool GetKeyUp(KeyCode k) { return keys_up.Contains(k); }
-		public static bool GetKey(KeyCode k) { return keys_down.Contains(k); }
 
 		// The start's side: one finger (and the mouse that the device emulates with it) for the next frame.
 		public static void set_touch(TouchPhase phase, Vector2 pos)
@@ -148,13 +147,9 @@ namespace UnityEngine
 		public static void SetString(string k, string v) { set(k, v); }
 		public static int GetInt(string k) { return GetInt(k, 0); }
 		public static int GetInt(string k, int d) { string v; int r; return all().TryGetValue(k, out v) && int.TryParse(v, out r) ? r : d; }
-		public static float GetFloat(string k) { return GetFloat(k, 0); }
-		public static float GetFloat(string k, float d) { string v; float r; return all().TryGetValue(k, out v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out r) ? r : d; }
 		public static string GetString(string k) { return GetString(k, ""); }
 		public static string GetString(string k, string d) { string v; return all().TryGetValue(k, out v) ? v : d; }
-		public static bool HasKey(string k) { return all().ContainsKey(k); }
 		public static void DeleteKey(string k) { all().Remove(k); Save(); }
-		public static void DeleteAll() { all().Clear(); Save(); }
 		public static void Save() { File.WriteAllLines(file, all().Select(p => Uri.EscapeDataString(p.Key) + "\t" + Uri.EscapeDataString(p.Value))); }
 	}
 
@@ -175,7 +170,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object m) { Console.WriteLine(m); }
-		public static void LogWarning(object m) { Console.WriteLine("Warning: " + m); }
 		public static void LogError(object m) { Console.WriteLine("Error: " + m); }
 		public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }
 		public static void DrawLine(Vector3 a, Vector3 b) { }
