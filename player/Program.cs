@@ -13,9 +13,9 @@ public static class player
 		Host.data_dir = data_dir;
 		Screen.width = setting("SCREEN_WIDTH", 640);
 		Screen.height = setting("SCREEN_HEIGHT", 960);
-		Device.package_name = Environment.GetEnvironmentVariable("DEVICE_PACKAGE") ?? Device.package_name;
-		Device.language = Environment.GetEnvironmentVariable("DEVICE_LANGUAGE") ?? Device.language;
-		Device.id = Environment.GetEnvironmentVariable("DEVICE_ID") ?? Device.id;
+		Device.package_name = Environment.GetEnvironmentVariable("DEVICE_PACKAGE") ?? "com.example.jelly.free";
+		Device.language = Environment.GetEnvironmentVariable("DEVICE_LANGUAGE") ?? "en";
+		Device.id = Environment.GetEnvironmentVariable("DEVICE_ID") ?? "0123456789abcdef";
 		Device.network = Environment.GetEnvironmentVariable("DEVICE_NETWORK") != "off";
 		SocialFacade.server = Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:8080";	// the game's server on this machine, never the fixed address
 		scenes.register_prefabs();

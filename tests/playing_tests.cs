@@ -2,15 +2,15 @@ using UnityEngine;
 using Xunit;
 
 // Playing: the first free level (Levels/room_1/Level_101: walls in a zigzag, three candies, a spike, the finish at the top)
-// driven from the start menu with the person's touches. Screen points: level (x, y) is (320+32(x-10), 480+32(y-15)).
+// driven from the start menu with the person's touches. Screen points: level (x, y) is (320+32(x-10), 480+32y) while the camera is at its start.
 public class playing_tests
 {
 	// Start menu, first Play, the intro clip skipped with Escape; the level's helper file plays first.
 	const string to_helper = "wait 1\ntap 320 480\nwait 4\ntap 320 597\nwait 1\nkey Escape\nwait 0.1";
-	// The creature at (10,4): a tentacle pulled up to the wall at (10,7) takes hold.
+	// The creature at (10,-11): a tentacle pulled up to the wall at (10,-8) takes hold.
 	const string hook_first = "down 320 128\nmove 320 160\nmove 320 190\nmove 320 220\nwait 0.5\nup 320 224\nwait 1.5";
 	// From there up the zigzag of walls to the finish, past the three candies.
-	const string to_finish = hook_first +
+	internal const string to_finish = hook_first +
 		"\ndown 320 160\nmove 340 200\nmove 400 260\nmove 448 320\nwait 0.6\nup 448 320\nwait 1" +
 		"\ndown 387 258\nmove 360 300\nmove 330 380\nmove 320 416\nwait 0.6\nup 320 416\nwait 1" +
 		"\ndown 358 320\nmove 400 400\nmove 440 480\nmove 448 512\nwait 0.6\nup 448 512\nwait 1" +
@@ -22,7 +22,7 @@ public class playing_tests
 	const string fall_out = hook_first + "\ndown 320 144\nmove 320 100\nmove 320 50\nmove 330 1\nwait 0.6\nup 330 1";
 
 	// A game at its first start, the statics an earlier test changed set back as a new process has them.
-	static run fresh(string package = null)
+	internal static run fresh(string package = null)
 	{
 		run game = new run(package);
 		clip_start.is_played = false; help_sym.is_exist = false; world.is_freemium = true;
@@ -30,7 +30,7 @@ public class playing_tests
 		return game;
 	}
 	// Runs to the level proper (its helper done); returns all that was printed meanwhile.
-	static string to_level(run game, string said = null)
+	internal static string to_level(run game, string said = null)
 	{
 		if (said == null) said = game.does(to_helper);
 		for (int i = 0; i < 300 && !said.Contains("Levels/room_1/Level_101 loading"); i++) said += game.does("wait 0.1");
@@ -47,8 +47,8 @@ public class playing_tests
 			Assert.Equal(world_cond.pre_play, world.w.cond);
 			Assert.Contains("finish at (384, 832) hidden", said);
 			Assert.Contains("character at (320, 128)\n", said);
-			Assert.Equal(new Vector3(10, 15, 0), camcontrol.gcam.transform.position);
-			Assert.Equal(30, camcontrol.ar_t);
+			Assert.Equal(new Vector3(10, 0, 0), camcontrol.gcam.transform.position);
+			Assert.Equal(15, camcontrol.ar_t);
 			said = game.does("wait 2\nscreen");
 			Assert.Equal(world_cond.play, world.w.cond);
 			Assert.Contains("wall at (320, 224)\n", said);
@@ -72,7 +72,7 @@ public class playing_tests
 			Assert.False(trintakle.w.rigidbody.isKinematic);
 			game.does("down 320 160\nmove 340 200\nmove 400 260\nmove 448 320\nwait 0.6\nup 448 320\nwait 1");
 			Assert.Equal(2, trintakle.w.jt_conn_cnt);
-			Assert.True(trintakle.w.transform.position.y > 7);	// pulled up between the two walls
+			Assert.True(trintakle.w.transform.position.y > -8);	// pulled up between the two walls
 		}
 	}
 
@@ -83,11 +83,11 @@ public class playing_tests
 		{
 			to_level(game);
 			game.does("wait 2\n" + hook_first + "\ndown 320 150\nmove 260 170\nmove 200 192\nwait 0.6\nup 200 192");
-			Assert.Equal(world_cond.pre_restart, world.w.cond);	// pulled onto the spike at (8,7.2)
+			Assert.Equal(world_cond.pre_restart, world.w.cond);	// pulled onto the spike at (8,-7.8)
 			Assert.False(trintakle.w.is_alive);
 			game.does("wait 2.5");
 			Assert.Equal(world_cond.play, world.w.cond);
-			Assert.Equal(new Vector2(10, 4), (Vector2)trintakle.w.transform.position);
+			Assert.Equal(new Vector2(10, -11), (Vector2)trintakle.w.transform.position);
 			game.does(fall_out);
 			Assert.Equal(world_cond.pre_restart, world.w.cond);
 			game.does("wait 1");
@@ -167,8 +167,9 @@ public class playing_tests
 		{
 			to_level(game);
 			world.w.level = world.max_freelevel - 1;	// as if this were the sixth free level
-			PlayerPrefs.SetInt("is_rated", 1);	// rated before: no review dialog on this level's results
-			string said = game.does("wait 2\n" + to_finish + "\nwait 1\ntap 320 89\nwait 5\ntap 320 89\nwait 1\nscreen");
+			// the review dialog first: its rate button opens the store, and Next is back in its place
+			string said = game.does("wait 2\n" + to_finish + "\nwait 1\ntap 320 656\nwait 1\ntap 320 89\nwait 5\ntap 320 89\nwait 1\nscreen");
+			Assert.Contains("OpenURL: market://details?id=com.example.jelly.free", said);
 			Assert.Contains("start clip_final", said);
 			Assert.Contains("finish clip_final", said);
 			Assert.Contains("room: 1", said);	// the room select moved the next room in and opened it

@@ -31,17 +31,14 @@ public class camcontrol
 		control.w.mcam.parent = go.transform;
 	}
 	
-	// в начало (меню): камера в нуле, область в один экран
+	// уровень убран: область в один экран, фокус снят; камера остаётся, меню ставит свою камеру само
 	public static void clean() {
 		init();
-		ar_l=0; ar_r=brs1.x*2; ar_b=0; ar_t=brs1.y*2;
+		ar_l=0; ar_r=brs1.x*2; ar_b=-brs1.y; ar_t=brs1.y;
 		ar1=new Vector4(ar_l,ar_b,ar_r,ar_t);
 		is_ret_x=true; is_ret_y=true;
 		cam_focus=0;
 		is_atstart=false;
-		gcam.transform.position=new Vector3(0,0,0);
-		Vector3 ml=control.w.mcam.localPosition;
-		control.w.mcam.localPosition=new Vector3(0,0,ml.z);
 		c_cscl=1; r_cscl=1;
 		gcam.orthographicSize = 15/world.g_xscl();
 	}

@@ -7,8 +7,9 @@ using System;
 public partial class dialog {
 	/// <summary>
 	/// Freezes the buttons already on screen (close unfreezes them), then puts up the panel, the
-	/// caption and text of the dialog type and one button per non-empty title. The buttons answer
-	/// 0, 1 and 2 in order, through menus.button_call(mf_dlgbtn) into make_choice.
+	/// caption and text of the dialog type and one button per non-empty title. The first two buttons
+	/// answer yes and no as the receiver reads them (the review: 1 and 0; the reset: 0 and 1), the
+	/// third 2, through menus.button_call(mf_dlgbtn) into make_choice.
 	/// </summary>
 	public void init(){
 		menus.freeze_buttons();
@@ -17,8 +18,9 @@ public partial class dialog {
 		al_place.make_fullatlas();
 		lb_text0=make_dlabel(world.string4key(key+"_capt"), 3.2f);
 		lb_text1=make_dlabel(world.string4key(key+"_text"), 1.6f);
-		gb_a=make_dbutton(lb_a_tx, 0, -1.0f);
-		gb_b=make_dbutton(lb_b_tx, 1, -3.6f);
+		int yes=(dtype==dlg.d_rateit)?1:0;	// ответ "да" как его читают: отзыв (delegate_review) - 1, сброс - 0
+		gb_a=make_dbutton(lb_a_tx, yes, -1.0f);
+		gb_b=make_dbutton(lb_b_tx, 1-yes, -3.6f);
 		gb_c=make_dbutton(lb_c_tx, 2, -6.2f);
 	}
 	

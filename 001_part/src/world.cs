@@ -48,6 +48,7 @@ public class world : MonoBehaviour
 	public static void init_xpromo(){
 		string b_name = PluginMessageReciever.getBundleName();
 		print("bundlename: "+b_name);
+		app_id=b_name;		// ссылки магазина на игру - по имени пакета
 
 		
 		string new_str=b_name;

@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public static class Device
 	{
-		public static string package_name = "com.example.jelly.free", language = "en", id = "0123456789abcdef";
+		public static string package_name, language, id;
 		public static bool network = true;
 		static bool paid;
 		static string receiver, receiver_method, social_receiver, social_method;
