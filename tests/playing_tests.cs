@@ -2,11 +2,13 @@ using UnityEngine;
 using Xunit;
 
 // Playing: the first free level (Levels/room_1/Level_101: walls in a zigzag, three candies, a spike, the finish at the top)
-// driven from the start menu with the person's touches. Screen points: level (x, y) is (320+32(x-10), 480+32y) while the camera is at its start.
+// driven from the start menu with the person's touches; the other free levels picked from the level select in the open-levels mode. Screen points: level (x, y) is (320+32(x-10), 480+32y) while the camera is at its start.
 public class playing_tests
 {
 	// Start menu, first Play, the intro clip skipped with Escape; the level's helper file plays first.
 	const string to_helper = "wait 1\ntap 320 480\nwait 4\ntap 320 597\nwait 1\nkey Escape\nwait 0.1";
+	// The same with the open-levels mode (a 5 s hold in the options' top-left corner) turned on first; Escape ends the helper.
+	const string open_levels = "wait 1\ntap 320 480\nwait 4\ntap 320 513\nwait 1\ndown 80 848\nwait 5.3\nup 80 848\ntap 124 96\nwait 1\ntap 320 597\nwait 1\nkey Escape\nwait 0.5\nkey Escape";
 	// The creature at (10,-11): a tentacle pulled up to the wall at (10,-8) takes hold.
 	const string hook_first = "down 320 128\nmove 320 160\nmove 320 190\nmove 320 220\nwait 0.5\nup 320 224\nwait 1.5";
 	// From there up the zigzag of walls to the finish, past the three candies.
@@ -36,6 +38,12 @@ public class playing_tests
 		for (int i = 0; i < 300 && !said.Contains("Levels/room_1/Level_101 loading"); i++) said += game.does("wait 0.1");
 		return said;
 	}
+	// Pause, levels, a level of the free room picked at a screen point; its helper, if any, ended with Escape; the objects grown in.
+	static string pick(run game, string at)
+	{
+		string said = game.does("wait 2\ntap 60 902\ntap 531 128\nwait 1\ntap " + at + "\nwait 1");
+		return said + game.does((said.Contains("h loading") ? "key Escape\n" : "") + "wait 5");
+	}
 
 	[Fact]
 	public void level_loads_with_camera_grows_in_and_shows_its_number()
@@ -58,12 +66,14 @@ public class playing_tests
 	}
 
 	[Fact]
-	public void tentacles_take_hold_and_pull_the_creature()
+	public void tentacles_take_hold_and_pull_the_creature_and_the_camera_follows()
 	{
 		using (run game = fresh())
+		try
 		{
-			to_level(game);
-			game.does("wait 2\ndown 500 500\nmove 520 520");	// away from the creature: a slide trace, no tentacle
+			to_level(game, game.does(open_levels));
+			Assert.Contains("Levels/room_0/Level_003 loading", pick(game, "240 710"));	// the first walls as in Level_101, then up to y 22
+			game.does("down 500 500\nmove 520 520");	// away from the creature: a slide trace, no tentacle
 			Assert.True(control.w.slidetrace.d_cnt > 1);
 			game.does("up 520 520\nwait 1");
 			Assert.True(trintakle.w.rigidbody.isKinematic && trintakle.w.jt_conn_cnt == 0);
@@ -73,15 +83,22 @@ public class playing_tests
 			game.does("down 320 160\nmove 340 200\nmove 400 260\nmove 448 320\nwait 0.6\nup 448 320\nwait 1");
 			Assert.Equal(2, trintakle.w.jt_conn_cnt);
 			Assert.True(trintakle.w.transform.position.y > -8);	// pulled up between the two walls
+			Assert.Equal(new Vector3(10, 0, 0), camcontrol.gcam.transform.position);
+			int a = to_finish.IndexOf("\ndown 387");
+			game.does(to_finish.Substring(a, to_finish.IndexOf("\ndown 415") - a));	// three walls higher
+			float y = camcontrol.gcam.transform.position.y;
+			Assert.True(y > 4 && Mathf.Abs(y - trintakle.w.transform.position.y) < 1);
 		}
+		finally { world.is_cheat_levelopen = false; }	// a static: the next process starts without the open-levels mode
 	}
 
 	[Fact]
-	public void candies_count_the_spike_and_the_border_kill_and_the_level_restarts()
+	public void candies_count_the_spike_and_the_border_kill_and_the_level_restarts_and_other_objects_act()
 	{
 		using (run game = fresh())
+		try
 		{
-			to_level(game);
+			to_level(game, game.does(open_levels));
 			game.does("wait 2\n" + hook_first + "\ndown 320 150\nmove 260 170\nmove 200 192\nwait 0.6\nup 200 192");
 			Assert.Equal(world_cond.pre_restart, world.w.cond);	// pulled onto the spike at (8,-7.8)
 			Assert.False(trintakle.w.is_alive);
@@ -96,7 +113,26 @@ public class playing_tests
 			Assert.Contains("coin snd 3", said);
 			Assert.Equal(3, world.w.coinsn);
 			Assert.Equal(3, coin_place.w.ac_cnt);
+			Assert.Contains("Level_102 loading", pick(game, "240 844"));	// a trampoline under the creature
+			Assert.Contains("batut j vel", game.does(fall_out + "\nwait 0.6"));
+			Assert.True(trintakle.w.is_alive && trintakle.w.transform.position.y > -8);	// thrown up, not out
+			Assert.Contains("Level_103 loading", pick(game, "408 844"));	// a portal under the creature, its pair at (16,-14.5)
+			string cut = hook_first + "\ndown 250 190\nmove 300 190\nmove 350 190\nmove 390 190\nup 390 190";	// a swipe across the tentacle
+			Assert.Contains("tlprt loop break: 1", game.does(cut + "\nwait 2"));
+			Assert.Equal(16, trintakle.w.transform.position.x, 1);
+			Assert.Contains("tlprt loop increase: 4", game.does("wait 8"));	// it falls back into the portal it came out of, and so on
+			Assert.True(!trintakle.w.is_alive && world.w.cond == world_cond.pre_restart);	// the fourth pass kills
+			game.does("wait 3");
+			Assert.Contains("Level_104 loading", pick(game, "575 844"));	// electricity left of the first wall
+			game.does(hook_first + "\ndown 320 144\nmove 280 160\nmove 220 190\nmove 150 205\nwait 0.6");
+			Assert.True(!trintakle.w.is_alive && sounds.sss_by_snd(snd.sdead_by_elcity).isPlaying);
+			game.does("wait 3");
+			Assert.Contains("room_0/Level_002 loading", pick(game, "72 710"));	// a clock right of it
+			game.does(hook_first + "\ndown 320 144\nmove 400 140\nmove 480 150\nmove 600 120\nwait 1");
+			Assert.True(!trintakle.w.is_alive && sounds.sss_by_snd(snd.sdead_by_clock).isPlaying);
+			game.does("wait 3");
 		}
+		finally { world.is_cheat_levelopen = false; }	// a static: the next process starts without the open-levels mode
 	}
 
 	[Fact]
