@@ -2,7 +2,7 @@ using UnityEngine;
 using Xunit;
 
 // Playing: the first free level (Levels/room_1/Level_101: walls in a zigzag, three candies, a spike, the finish at the top)
-// driven from the start menu with the person's touches; the other free levels picked from the level select in the open-levels mode. Screen points: level (x, y) is (320+32(x-10), 480+32y) while the camera is at its start.
+// driven from the start menu with the person's touches; the other free levels picked from the level select in the open-levels mode. Screen points: level (x, y) is (320+32(x-10), 480+32y) while the camera is at its start. The full version is bought through the upsell (full).
 public class playing_tests
 {
 	// Start menu, first Play, the intro clip skipped with Escape; the level's helper file plays first.
@@ -37,6 +37,13 @@ public class playing_tests
 		if (said == null) said = game.does(to_helper);
 		for (int i = 0; i < 300 && !said.Contains("Levels/room_1/Level_101 loading"); i++) said += game.does("wait 0.1");
 		return said;
+	}
+	// The full version bought as a person buys it (the test's own billing set paid), then Play, the first room, its first level, the intro clip skipped.
+	static string full(run game)
+	{
+		game.does("wait 1\ntap 320 480\nwait 4");
+		Device.set_paid_for_test(true);
+		return game.does("tap 320 682\nwait 1\ntap 120 890\nwait 1\nanswer ok\ntap 320 637\nwait 2\ntap 320 500\nwait 2\ntap 72 844\nwait 1\nkey Escape\nwait 0.1");
 	}
 	// Pause, levels, a level of the free room picked at a screen point; its helper, if any, ended with Escape; the objects grown in.
 	static string pick(run game, string at)
@@ -136,7 +143,7 @@ public class playing_tests
 	}
 
 	[Fact]
-	public void finish_shows_results_keeps_progress_and_next_opens_the_next_level()
+	public void finish_shows_results_keeps_progress_and_its_buttons_act()
 	{
 		using (run game = fresh())
 		{
@@ -154,10 +161,26 @@ public class playing_tests
 			Assert.True(info_room.lv_info(-1, 0).is_completed && info_room.lv_info(-1, 0).star_cnt == 3 && info_room.lv_info(-1, 1).is_opened);
 			Assert.False(info_room.lv_info(-1, 2).is_opened);
 		}
+		using (run game = fresh())
+		try
+		{
+			to_level(game, full(game));
+			string said = game.does("wait 2\n" + to_finish + "\nwait 5\nscreen");
+			Assert.Contains("button mf_skip active at (390, 89)", said);
+			Assert.Contains("Level_101h loading...  helper", game.does("tap 108 89\nwait 1"));	// replay: its helper first
+			to_level(game, game.does("key Escape"));
+			said = game.does("wait 2\n" + to_finish + "\nwait 5\ntap 249 89\nwait 1\nscreen");	// levels
+			Assert.Contains("button mf_level active at (240, 844)", said);
+			to_level(game, game.does("tap 72 844\nwait 1\nkey Escape"));
+			said = game.does("wait 2\n" + to_finish + "\nwait 5\ntap 531 89\nwait 2\ndown 500 480\nmove 400 480\nmove 200 480\nup 200 480\nwait 2\nscreen");
+			Assert.Contains("label \"Chocolate\"", said);	// rooms, then a swipe to the next room: its candies count
+			Assert.Contains("label \"3 / 54\"", said);
+		}
+		finally { world.is_freemium = true; }
 	}
 
 	[Fact]
-	public void pause_menu_stops_time_and_restart_acts()
+	public void pause_menu_stops_time_and_restart_and_skip_act()
 	{
 		using (run game = fresh())
 		{
@@ -176,6 +199,15 @@ public class playing_tests
 			said = game.does("key Escape\nwait 0.3\ntap 320 128\nwait 1");
 			Assert.Contains("Levels/room_1/Level_101h loading...  helper", said);
 		}
+		using (run game = fresh())
+		try
+		{
+			to_level(game, full(game));
+			Assert.Contains("button mf_skip active at (390, 128)", game.does("wait 2\ntap 60 902\nscreen"));
+			Assert.Contains("Levels/room_1/Level_102h loading", game.does("tap 390 128\nwait 1"));
+			Assert.True(info_room.lv_info(0, 0).is_completed && info_room.lv_info(0, 1).is_opened);
+		}
+		finally { world.is_freemium = true; }
 	}
 
 	[Fact]
@@ -218,18 +250,32 @@ public class playing_tests
 	public void achievements_count_on_amazon_only_and_options_open_them()
 	{
 		using (run game = fresh("com.example.jelly.amzn"))
+		try
 		{
-			to_level(game);
+			to_level(game, game.does(open_levels));
 			string said = game.does("wait 2\n" + fall_out);
 			Assert.Contains("GameCircle: achievement looser at 2%", said);
 			Assert.Equal(1, PlayerPrefs.GetInt("ache_Looser_cnt"));
-			said = game.does("wait 1\n" + to_finish);
+			pick(game, "575 844");	// Level_104: onto the electricity, then a hop: a tentacle pulled into the air and let go
+			said = game.does(hook_first + "\ndown 320 144\nmove 280 160\nmove 220 190\nmove 150 205\nwait 3.6");
+			Assert.Contains("GameCircle: achievement electroshockfan at 2%", said);
+			PlayerPrefs.SetInt("ache_Good_Jelly_drifter_cnt", 49);	// 49 hops before: this one reaches the threshold
+			said = game.does(hook_first + "\ndown 330 128\nmove 400 128\nmove 460 110\nmove 500 100\nwait 0.6\nup 500 100\nwait 1");
+			Assert.Contains("GameCircle: achievement goodjellydrifter at 100%", said);
+			Assert.Contains("GameCircle: achievement excellentjellydrifter at 1%", said);
+			Assert.Equal(1, PlayerPrefs.GetInt("ache_Good_Jelly_drifter"));
+			for (int l = 1; l < 20; l++) { info_room.lv_info(0, l).is_completed = true; info_room.lv_info(0, l).star_cnt = 3; }	// as if the rest were done
+			pick(game, "72 844");
+			said = game.does(to_finish);
 			Assert.Contains("GameCircle: score " + info_room.score_inroom(0) + " on grnjlcakesamzn", said);
+			Assert.Contains("GameCircle: achievement goodjelly at 100%", said);	// 50 stars or more
+			Assert.Contains("GameCircle: achievement cakeslevels at 100%", said);	// the room done
 			player.start(game.dir);
 			said = game.does("wait 1\ntap 320 480\nwait 4\ntap 320 513\nwait 1\ntap 320 556\nwait 1\ntap 320 485\nwait 1");
 			Assert.Contains("GameCircle achievements:\n  looser 2%", said);
 			Assert.Contains("GameCircle leaderboards:\n  grnjlcakesamzn", said);
 		}
+		finally { world.is_cheat_levelopen = false; }
 		using (run game = fresh("com.example.jelly.free"))
 		{
 			to_level(game);
