@@ -67,7 +67,7 @@ public static class scenes
 		prefabs.register();
 	}
 
-	// What is on screen: each button with its label and state, and each label, at its screen point (origin bottom left).
+	// What is on screen: each button with its label and state, each label, each level object, at its screen point (origin bottom left).
 	public static void print_screen()
 	{
 		Camera cam = control.cam != null ? control.cam : Camera.main;
@@ -77,7 +77,7 @@ public static class scenes
 			if (!g || !g.activeInHierarchy) continue;
 			Camera c = g.layer == 8 && room_select.w ? room_select.w.galcam.camera : cam;	// the rooms' own camera sees layer 8
 			Vector3 p = c != null ? c.WorldToScreenPoint(g.transform.position) : g.transform.position;
-			if (Environment.GetEnvironmentVariable("SCREEN_ALL") == null && (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height)) continue;
+			if (p.x < 0 || p.y < 0 || p.x > Screen.width || p.y > Screen.height) continue;
 			string at = " at (" + (int)p.x + ", " + (int)p.y + ")";
 			gbutton b = g.GetComponent<gbutton>();
 			mlabel l = g.GetComponent<mlabel>();
@@ -92,7 +92,7 @@ public static class scenes
 				entity e = o as entity;
 				if (!e) continue;
 				Vector3 p = camcontrol.gcam.WorldToScreenPoint(e.transform.position);
-				Console.WriteLine("  " + e.tp + " at (" + (int)p.x + ", " + (int)p.y + ")" + (e.transform.localScale.x == 0 ? " hidden" : ""));
+				if (p.x >= 0 && p.y >= 0 && p.x <= Screen.width && p.y <= Screen.height) Console.WriteLine("  " + e.tp + " at (" + (int)p.x + ", " + (int)p.y + ")" + (e.transform.localScale.x == 0 ? " hidden" : ""));
 			}
 	}
 }
