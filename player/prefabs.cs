@@ -25,13 +25,7 @@ public static class prefabs
 		return g;
 	}
 
-	static GameObject obj(string name, Transform parent, Vector3 local)
-	{
-		GameObject g = new GameObject(name);
-		g.transform.parent = parent;
-		g.transform.localPosition = local;
-		return g;
-	}
+	static GameObject obj(string name, Transform parent, Vector3 local) { return scenes.make(name, parent, local); }
 
 	// A sprite as the editor keeps it: one frame set (cell size csz pixels, ssz cells) on the texture tex/<tex>, 32 px a unit at scale s.
 	static atlas atl(string name, Transform parent, Vector3 local, string tex, Vector2 csz, Vector2 ssz, float s)

@@ -13,7 +13,7 @@ public static class scenes
 	// The engine's send-message call that native plugins reach (kept referenced for the native side).
 	static send_message native_send = (obj, method, msg) => { GameObject g = GameObject.Find(obj); if (g) g.SendMessage(method, msg); };
 
-	static GameObject make(string name, Transform parent, Vector3 local)
+	internal static GameObject make(string name, Transform parent, Vector3 local)
 	{
 		GameObject g = new GameObject(name);
 		g.transform.parent = parent;

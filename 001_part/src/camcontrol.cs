@@ -94,9 +94,7 @@ public class camcontrol
 	// точка экрана в точку мира через камеру уровня
 	public static Vector2 mpconvert(Vector2 mpcl) {
 		init();
-		float scl=Screen.height/2f/gcam.orthographicSize;
-		Vector3 cpos=gcam.transform.position;
-		return new Vector2((mpcl.x-Screen.width*0.5f)/scl+cpos.x,(mpcl.y-Screen.height*0.5f)/scl+cpos.y);
+		return control.curpos2scrpos(mpcl);
 	}
 	
 	// fc: 1 - наехать на существо; kind: 1 шипы/часы, 2 электричество

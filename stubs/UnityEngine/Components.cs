@@ -129,11 +129,6 @@ namespace UnityEngine
 		public Color backgroundColor;
 		public int cullingMask = -1;
 		// Orthographic projection: the screen's height spans twice orthographicSize around the camera.
-		public Vector3 ScreenToWorldPoint(Vector3 p)
-		{
-			float u = 2f * orthographicSize / Screen.height;
-			return transform.position + transform.rotation * new Vector3((p.x - Screen.width / 2f) * u, (p.y - Screen.height / 2f) * u, p.z);
-		}
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			float u = 2f * orthographicSize / Screen.height;

@@ -227,8 +227,7 @@ namespace UnityEngine
 				if (p.Key is Component) copy_fields((Component)p.Key, (Component)p.Value, map);
 			List<MonoBehaviour> fresh = new List<MonoBehaviour>();
 			foreach (Object o in map.Values) if (o is MonoBehaviour) fresh.Add((MonoBehaviour)o);
-			foreach (MonoBehaviour b in fresh) behaviours.Add(b);
-			foreach (MonoBehaviour b in fresh) if (b.gameObject.activeInHierarchy) call(b, "Awake", null, false);
+			wake(fresh);
 			return original is GameObject ? copy : map[original];
 		}
 		static GameObject clone_tree(GameObject src, Transform parent, Dictionary<Object, Object> map)
@@ -330,6 +329,11 @@ namespace UnityEngine
 				objects.Add(g);
 				foreach (Component c in g.components) if (c is MonoBehaviour) fresh.Add((MonoBehaviour)c);
 			}
+			wake(fresh);
+		}
+		// New scripts join the frame loop, then each gets Awake, in order.
+		static void wake(List<MonoBehaviour> fresh)
+		{
 			behaviours.AddRange(fresh);
 			foreach (MonoBehaviour b in fresh) if (!b.destroyed && b.gameObject.activeInHierarchy) call(b, "Awake", null, false);
 		}
