@@ -116,7 +116,7 @@ namespace UnityEngine
 	{
 		public string text = "";
 		public Font font;
-		public float characterSize = 1, offsetZ;
+		public float characterSize = 1;
 		public TextAnchor anchor;
 		public Color color = Color.white;
 	}
@@ -125,8 +125,7 @@ namespace UnityEngine
 	{
 		public static Camera main { get { foreach (GameObject g in Host.objects) if (g.tag == "MainCamera" && g.activeInHierarchy) return g.GetComponent<Camera>(); return null; } }
 		public bool orthographic = true;
-		public float orthographicSize = 5, fieldOfView = 60, nearClipPlane = 0.3f, farClipPlane = 1000, depth, aspect = (float)Screen.width / Screen.height;
-		public Color backgroundColor;
+		public float orthographicSize = 5, depth;
 		public int cullingMask = -1;
 		// Orthographic projection: the screen's height spans twice orthographicSize around the camera.
 		public Vector3 WorldToScreenPoint(Vector3 p)
@@ -153,8 +152,8 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		public float volume = 1, pitch = 1, time;
-		public bool loop, mute, playOnAwake = true, isPlaying;
+		public float volume = 1, time;
+		public bool loop, playOnAwake = true, isPlaying;
 		public void Play() { isPlaying = true; }
 		public void Play(ulong delay) { isPlaying = true; }
 		public void Stop() { isPlaying = false; }
@@ -164,11 +163,11 @@ namespace UnityEngine
 	public class Collider : Component { public bool isTrigger, enabled = true; }
 	public class BoxCollider : Collider { public Vector3 center, size = Vector3.one; }
 
-	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeAll = 126 }
+	public enum RigidbodyConstraints { None = 0, FreezePositionZ = 8 }
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1, drag, angularDrag = 0.05f;
+		public float mass = 1, drag;
 		public bool isKinematic, useGravity = true, freezeRotation;
 		public RigidbodyConstraints constraints;
 		Vector3 force;
@@ -187,18 +186,17 @@ namespace UnityEngine
 	}
 
 	public enum ConfigurableJointMotion { Locked, Limited, Free }
-	public struct SoftJointLimit { public float limit, spring, damper, bounciness; }
+	public struct SoftJointLimit { public float limit; }
 	public class Joint : Component
 	{
 		public Rigidbody connectedBody;
-		public Vector3 anchor, axis = Vector3.right, connectedAnchor;
-		public float breakForce = Mathf.Infinity, breakTorque = Mathf.Infinity;
+		public Vector3 anchor, axis = Vector3.right;
 	}
-	public class HingeJoint : Joint { public bool useSpring, useLimits, useMotor; }
+	public class HingeJoint : Joint { }
 	public class ConfigurableJoint : Joint
 	{
-		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularXMotion, angularYMotion, angularZMotion;
-		public SoftJointLimit linearLimit, lowAngularXLimit, highAngularXLimit, angularYLimit, angularZLimit;
+		public ConfigurableJointMotion xMotion, yMotion, zMotion, angularYMotion, angularZMotion;
+		public SoftJointLimit linearLimit;
 	}
 
 	public static class Gizmos
