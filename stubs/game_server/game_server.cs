@@ -1,5 +1,6 @@
 // Stand-in for the game's server that SocialFacade (and PluginMessageReciever's time query) post to: a plain HTTP server
-// on 127.0.0.1 at a free port, started by a test. It keeps what it is sent (users, push messages, saves, sessions,
+// on 127.0.0.1, started by a test at a free port or by its own start (`dotnet run --project stubs/game_server`) at
+// GAME_SERVER (http://127.0.0.1:8080), printing each service it is sent with its form. It keeps what it is sent (users, push messages, saves, sessions,
 // achievements, bills, statistics, messages, statuses, purchase info) and answers each service in the form that the
 // facade's parsers read (JSON with string values, a new user's id as text, a save's bytes, the time as text).
 using System;
@@ -17,7 +18,7 @@ using System.Web;
 
 public class game_server : IDisposable
 {
-	public readonly string address = "http://127.0.0.1:" + free_port();
+	public readonly string address;
 	HttpListener listener = new HttpListener();
 	public List<KeyValuePair<string, NameValueCollection>> sent = new List<KeyValuePair<string, NameValueCollection>>();	// each service posted to, with its form
 	public List<Dictionary<string, string>> users = new List<Dictionary<string, string>>();
@@ -29,9 +30,19 @@ public class game_server : IDisposable
 
 	public static int free_port() { TcpListener t = new TcpListener(IPAddress.Loopback, 0); t.Start(); int p = ((IPEndPoint)t.LocalEndpoint).Port; t.Stop(); return p; }
 
-	public game_server()
+	public static void Main()
 	{
-		listener.Prefixes.Add(address + "/");
+		using (game_server server = new game_server(Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:8080"))
+		{
+			Console.WriteLine("game server at " + server.address);
+			Thread.Sleep(Timeout.Infinite);
+		}
+	}
+
+	public game_server(string address = null)
+	{
+		this.address = (address ?? "http://127.0.0.1:" + free_port()).TrimEnd('/');
+		listener.Prefixes.Add(this.address + "/");
 		listener.Start();
 		new Thread(() =>
 		{
@@ -96,6 +107,7 @@ public class game_server : IDisposable
 		NameValueCollection f = form(r, out file);
 		string service = r.Url.AbsolutePath;
 		sent.Add(new KeyValuePair<string, NameValueCollection>(service, f));
+		Console.WriteLine(service + " " + string.Join("&", Array.ConvertAll(f.AllKeys, k => k + "=" + f[k])));
 		string ok = "ok", uid = f["uid"];
 		Dictionary<string, string> u = user("id", uid) ?? user("fbid", f["fbid"]) ?? user("vkid", f["vkid"]);
 		List<object> found = new List<object>();
