@@ -26,7 +26,8 @@ public class menus_tests
 	}
 
 	// A touch away from the buttons does nothing; Unlock opens the upsell (Escape closes it); share reacts;
-	// the very first Play starts the first free level, the next start's Play opens the room select.
+	// the very first Play starts the first free level, the next start's Play opens the room select: the first room is
+	// locked (a tap does nothing), the free room left of it is open and holds the six free levels.
 	[Fact]
 	public void start_menu_buttons_act()
 	{
@@ -44,7 +45,14 @@ public class menus_tests
 			player.start(game.dir);
 			said = game.does(to_menu + "tap 320 597\nwait 2\nscreen");
 			Assert.DoesNotContain("play free start", said);
+			Assert.Contains("label \"Cakes\"", said);
+			said = game.does("tap 320 500\nwait 2\nscreen\ntap 60 480\nwait 2\nscreen");
 			Assert.Contains("button mf_selroom_back active", said);
+			Assert.DoesNotContain("to ghost", said);
+			Assert.Contains("label \"Porridge\"", said);
+			said = game.does("tap 320 500\nwait 3\nscreen");
+			Assert.Equal(6, Regex.Matches(said, "button mf_level").Count);
+			Assert.Contains("button mf_level active at (72, 844)", said);
 		}
 	}
 
@@ -108,7 +116,7 @@ public class menus_tests
 			game.does(to_menu);
 			info_room.lv_info(-1, world.max_freelevel - 1).is_completed = true;
 			string said = game.does("tap 320 597\nwait 2\nscreen\ntap 575 710\nwait 1\nscreen");
-			Assert.Contains("button mf_level active at (72, 844)", said);
+			Assert.Contains("button mf_level active at (72, 710)", said);	// its fifth level first
 			Assert.Contains("button mf_level inactive at (575, 710)", said);
 			Assert.DoesNotContain("loading", said);
 			said = game.does("tap 124 96\nwait 2\nscreen");

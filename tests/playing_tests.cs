@@ -236,13 +236,14 @@ public class playing_tests
 			to_level(game);
 			world.w.level = world.max_freelevel - 1;	// as if this were the sixth free level
 			// the review dialog first: its rate button opens the store, and Next is back in its place
-			string said = game.does("wait 2\n" + to_finish + "\nwait 1\ntap 320 656\nwait 1\ntap 320 89\nwait 5\ntap 320 89\nwait 1\nscreen");
+			string said = game.does("wait 2\n" + to_finish + "\nwait 1\ntap 320 656\nwait 1\ntap 320 89\nwait 5\ntap 320 89\nwait 2\nscreen");
 			Assert.Contains("OpenURL: market://details?id=com.example.jelly.free", said);
 			Assert.Contains("start clip_final", said);
 			Assert.Contains("finish clip_final", said);
-			Assert.Contains("room: 1", said);	// the room select moved the next room in and opened it
-			Assert.Contains("button mf_selectroom active", said);
-			Assert.Equal(1, world.w.room);
+			Assert.Contains("room: 0", said);	// the room select moved the first room in and opened it at its fifth level
+			Assert.Contains("button mf_level active at (72, 710)", said);
+			Assert.DoesNotContain("at (72, 844)", said);
+			Assert.Equal(0, world.w.room);
 		}
 	}
 

@@ -105,6 +105,7 @@ public class menus : MonoBehaviour
 					print("play free start");
 					PlayerPrefs.SetInt("is_freefirststart", 1);
 					world.w.room = -1;
+					world.w.room_cselected = -1;
 					menus.cmf_level(0);
 				}
 				else

@@ -279,6 +279,7 @@ public class nfc_startmenu : MonoBehaviour
 				SocialFacade.SendPurchaseInfo(PluginMessageReciever.getBundleName(), world.l_str, (is_alreadypaid == false)?"buy":"restore", null);
 				if (is_silent_purchase == false) dialog.showAlert("dlg_purok_capt", "dlg_purok_text", "bt_ok");
 				world.is_freemium = false;
+				world.is_freem_st = false;
 				string s = world.id_string();
 				string s1 = logic.crypt_md5(s);
 				PlayerPrefs.SetInt("full_purchased", 1);

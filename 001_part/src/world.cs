@@ -250,6 +250,7 @@ public class world : MonoBehaviour
 		
 		// покупка, сделанная на этом устройстве
 		if(PlayerPrefs.GetInt("full_purchased")==1 && PlayerPrefs.GetString("full_purchase_devId")==logic.crypt_md5(id_string())) is_freemium=false;
+		is_freem_st=is_freemium;	// the free room leads the room select while the game is free
 		
 		make_localization();
 
