@@ -52,6 +52,18 @@ public class playing_tests
 		return said + game.does((said.Contains("h loading") ? "key Escape\n" : "") + "wait 5");
 	}
 
+	// Drags from the creature to each hold in turn (level points), where they show on screen, as a person would.
+	static string climb(run game, params float[] holds)
+	{
+		string said = "";
+		for (int i = 0; i < holds.Length; i += 2)
+		{
+			Vector3 c = camcontrol.gcam.WorldToScreenPoint(trintakle.w.transform.position), h = camcontrol.gcam.WorldToScreenPoint(new Vector3(holds[i], holds[i + 1], 0));
+			said += game.does(string.Format(System.Globalization.CultureInfo.InvariantCulture, "down {0} {1}\nmove {2} {3}\nmove {4} {5}\nwait 0.6\nup {4} {5}\nwait 1", c.x, c.y, (c.x + h.x) / 2, (c.y + h.y) / 2, h.x, h.y));
+		}
+		return said;
+	}
+
 	[Fact]
 	public void level_loads_with_camera_grows_in_and_shows_its_number()
 	{
@@ -148,8 +160,10 @@ public class playing_tests
 		using (run game = fresh())
 		{
 			to_level(game);
-			string said = game.does("wait 2\n" + to_finish + "\ntap 600 900\nwait 5\nscreen");	// a touch off the plate changes nothing
+			string said = game.does("wait 2\n" + to_finish + "\nwait 1\ntap 600 150\nwait 0.5\nscreen");	// a touch off the plate changes nothing
 			Assert.Contains("finish take", said);
+			Assert.Contains("button mf_afterlevel_immed", said);
+			said = game.does("tap 480 600\nwait 0.5\nscreen");	// one on the plate counts the rows up at once
 			Assert.Contains("label \"3000\"", said);
 			Assert.Contains("label \"Total\"", said);
 			Assert.Contains("label \"" + world.w.pts_04 + "\"", said);
@@ -232,12 +246,17 @@ public class playing_tests
 	public void last_free_level_leads_to_the_room_select_with_the_final_clip()
 	{
 		using (run game = fresh())
+		try
 		{
-			to_level(game);
-			world.w.level = world.max_freelevel - 1;	// as if this were the sixth free level
+			to_level(game, game.does(open_levels));
+			Assert.Contains("Levels/room_0/Level_003 loading", pick(game, "240 710"));	// the sixth free level, taller than a screen
+			string said = climb(game, 10, -8, 14, -5, 10, -2, 14, 1, 10, 4, 14, 7, 10, 10, 14, 13, 10, 16, 14, 19, 10, 22, 12, 23);
+			Assert.Contains("finish take", said);
 			// the review dialog first: its rate button opens the store, and Next is back in its place
-			string said = game.does("wait 2\n" + to_finish + "\nwait 1\ntap 320 656\nwait 1\ntap 320 89\nwait 5\ntap 320 89\nwait 2\nscreen");
+			said += game.does("wait 1\ntap 320 656\nwait 1\nscreen");
 			Assert.Contains("OpenURL: market://details?id=com.example.jelly.free", said);
+			Assert.Contains("button mf_afterlevel_immed active at (320, 89)", said);
+			said += game.does("tap 320 89\nwait 5\ntap 320 89\nwait 2\nscreen");
 			Assert.Contains("start clip_final", said);
 			Assert.Contains("finish clip_final", said);
 			Assert.Contains("room: 0", said);	// the room select moved the first room in and opened it at its fifth level
@@ -245,6 +264,7 @@ public class playing_tests
 			Assert.DoesNotContain("at (72, 844)", said);
 			Assert.Equal(0, world.w.room);
 		}
+		finally { world.is_cheat_levelopen = false; }
 	}
 
 	[Fact]

@@ -100,7 +100,9 @@ public class services_tests
 			string said = game.does("tap 320 480\nwait 4\npause\nresume\nwait 1");
 			Assert.Contains("from darkness", said);
 			Assert.Contains("Show xpromo LandingPage", said);
-			Assert.Contains("stop landing.", game.does("tap 320 480\nwait 1"));
+			said = game.does("tap 320 513\nwait 1\nscreen");	// the tap that closes it presses nothing under it
+			Assert.Contains("stop landing.", said);
+			Assert.Contains("button mf_options", said);
 
 			info_room.lv_info(-1, world.max_freelevel - 1).is_completed = true;	// as if the six free levels were played
 			said = game.does("tap 320 597\nwait 3\ntap 72 576\nwait 1\ntap 520 890\nwait 1");

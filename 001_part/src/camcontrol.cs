@@ -31,9 +31,13 @@ public class camcontrol
 		control.w.mcam.parent = go.transform;
 	}
 	
-	// уровень убран: область в один экран, фокус снят; камера остаётся, меню ставит свою камеру само
+	// уровень убран: область в один экран, фокус снят; камера в нуле (точки касания от центра экрана),
+	// камера меню остается на месте: замороженные кнопки вернутся туда же
 	public static void clean() {
 		init();
+		Vector3 m=control.w.mcam.position;
+		gcam.transform.position=new Vector3(0,0,gcam.transform.position.z);
+		control.w.mcam.position=m;
 		ar_l=0; ar_r=brs1.x*2; ar_b=-brs1.y; ar_t=brs1.y;
 		ar1=new Vector4(ar_l,ar_b,ar_r,ar_t);
 		is_ret_x=true; is_ret_y=true;
@@ -81,7 +85,7 @@ public class camcontrol
 			r_cscl=c_cscl*(1+(cam_focus_scl-1)*k);
 			cp=Vector2.Lerp(cam_focus_p0,cam_focus_p1,k);
 		}
-		else if(trintakle.w && trintakle.w.is_alive) {	// следим за существом
+		else if(world.w.cond!=world_cond.statik && trintakle.w && trintakle.w.is_alive) {	// следим за существом, пока уровень не убран
 			Vector2 tp=in_area(trintakle.w.transform.position);
 			if(!is_ret_x && tp.x<cp.x) tp.x=cp.x;
 			if(!is_ret_y && tp.y<cp.y) tp.y=cp.y;

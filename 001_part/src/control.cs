@@ -135,7 +135,7 @@ public class control : MonoBehaviour
 		// frame.
 		if(show_landingpage.touch_behaviour()) {
 		}
-		
+		else
 		if(gbutton.touch_behaviour()) {
 		}// кнопки пользовательского интерфейса
 		else

@@ -65,6 +65,7 @@ public class level_select : MonoBehaviour
 	}
 	
 	public virtual void Update() {
+		if(!is_show) return;	// закрыт в этом кадре: камера уже у уровня
 		float dt = Time.deltaTime;
 		sh_x += (sh_gx-sh_x)*Mathf.Min(1,dt*12);
 		apply_shift();
