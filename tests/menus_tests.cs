@@ -148,9 +148,9 @@ public class menus_tests
 				Assert.Equal(6, Regex.Matches(said, "button mf_level").Count);
 				Assert.Single(Regex.Matches(said, "button mf_level active"));
 				world.is_cheat_levelopen = true;
-				said = game.does("tap 72 844\nwait 1\nkey Escape\nwait 2\ntap 60 902\nwait 1\ntap 531 128\nwait 2\nscreen\ntap 408 844\nwait 1");
+				said = game.does("tap 72 844\nwait 1\nkey Escape\nwait 2\ntap 60 902\nwait 1\ntap 531 128\nwait 2\nscreen\ntap 575 844\nwait 1");
 				Assert.Equal(6, Regex.Matches(said, "button mf_level active").Count);
-				Assert.Contains("Level_103h loading", said);
+				Assert.Contains("Level_104h loading", said);
 			}
 			finally { world.is_cheat_levelopen = false; }
 		}

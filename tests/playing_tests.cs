@@ -219,7 +219,7 @@ public class playing_tests
 			Assert.Contains("Levels/room_1/Level_101h loading...  helper", said);
 			Assert.True(world.w.is_helpmode && help_sym.is_exist);
 			said = to_level(game, said);
-			Assert.Contains("finish helper", said);
+			Assert.Contains("finish take", said.Remove(said.IndexOf("finish helper")));	// the demonstration's creature reaches the finish
 			Assert.False(world.w.is_helpmode || help_sym.is_exist);
 			said = game.does("wait 2\ntap 60 902\ntap 320 128\nwait 0.5\nkey Escape\nwait 1.5");
 			Assert.Contains("load helper", said);	// restart brings the helper back; Escape in it ends it at once

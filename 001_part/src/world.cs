@@ -1035,9 +1035,9 @@ public enum lang{en=0,ru,fr,it,de,es,ja,zh,ko,pt_PT,pt_BR}
 [Serializable]
 public enum world_cond{statik=0,pre_play,play,pre_restart,pre_final}
 
-// Objects are sorted by type after a level loads (entity.en_sort).
+// Objects are sorted by type after a level loads (entity.en_sort): the creature first, the object 0 of the helper scripts (help_sym.sym_by_level).
 [Serializable]
-public enum w_type{wall=0,wall_circle,wall_circle_h,block,spike,elcity,coin,finish,teleport,batut,character,trash_bad,trash_good}
+public enum w_type{character=0,wall,wall_circle,wall_circle_h,block,spike,elcity,coin,finish,teleport,batut,trash_bad,trash_good}
 
 [Serializable]
 public enum menu_funcs{
