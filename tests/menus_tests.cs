@@ -121,6 +121,7 @@ public class menus_tests
 			Assert.DoesNotContain("loading", said);
 			said = game.does("tap 124 96\nwait 2\nscreen");
 			Assert.Contains("label \"Cakes\"", said);
+			Assert.Equal(2 * 0.64f, ((galaxy_can)room_select.w.galaxys[1]).lb_name.lb_mesh.characterSize);	// the names at the size asked
 			said = game.does("down 500 480\nmove 400 480\nmove 200 480\nup 200 480\nwait 2\nscreen");
 			Assert.Contains("label \"Chocolate\"", said);
 			Assert.Contains("room: 1", said);

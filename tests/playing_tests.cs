@@ -1,3 +1,6 @@
+using System.Diagnostics;
+using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -69,8 +72,11 @@ public class playing_tests
 	{
 		using (run game = fresh())
 		{
-			to_level(game);
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");	// a device whose numbers take a comma: the level's dots still read as dots
+			try { to_level(game); } finally { CultureInfo.CurrentCulture = culture; }
 			string said = game.does("tap 320 128\nscreen");	// a touch while the objects grow in: nothing moves
+			Assert.Contains("spike at (256, 230)", said);
 			Assert.Equal(world_cond.pre_play, world.w.cond);
 			Assert.Contains("finish at (384, 832) hidden", said);
 			Assert.Contains("character at (320, 128)\n", said);
@@ -82,6 +88,16 @@ public class playing_tests
 			Assert.Contains("finish at (384, 832)\n", said);
 			Assert.Equal("0 - 1", level_num.w.lv_l.stext);
 		}
+		using (run game = fresh())
+		try
+		{
+			files.is_use_ftp = true;	// the levels from the level server, here unreachable: the helper, then the level, then the menus back
+			string said = game.does(to_helper);
+			for (Stopwatch t = Stopwatch.StartNew(); !said.Contains("ERROR: http://store.levels.example/trintakles/levels/Level_101.xml") && t.ElapsedMilliseconds < 30000; Thread.Sleep(10)) said += game.does("wait 0.1");	// requests take real time
+			Assert.Contains("ERROR: http://store.levels.example/trintakles/levels/Level_101h.xml", said);
+			Assert.False(menus.all_off);
+		}
+		finally { files.is_use_ftp = menus.all_off = false; }
 	}
 
 	[Fact]
@@ -132,6 +148,8 @@ public class playing_tests
 			Assert.Contains("coin snd 3", said);
 			Assert.Equal(3, world.w.coinsn);
 			Assert.Equal(3, coin_place.w.ac_cnt);
+			Vector2 slot = coin_place.w.al_coins[2].transform.position - coin_place.w.transform.position;	// where a candy flies to: the slot, from the view's corner
+			Assert.Equal(slot + new Vector2(10, 15 / world.xscl), coin_place.place4(2) - (Vector2)camcontrol.gcam.transform.position);
 			Assert.Contains("Level_102 loading", pick(game, "240 844"));	// a trampoline under the creature
 			Assert.Contains("batut j vel", game.does(fall_out + "\nwait 0.6"));
 			Assert.True(trintakle.w.is_alive && trintakle.w.transform.position.y > -8);	// thrown up, not out
@@ -143,6 +161,7 @@ public class playing_tests
 			Assert.True(!trintakle.w.is_alive && world.w.cond == world_cond.pre_restart);	// the fourth pass kills
 			game.does("wait 3");
 			Assert.Contains("Level_104 loading", pick(game, "575 844"));	// electricity left of the first wall
+			Assert.Equal(1, System.Linq.Enumerable.First(System.Linq.Enumerable.OfType<elcity>(entity.objs)).transform.position.z);	// behind the creature
 			game.does(hook_first + "\ndown 320 144\nmove 280 160\nmove 220 190\nmove 150 205\nwait 0.6");
 			Assert.True(!trintakle.w.is_alive && sounds.sss_by_snd(snd.sdead_by_elcity).isPlaying);
 			game.does("wait 3");
@@ -174,6 +193,7 @@ public class playing_tests
 			player.start(game.dir);
 			Assert.True(info_room.lv_info(-1, 0).is_completed && info_room.lv_info(-1, 0).star_cnt == 3 && info_room.lv_info(-1, 1).is_opened);
 			Assert.False(info_room.lv_info(-1, 2).is_opened);
+			Assert.True(info_room.lv_info(-1, 0).l_time > 0);	// its time kept
 		}
 		using (run game = fresh())
 		try
@@ -250,8 +270,10 @@ public class playing_tests
 		{
 			to_level(game, game.does(open_levels));
 			Assert.Contains("Levels/room_0/Level_003 loading", pick(game, "240 710"));	// the sixth free level, taller than a screen
+			info_room.lv_info(-1, 5).l_score = 99999;	// as if played before, better
 			string said = climb(game, 10, -8, 14, -5, 10, -2, 14, 1, 10, 4, 14, 7, 10, 10, 14, 13, 10, 16, 14, 19, 10, 22, 12, 23);
 			Assert.Contains("finish take", said);
+			Assert.False(world.w.is_bestscore);
 			// the review dialog first: its rate button opens the store, and Next is back in its place
 			said += game.does("wait 1\ntap 320 656\nwait 1\nscreen");
 			Assert.Contains("OpenURL: market://details?id=com.example.jelly.free", said);
@@ -291,6 +313,8 @@ public class playing_tests
 			Assert.Contains("GameCircle: score " + info_room.score_inroom(0) + " on grnjlcakesamzn", said);
 			Assert.Contains("GameCircle: achievement goodjelly at 100%", said);	// 50 stars or more
 			Assert.Contains("GameCircle: achievement cakeslevels at 100%", said);	// the room done
+			acheivement.leaderboard_result(1, 5);
+			Assert.Contains("GameCircle: score 5 on grnjlchocolateamzn", game.printed);	// the second room's board
 			player.start(game.dir);
 			said = game.does("wait 1\ntap 320 480\nwait 4\ntap 320 513\nwait 1\ntap 320 556\nwait 1\ntap 320 485\nwait 1");
 			Assert.Contains("GameCircle achievements:\n  looser 2%", said);

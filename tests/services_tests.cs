@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Net;
 using System.Text;
 using System.Threading;
 using UnityEngine;
@@ -216,6 +217,9 @@ public class services_tests
 			Assert.True(Math.Abs((PluginMessageReciever.currentTime - DateTime.Now).TotalMinutes) < 1);
 			Assert.Contains(server.sent, s => s.Key == "/time.php");
 
+			PluginMessageReciever.inicializeBurstly();	// the device's handles are 64-bit
+			Assert.Contains("device: inicializeBurstly", game.printed);
+
 			PluginMessageReciever.askUserAboutExit();
 			game.does("answer ok");
 			Assert.True(Host.quit);
@@ -275,6 +279,18 @@ public class services_tests
 			Assert.Equal(Errors.NetworkError, call(() => SocialFacade.SendSave(7, new byte[1], r)));
 			Assert.Equal(Errors.NetworkError, call(() => SocialFacade.GetBill(r)));
 			Assert.Equal(Errors.NetworkError, call(() => SocialFacade.GetMessage(uid, r)));
+
+			// a server whose answer is not JSON: the parse error is the last word and the last good answer stays
+			using (HttpListener broken = new HttpListener())
+			{
+				SocialFacade.server = "http://127.0.0.1:" + game_server.free_port();
+				broken.Prefixes.Add(SocialFacade.server + "/");
+				broken.Start();
+				ThreadPool.QueueUserWorkItem(_ => { try { for (;;) { HttpListenerContext c = broken.GetContext(); c.Response.OutputStream.Write(Encoding.UTF8.GetBytes("{bad")); c.Response.Close(); } } catch (Exception) { } });
+				Assert.Equal(Errors.ParceError, call(() => SocialFacade.GetUser(uid, r)));
+				Assert.Equal(Errors.ParceError, call(() => SocialFacade.GetSession(7, r)));
+				Assert.Equal(2, SocialFacade.sessionFromServer.state);
+			}
 		}
 	}
 

@@ -1808,9 +1808,9 @@ public class jujube_body : MonoBehaviour
 			vector2 = new Vector2(vector2.x * vector9.x, vector2.y * vector9.y);
 			vector5 = vector7 + vector2;
 			point = atl_leye.transform.position - position;
-			// The push-back grows with how far outside the pupil went: (1 - num) is negative,
-			// reversing the eye-to-pupil vector. The -999 value in x means no push is pending.
-			is_mdf_ldv = point * (1 - num) / 0.05f;
+			// The push-back grows with how far outside the pupil went, along the pupil-to-eye
+			// vector. The -999 value in x means no push is pending.
+			is_mdf_ldv = point * (num - 1) / 0.05f;
 		}
 		vector = vector6 - vector8;
         vector2 = new Vector2(vector.x / vector10.x, vector.y / vector10.y);
@@ -1822,7 +1822,7 @@ public class jujube_body : MonoBehaviour
 			vector2 = new Vector2(vector2.x * vector10.x, vector2.y * vector10.y);
 			vector6 = vector8 + vector2;
 			point = atl_reye.transform.position - position2;
-			is_mdf_rdv = point * (1 - num) / 0.05f;
+			is_mdf_rdv = point * (num - 1) / 0.05f;
 		}
 		rb_leyb.transform.localPosition = new Vector3(vector5.x, vector5.y, -0.2f);
 		rb_reyb.transform.localPosition = new Vector3(vector6.x, vector6.y, -0.2f);
@@ -1903,7 +1903,7 @@ public class jujube_body : MonoBehaviour
                 {
                     // A pull stretched beyond 0.35 blends toward form group 5. Example: stretch
                     // 0.675 gives fsi_k = 0.5, and full stretch gives 0.
-                    num2 = jtakle.stretch_k_from(control.mp);
+                    num2 = jtakle.stretch_k_from(!world.w.is_helpmode ? control.mp : help_sym.mp);
                     float num12 = 0.35f;
                     flag2 = num2 > num12;
                     if (flag2)

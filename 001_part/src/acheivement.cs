@@ -310,11 +310,11 @@ public class acheivement : MonoBehaviour
        	   break;
        	   
        	case 1:
-       	   comenid=world.is_andr_amzn ?"grnjlwafflesamzn":"grp.com.norralia.grnjl.Chocolate";
+       	   comenid=world.is_andr_amzn ?"grnjlchocolateamzn":"grp.com.norralia.grnjl.Chocolate";
        	   break;
        	   
        	case 2:
-       	   comenid=world.is_andr_amzn ?"grnjlchocolateamzn":"grp.com.norralia.grnjl.Waffles";
+       	   comenid=world.is_andr_amzn ?"grnjlwafflesamzn":"grp.com.norralia.grnjl.Waffles";
 
        	   break;
        }

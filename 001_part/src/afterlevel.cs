@@ -163,6 +163,7 @@ public class afterlevel : MonoBehaviour
 			w.is_immediatef = true;
 			res = true;
 		}
+		else w.is_touch = false;	// released outside: the next press starts again
 		return res;
 	}
 
@@ -554,6 +555,7 @@ public class afterlevel : MonoBehaviour
 				{
 					menus.spark_at(al_coins[tm_cns_ct].transform.position);
 
+					ccit = 2-tm_cns_ct;	// the first earned candy, the second, the third
 					switch (ccit)
 					{
 					case 0:

@@ -431,7 +431,7 @@ public class atlas : MonoBehaviour {
 		// 1..0.75.
 		int mtx=(int)(cadr_i%c_atl_ssz.x);
 		int mty=(int)(cadr_i/c_atl_ssz.x);
-		if(mty>c_atl_ssz.y)mty=(int)c_atl_ssz.y;
+		if(mty>=c_atl_ssz.y)mty=(int)c_atl_ssz.y-1;
 		
 		var cst=new Vector2(c_atl_st.x+mtx*c_atl_csz.x, c_atl_st.y-mty*c_atl_csz.y);
 		var cen=new Vector2(cst.x+c_atl_csz.x, cst.y-c_atl_csz.y);

@@ -3,6 +3,7 @@ using System.Xml;
 using UnityEngine;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
+using System.Globalization;
 
 [Serializable]
 public class batut:entity {
@@ -73,19 +74,19 @@ public class batut:entity {
 		if(ac["rot"] != null) {
 			// The rotation is negated from the level data, and srot keeps the start angle as the
 			// swing origin.
-			rot = - float.Parse(ac["rot"].Value);
+			rot = - float.Parse(ac["rot"].Value, CultureInfo.InvariantCulture);
 		}
 		srot = rot;
 		if(ac["vel"] != null) {
 			// Divided by the world timescale, so the swing speed set in level data is independent
 			// of it.
-			vel = float.Parse(ac["vel"].Value)/world.game_timescale;
+			vel = float.Parse(ac["vel"].Value, CultureInfo.InvariantCulture)/world.game_timescale;
 		}
 		if(ac["dan"] != null) {
-			mdan = - float.Parse(ac["dan"].Value);
+			mdan = - float.Parse(ac["dan"].Value, CultureInfo.InvariantCulture);
 		}
 		if(ac["pw"] != null) {
-			pw = float.Parse(ac["pw"].Value);
+			pw = float.Parse(ac["pw"].Value, CultureInfo.InvariantCulture);
 		}
 		float clr = 52;
 		if(!is_helpmode) {

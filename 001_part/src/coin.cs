@@ -3,6 +3,7 @@ using System.Xml;
 using UnityEngine;
 using Boo.Lang.Runtime;
 using UnityScript.Lang;
+using System.Globalization;
 
 [Serializable]
 public class coin:entity {
@@ -49,16 +50,16 @@ public class coin:entity {
 		int c_i = 0;
 		if(ac != null) {
 			if(ac["coin_tm"] != null) {
-				lifetime = float.Parse(ac["coin_tm"].Value);
+				lifetime = float.Parse(ac["coin_tm"].Value, CultureInfo.InvariantCulture);
 			}
 			// w_rad of 0 means the coin never moves; w_mtm and w_stm default to 1 second so the
 			// timing divisions stay defined.
-			w_rad = ac["w_rad"] == null ? 0 : float.Parse(ac["w_rad"].Value);
-			w_an = ac["w_an"] == null ? 0 : float.Parse(ac["w_an"].Value)*3.141593f/180;
-			w_rot = ac["w_rot"] == null ? 0 : float.Parse(ac["w_rot"].Value)*3.141593f/180;
+			w_rad = ac["w_rad"] == null ? 0 : float.Parse(ac["w_rad"].Value, CultureInfo.InvariantCulture);
+			w_an = ac["w_an"] == null ? 0 : float.Parse(ac["w_an"].Value, CultureInfo.InvariantCulture)*3.141593f/180;
+			w_rot = ac["w_rot"] == null ? 0 : float.Parse(ac["w_rot"].Value, CultureInfo.InvariantCulture)*3.141593f/180;
 			is_rot = ac["is_rot"] != null && int.Parse(ac["is_rot"].Value) == 1;
-			w_mtm = ac["w_mtm"] == null ? 1 : float.Parse(ac["w_mtm"].Value);
-			w_stm = ac["w_stm"] == null ? 1 : float.Parse(ac["w_stm"].Value);
+			w_mtm = ac["w_mtm"] == null ? 1 : float.Parse(ac["w_mtm"].Value, CultureInfo.InvariantCulture);
+			w_stm = ac["w_stm"] == null ? 1 : float.Parse(ac["w_stm"].Value, CultureInfo.InvariantCulture);
 		}
 		// Each timed coin adds one timer-loop reference; self_delete takes it back under the same
 		// lifetime != 0 test.

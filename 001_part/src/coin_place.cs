@@ -157,7 +157,7 @@ public class coin_place : MonoBehaviour
 		if(w) {
 		float wscl = world.g_wscl();
 		Vector2 cpos = (Vector2)(camcontrol.gcam.transform.position + (Vector3)new Vector2(10,15/world.xscl)); // pos 
-		 vr = cpos + (Vector2)new Vector3(-w.coin_sz.x*(0.5f+ci*1) - 5*wscl + (world.y2xk-1)*10*world.y2xk, -w.coin_sz.y*0.5f - 7*wscl,0);
+		 vr = cpos + (Vector2)new Vector3(-w.coin_sz.x*(0.5f+ci*1) - 5*wscl*2.2f + (world.y2xk-1)*10, -w.coin_sz.y*0.5f - 7*wscl*2.2f,0);
 		}
 		return vr;
 	}
@@ -199,8 +199,7 @@ public class coin_place : MonoBehaviour
 	
 	// add_trash
 	public static void ad_trash() {
-		// Throws when lb_wth is null, which init always leaves it.
-		if(w) w.lb_wth.SetText("");
+		if(w && w.lb_wth) w.lb_wth.SetText("");
 	}
 	
 	public virtual void Update ()

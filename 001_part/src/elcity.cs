@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 using System.Xml;
+using System.Globalization;
 /// <summary>
 /// Electric barrier: optionally slides back and forth along m_vc and spins, and is live for t_on
 /// then off for t_off seconds, repeating. While live it breaks any tentacle crossing its segment
@@ -31,20 +32,20 @@ public class elcity : entity
         is_danger = true;
         // The level angle is stored mirrored as 180 minus the value, so a rot of 30 becomes 150
         // degrees.
-        if (ac["rot"] != null) rot = 180 - float.Parse(ac["rot"].Value);
-        float an = ac["m_ang"] == null ? 0 : float.Parse(ac["m_ang"].Value) * Mathf.PI / 180f;
-        float ln = ac["m_len"] == null ? 0 : float.Parse(ac["m_len"].Value);
+        if (ac["rot"] != null) rot = 180 - float.Parse(ac["rot"].Value, CultureInfo.InvariantCulture);
+        float an = ac["m_ang"] == null ? 0 : float.Parse(ac["m_ang"].Value, CultureInfo.InvariantCulture) * Mathf.PI / 180f;
+        float ln = ac["m_len"] == null ? 0 : float.Parse(ac["m_len"].Value, CultureInfo.InvariantCulture);
         // Travel vector from angle and length. With both attributes absent it is zero, and Update
         // then never moves the barrier.
         m_vc = new Vector2(Mathf.Cos(an), Mathf.Sin(an)) * ln;
-        m_t_mov = ac["m_t_mov"] == null ? 1 : float.Parse(ac["m_t_mov"].Value);
-        m_t_stp = ac["m_t_stop"] == null ? 1 : float.Parse(ac["m_t_stop"].Value);
-                    if (ac["elc_sh"] != null) elc_sh = float.Parse(ac["elc_sh"].Value);
+        m_t_mov = ac["m_t_mov"] == null ? 1 : float.Parse(ac["m_t_mov"].Value, CultureInfo.InvariantCulture);
+        m_t_stp = ac["m_t_stop"] == null ? 1 : float.Parse(ac["m_t_stop"].Value, CultureInfo.InvariantCulture);
+                    if (ac["elc_sh"] != null) elc_sh = float.Parse(ac["elc_sh"].Value, CultureInfo.InvariantCulture);
         // Spin speed is divided by the game timescale. Update multiplies it by dt * 10, so the
         // rotation stays in step with the level's intended speed.
-        if (ac["elc_vel"] != null) elc_vel = float.Parse(ac["elc_vel"].Value) / world.game_timescale;
-        if (ac["t_on"] != null) t_on = float.Parse(ac["t_on"].Value);
-        if (ac["t_off"] != null) t_off = float.Parse(ac["t_off"].Value);
+        if (ac["elc_vel"] != null) elc_vel = float.Parse(ac["elc_vel"].Value, CultureInfo.InvariantCulture) / world.game_timescale;
+        if (ac["t_on"] != null) t_on = float.Parse(ac["t_on"].Value, CultureInfo.InvariantCulture);
+        if (ac["t_off"] != null) t_off = float.Parse(ac["t_off"].Value, CultureInfo.InvariantCulture);
         if (ac["elc_once"] != null) elc_once = int.Parse(ac["elc_once"].Value) == 1;
         // Speeds within 0.2 either way count as a still barrier (kind 0). Anything faster uses the
         // clock graphics and sounds (kind 3). Only 0 and 3 are ever produced, and the switch below
@@ -69,7 +70,7 @@ public class elcity : entity
         gkind.hnd = this;
         gkind.init_graph();
         // z = 1 puts the barrier behind the creature layer. Update rebuilds its position from ps
-        // each frame.
+        // each frame, at the same depth.
         transform.position = new Vector3(ps.x, ps.y, 1);
         transform.eulerAngles = new Vector3(0, 0, rot);
         is_on = false;
@@ -94,7 +95,7 @@ public class elcity : entity
         }
         Vector2 twp = trintakle.w.transform.position;
         Vector2 cnp = new Vector3(ps.x, ps.y, 1) + (Vector3)(m_vc * tm);
-        transform.position = cnp;
+        transform.position = new Vector3(cnp.x, cnp.y, 1);
         // Kill rect half-extents: the half-length plus 0.05 along the bar and 0.6 across. elc_sh
         // moves the rect toward one end.
         Vector2 k2 = new Vector2(sz.x + 0.05f, 0.6f);
@@ -197,7 +198,7 @@ public class elcity : entity
             }
             // A once-only barrier shuts itself down when the creature sits in its rect during the
             // off phase.
-            if (elc_once && logic.is_dot_inarect(twp, rt, cnp, rot * Mathf.PI / 180)) make_off(true);
+            if (elc_once && is_ready && logic.is_dot_inarect(twp, rt, cnp, rot * Mathf.PI / 180)) make_off(true);
         }
     }
     /// <summary>

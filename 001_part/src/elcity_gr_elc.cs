@@ -122,17 +122,19 @@ public class elcity_gr_elc : elcity_graph {
                 is_on = true;
             }
             // Each glow is randomly shown (z -0.2) or hidden (z 999) each frame to flicker.
-            tr_glow_00.localPosition = new Vector3(hole_a_sh.x, hole_a_sh.y, UnityEngine.Random.value >= 0.5f ? 999f : -0.2f);
-            tr_glow_01.localPosition = new Vector3(hole_b_sh.x, hole_b_sh.y, UnityEngine.Random.value >= 0.5f ? 999f : -0.2f);
-            tr_glow_10.localPosition = new Vector3(hole_a_sh.x, hole_a_sh.y, UnityEngine.Random.value >= 0.5f ? 999f : -0.2f);
-            tr_glow_11.localPosition = new Vector3(hole_b_sh.x, hole_b_sh.y, UnityEngine.Random.value >= 0.5f ? 999f : -0.2f);
+            if(!hnd.is_helpmode) {
+                tr_glow_00.localPosition = new Vector3(hole_a_sh.x, hole_a_sh.y, UnityEngine.Random.value >= 0.5f ? 999f : -0.2f);
+                tr_glow_01.localPosition = new Vector3(hole_b_sh.x, hole_b_sh.y, UnityEngine.Random.value >= 0.5f ? 999f : -0.2f);
+                tr_glow_10.localPosition = new Vector3(hole_a_sh.x, hole_a_sh.y, UnityEngine.Random.value >= 0.5f ? 999f : -0.2f);
+                tr_glow_11.localPosition = new Vector3(hole_b_sh.x, hole_b_sh.y, UnityEngine.Random.value >= 0.5f ? 999f : -0.2f);
+            }
             el_tm += dlt;
             if (el_tm > 0.05f) {
                 el_tm -= 0.05f;
                 // Every 0.05 s picks a new frame among 10, always different from arc 0's current
                 // one; both arcs step from arc 0's frame.
-                tr_elc_0atl.SetCadr((int)(tr_elc_0atl.cadr_i + UnityEngine.Random.value * 9) % 10);
-                tr_elc_1atl.SetCadr((int)(tr_elc_0atl.cadr_i + UnityEngine.Random.value * 9) % 10);
+                tr_elc_0atl.SetCadr((int)(tr_elc_0atl.cadr_i + 1 + UnityEngine.Random.value * 9) % 10);
+                tr_elc_1atl.SetCadr((int)(tr_elc_0atl.cadr_i + 1 + UnityEngine.Random.value * 9) % 10);
             }
         } else {
             if (is_on) {
@@ -160,6 +162,10 @@ public class elcity_gr_elc : elcity_graph {
             Color wc = new Color(cg, cg, cg, 1);
             tr_hold_0gr.SetColor(wc);
             tr_hold_1gr.SetColor(wc);
-        } else if (hnd.is_ready && fader_tm < fader_tm0) fader_tm = fader_tm0;
+        } else if (hnd.is_ready && fader_tm < fader_tm0) {
+            fader_tm = fader_tm0;
+            tr_hold_0gr.SetColor(Color.white);
+            tr_hold_1gr.SetColor(Color.white);
+        }
     }
 }

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Xml;
 using System.IO;
+using System.Globalization;
 
 [System.Serializable]
 public class files : MonoBehaviour
@@ -181,20 +182,20 @@ public class files : MonoBehaviour
 				if(aci["wld_x"] != null)  world.w.lvl_dx =int.Parse(aci["wld_x"].Value);
 				if(aci["wld_y"] != null)   world.w.lvl_dy =int.Parse( aci["wld_y"].Value);
 				
-				if(aci["br_l"] != null) world.w.br_l =float.Parse( aci["br_l"].Value);
-				if(aci["br_r"] != null) world.w.br_r =float.Parse( aci["br_r"].Value);
-				if(aci["br_b"] != null) world.w.br_b =float.Parse( aci["br_b"].Value);
-				if(aci["br_t"] != null) world.w.br_t =float.Parse( aci["br_t"].Value);
+				if(aci["br_l"] != null) world.w.br_l =float.Parse(aci["br_l"].Value, CultureInfo.InvariantCulture);
+				if(aci["br_r"] != null) world.w.br_r =float.Parse(aci["br_r"].Value, CultureInfo.InvariantCulture);
+				if(aci["br_b"] != null) world.w.br_b =float.Parse(aci["br_b"].Value, CultureInfo.InvariantCulture);
+				if(aci["br_t"] != null) world.w.br_t =float.Parse(aci["br_t"].Value, CultureInfo.InvariantCulture);
 				
-				if(aci["ar_l"] != null)  camcontrol.ar_l =float.Parse( aci["ar_l"].Value);
-				if(aci["ar_r"] != null)   camcontrol.ar_r =float.Parse( aci["ar_r"].Value);
-				if(aci["ar_b"] != null) camcontrol.ar_b =float.Parse( aci["ar_b"].Value);
-				if(aci["ar_t"] != null) camcontrol.ar_t =float.Parse( aci["ar_t"].Value);
+				if(aci["ar_l"] != null)  camcontrol.ar_l =float.Parse(aci["ar_l"].Value, CultureInfo.InvariantCulture);
+				if(aci["ar_r"] != null)   camcontrol.ar_r =float.Parse(aci["ar_r"].Value, CultureInfo.InvariantCulture);
+				if(aci["ar_b"] != null) camcontrol.ar_b =float.Parse(aci["ar_b"].Value, CultureInfo.InvariantCulture);
+				if(aci["ar_t"] != null) camcontrol.ar_t =float.Parse(aci["ar_t"].Value, CultureInfo.InvariantCulture);
 				
 				if(aci["ar1_l"] != null) {
 					// Only presence of ar1_l is checked; ar1_b and ar1_t must then exist or Parse
 					// throws.
-					camcontrol.ar1 =new Vector4(0, float.Parse( aci["ar1_b"].Value), 20, float.Parse( aci["ar1_t"].Value));
+					camcontrol.ar1 =new Vector4(0, float.Parse(aci["ar1_b"].Value, CultureInfo.InvariantCulture), 20, float.Parse(aci["ar1_t"].Value, CultureInfo.InvariantCulture));
 					
 				} else camcontrol.ar1 = new Vector4(0,camcontrol.ar_b,20,camcontrol.ar_t);
 				
@@ -268,9 +269,9 @@ public class files : MonoBehaviour
 		
 		string des = ac["type"].Value;
 						
-		// px, py, sx and sy are required on every obj; float.Parse uses the current culture.
-		Vector2 spos = new Vector2(float.Parse(ac["px"].Value),float.Parse(ac["py"].Value));
-		Vector2 ssub= new Vector2(float.Parse(ac["sx"].Value),float.Parse(ac["sy"].Value));
+		// px, py, sx and sy are required on every obj; numbers are written with a dot whatever the device language.
+		Vector2 spos = new Vector2(float.Parse(ac["px"].Value, CultureInfo.InvariantCulture),float.Parse(ac["py"].Value, CultureInfo.InvariantCulture));
+		Vector2 ssub= new Vector2(float.Parse(ac["sx"].Value, CultureInfo.InvariantCulture),float.Parse(ac["sy"].Value, CultureInfo.InvariantCulture));
 		
 		// create entity
 		entity obj = entity.create(
@@ -301,13 +302,16 @@ public class files : MonoBehaviour
 	}
 
 	/// <summary>
-	/// On error the coroutine exits before menus.all_off is reset, leaving menus disabled.
+	/// On error a missing helper falls back to the plain level, as the local files do; any other
+	/// error gives the menus back.
 	/// </summary>
 	public virtual IEnumerator getFeed(string URL) { 
 		WWW feed = new WWW(URL);
 		yield return feed;
 		if (feed.error != null) {
 			print("ERROR: " + URL + ": " + feed.error);
+			feed.Dispose();
+			if(is_tryhelper) { is_helper_exist = false; load_level(); } else menus.all_off= false;
 			yield break;
 		}
 		
@@ -317,8 +321,8 @@ public class files : MonoBehaviour
 		
 		// load level
 		if(is_tryhelper) {
-		// Helper data goes to lhstr, but apply_leveldata parses lstr.
-		lhstr = feed.text;
+		// The helper variant is the level that apply_leveldata parses.
+		lstr = lhstr = feed.text;
 		
 		apply_leveldata();	// загрузить данные уровня
 		
@@ -334,6 +338,7 @@ public class files : MonoBehaviour
 		
 		}
 
+		feed.Dispose();
 		menus.all_off= false;
 	}
 	

@@ -42,11 +42,12 @@ public class finish : entity
     public virtual void Update()
     {
         float dt = Time.deltaTime;
-        // Counts down 0.5 s after take and fades the creature at twice the remaining time. Since
-        // the check is != 0, it goes negative and keeps running.
-        if (fading_tm != 0)
+        // Counts down 0.5 s after take and fades the creature at twice the remaining time, down
+        // to 0.
+        if (fading_tm > 0)
         {
             fading_tm -= dt;
+            if (fading_tm < 0) fading_tm = 0;
             trintakle.w.make_fading(fading_tm * 2);
         }
         if (is_ready && trintakle.w.is_available)

@@ -490,7 +490,7 @@ public class galaxy_can : MonoBehaviour
                 float alalpha = Mathf.Sin(this.p_sin * 0.9f) * ppmk;
                 // The sign moves along an arc of radius w_hh, so the point the ropes meet at stays
                 // still while the sign tilts.
-                this.al_base.transform.localPosition = new Vector3(Mathf.Sin(alalpha) * this.w_hh, this.p_hh + (1f - Mathf.Cos(alalpha)) * this.w_hh, -0.2f);
+                this.al_base.transform.localPosition = new Vector3(p_dx + Mathf.Sin(alalpha) * this.w_hh, this.p_hh + (1f - Mathf.Cos(alalpha)) * this.w_hh, -0.2f);
                 this.al_base.localEulerAngles = new Vector3(0, 0, alalpha * 180 / 3.1415927f);
             }
 

@@ -12,8 +12,10 @@ public class hlp_php
 		yield return feed;
 		if (feed.error != null) {
 			Debug.Log("ERROR: " + URL + ": " + feed.error);
+			feed.Dispose();
 			yield break;
 		}
 		files.lhstr = feed.text;
+		feed.Dispose();
 	}
 }

@@ -80,10 +80,10 @@ public class info_room {
 			rooms[orm+1].levels[(int)ptrl.y].is_opened=true;
 			Debug.Log("opened: "+orm+"; "+ptrl.y);
 		}		
-		// Keep the best of each: most stars, lowest time, highest score. A first play only beats
-		// the stored time if init_level seeds l_time high.
+		// Keep the best of each: most stars, lowest time, highest score. A stored time of 0 (as
+		// init_level leaves it) means no time yet.
 		if(lvi.star_cnt<world.w.coinsn) lvi.star_cnt=world.w.coinsn;
-		if(lvi.l_time>world.w.g_time) lvi.l_time=world.w.g_time;
+		if(lvi.l_time==0 || lvi.l_time>world.w.g_time) lvi.l_time=world.w.g_time;
 		if(lvi.l_score<world.w.pts_04) lvi.l_score=world.w.pts_04;
 		
 		Debug.Log("save rooms: "+crm+",  "+orm);		
@@ -94,7 +94,7 @@ public class info_room {
 	}
 	public static string print_info() {
 		int crm=world.w.room;	int clv=world.w.level;
-		info_level lvi=rooms[crm+1].levels[clv];
+		info_level lvi=lv_info(crm,clv);
 		return "level "+clv+": "+lvi.star_cnt+" t="+lvi.l_time;
 	}
 	public static info_level lv_info(int rm,int lv) {
@@ -137,9 +137,8 @@ public class info_room {
 		return l_cnt;
 	}
 	public static bool last_room_completed() {
-		// Indexes slot max_room-1 directly, without the +1 offset used elsewhere, so this is room
-		// max_room-2.
-		return rooms[world.max_room-1].levels[world.max_level-1].is_completed;
+		// The last room, max_room-1, lives at slot max_room.
+		return rooms[world.max_room-1+1].levels[world.max_level-1].is_completed;
 	}
 	public static int stars2open(int rn) {
 		int s_cnt=0; int _rn=rn;

@@ -752,11 +752,10 @@ public class jtakle:MonoBehaviour
 
         public virtual Vector2 mid_vel_get()
 		{
-		    // The sum is divided by count-1, not by the count.
-		    float midl = (float) (this.chains_cnt - 1);
+		    float midl = (float) this.chains_cnt;
 		    Vector3 summ_v = (Vector3) new Vector2(0.0f, 0.0f);
 		    if (Equals(this.chains, (object) null))
-		        return (Vector2) (summ_v/midl);
+		        return (Vector2) summ_v;
 		    for (int i = 0; i < this.chains_cnt; ++i)
 		    {
 		        jtakle_chain sc = this.chains[i];
@@ -854,7 +853,7 @@ public class jtakle:MonoBehaviour
 		            this.jt_anc = pincp - (jpos + this.jtf_anc);
 		            trintakle.w.make_attach(this.thisj_idx);
 		            if ((UnityEngine.Object) jtakle.twalling != (UnityEngine.Object) this && !world.w.is_helpmode)
-		                particler.create((Vector3) (jpos + (Vector2) new Vector3(0.0f, 0.0f, -2f)), 10, 6 + (int) ((double) Random.value*4.0), 1.5f);
+		                particler.create((Vector3) jpos + new Vector3(0.0f, 0.0f, -2f), 10, 6 + (int) ((double) Random.value*4.0), 1.5f);
 		            sounds.play(snd.scan_hang);
 		        }
 		    }

@@ -17,7 +17,7 @@ public class mlabel : MonoBehaviour {
 		nb.transform.position=new Vector3(pt.x,pt.y,-20);
 		mlabel ll=nb.AddComponent(typeof(mlabel)) as mlabel;
 		ll.sfont=Resources.Load("Font/"+world.font_str+"_"+world.l_str) as Font;
-		ll.scsize=0.5f;
+		ll.SetSize(sz);
 		// SetText runs after AddComponent, so Awake has already made lb_mesh and the text reaches
 		// the mesh.
 		ll.SetText(str);
@@ -52,7 +52,7 @@ public class mlabel : MonoBehaviour {
 		Object bfnt=(Object)Resources.Load(fnm);
 		exBitmapFont bf=bfnt as exBitmapFont;
 		// The TextMesh is destroyed only when the bitmap font loads; afterwards SetColor, SetSize
-		// and SetFont still use lb_mesh.
+		// and the fonts leave it alone.
 		if(bf) { Destroy(lb_mesh);
 			lb_exbf=gameObject.AddComponent(typeof(exSpriteFont)) as exSpriteFont;
 			lb_exbf.fontInfo=bf; lb_exbf.text=stext;
@@ -61,11 +61,13 @@ public class mlabel : MonoBehaviour {
 	
 	public virtual void SetFont(string _fnm) {
 		sfont=Resources.Load("Font/"+_fnm) as Font;
+		if(!lb_mesh) return;
 		lb_mesh.font=sfont;
 		lb_rend.material=lb_mesh.font.material;
 	}
 	public virtual void SetFontBold() {
 		Font bfont=Resources.Load("Font/"+world.font_bold_str+"_"+world.l_str) as Font;
+		if(!lb_mesh) return;
 		// Keep the current color, since swapping the material would reset it.
 		Color clr=lb_mesh.renderer.material.color;
 		if(bfont) sfont=bfont;
@@ -75,7 +77,7 @@ public class mlabel : MonoBehaviour {
 	}
 	public virtual void SetSize(float _nsz) {
 		scsize=_nsz;
-		lb_mesh.characterSize=scsize*0.64f;
+		if(lb_mesh) lb_mesh.characterSize=scsize*0.64f;
 	}
 	public virtual void SetText(string str) {
 		stext=str;
@@ -83,6 +85,6 @@ public class mlabel : MonoBehaviour {
 		if(lb_exbf) lb_exbf.text=stext;
 	}
 	public virtual void SetColor(Color clr) {
-		lb_mesh.renderer.material.color=clr;
+		if(lb_mesh) lb_mesh.renderer.material.color=clr;
 	}
 }

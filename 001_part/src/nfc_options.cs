@@ -81,6 +81,10 @@ public class nfc_options : MonoBehaviour
 		{
 			gbutton.remove_button(nfc_options.opt_back);
 		}
+		if (menus.gb_serv)
+		{
+			gbutton.remove_button(menus.gb_serv);
+		}
 		// The cheat label survives the screen; only its text is blanked here, and init writes it
 		// back on return.
 		if (world.is_cheat_levelopn_al)
@@ -238,7 +242,7 @@ public class nfc_options : MonoBehaviour
 		nfc_options.opt_back.make_uplabel(world.string4key("lb_back"));
 		if (menus.is_loadfromserverbutton)
 		{
-			gbutton gbutton = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_loadfromserver, new Vector2(0f, 0f), control.w.gui_place, true, true);
+			gbutton gbutton = menus.gb_serv = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_loadfromserver, new Vector2(0f, 0f), control.w.gui_place, true, true);
 			// The server button sits four 3.2 steps, 12.8 units, below the reset button's row.
 			gbutton.transform.localPosition = new Vector3(14f, num - num3 * 4f, num2);
 			gbutton.atl.SetCadr(4);

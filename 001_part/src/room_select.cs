@@ -296,7 +296,7 @@ public virtual void Update()
       }
 	   
 	//лимитируем раскачку 
-	if (!(sh_y>=-d_sh-0.7f)) sh_y=-d_sh*0.7f; 
+	if (!(sh_y>=-d_sh*0.7f)) sh_y=-d_sh*0.7f; 
     else if (!(sh_y<=mxsh_y+d_sh*0.7f))  sh_y=mxsh_y+d_sh*0.7f;
 	//считаем коэффициент приближения FULL IN-приближено UNCLEAR-удаённо-прищуриться
 	float oj=sh_y/d_sh;

@@ -16,8 +16,8 @@ using UnityEngine;
 	 
 	static public  void create()
 	{
-	// Builds a new splash only if an instance is already registered in w.
-	if (w)
+	// Builds a new splash only if none is registered in w yet.
+	if (!w)
 		{
 		GameObject g=new GameObject();  
 		g.transform.parent=control.w.gui_place;

@@ -164,6 +164,7 @@ ccr=2;
 	  string uri="file://"+mainPath;
 	  print ("downloading "+uri);
 	  WWW www=WWW.LoadFromCacheOrDownload(uri,0);  yield return www;
+	  www.Dispose();
 	  print ("loading sovsem complete");
 	  Application.LoadLevel("gamescene");
 	  }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 [System.Serializable]
 public class teleport : entity 
@@ -29,12 +30,12 @@ public class teleport : entity
 	public override entity init (System.Xml.XmlAttributeCollection ac)		
 	{		
 		
-		if (ac["rot"]!=null) rot = - float.Parse (ac["rot"].Value);
+		if (ac["rot"]!=null) rot = - float.Parse(ac["rot"].Value, CultureInfo.InvariantCulture);
 		srot = rot;
 		if (ac["mirr_id"] != null) mirr_id = int.Parse (ac["mirr_id"].Value);
-		if (ac["vel"] != null) vel = float.Parse (ac["vel"].Value) / world.game_timescale;
+		if (ac["vel"] != null) vel = float.Parse(ac["vel"].Value, CultureInfo.InvariantCulture) / world.game_timescale;
 		
-		if (ac["dan"]!=null) mdan = - float.Parse (ac["dan"].Value);
+		if (ac["dan"]!=null) mdan = - float.Parse(ac["dan"].Value, CultureInfo.InvariantCulture);
 		
 		// Only the low two bits of the pair id choose the portal frame, so ids 1 and 5 show the
 		// same picture (frame 1).

@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using UnityEngine;
+using System.Globalization;
 
 public partial class texunit
 {
@@ -16,7 +17,7 @@ public partial class texunit
 		rptu.indx   = _ix;
 		rptu.atli   = _ati;
 		rptu.atls   = "texpack_"+_ati;
-		rptu.rct    = new Vector4(float.Parse(ac["x"].Value), float.Parse(ac["y"].Value), float.Parse(ac["w"].Value), float.Parse(ac["h"].Value));
+		rptu.rct    = new Vector4(float.Parse(ac["x"].Value, CultureInfo.InvariantCulture), float.Parse(ac["y"].Value, CultureInfo.InvariantCulture), float.Parse(ac["w"].Value, CultureInfo.InvariantCulture), float.Parse(ac["h"].Value, CultureInfo.InvariantCulture));
 		rptu.tvtype = texv_type.tv_transparent;
 		rptu.cdrs   = new Vector2(1f, 1f);
 		rptu.anc    = new Vector2(0.5f, 0.5f);

@@ -653,7 +653,7 @@ public class trintakle : entity
 			// slide is at most half the way.
 			if (jtakle.tpulling && jt_conn_cnt == 1 && ! jtakle.twalling )
 			{
-				float kn1 = jtakle.stretch_k_from(control.mp);
+				float kn1 = jtakle.stretch_k_from(!is_helpmode ? control.mp : help_sym.mp);
 				if (kn1 > 0.21f)
 				{
 					jtakle nj = null;

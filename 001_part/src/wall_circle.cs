@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 [System.Serializable]
 public class wall_circle : entity {
@@ -53,22 +54,22 @@ public class wall_circle : entity {
 		transform.position=new Vector3(ps.x,ps.y,1);
 	
 		// Смещения
-		float m_ang=(ac["m_ang"]==null)?0.0f:float.Parse(ac["m_ang"].Value);
-		float m_len=(ac["m_len"]==null)?0.0f:float.Parse(ac["m_len"].Value);
+		float m_ang=(ac["m_ang"]==null)?0.0f:float.Parse(ac["m_ang"].Value, CultureInfo.InvariantCulture);
+		float m_len=(ac["m_len"]==null)?0.0f:float.Parse(ac["m_len"].Value, CultureInfo.InvariantCulture);
 		m_vc=new Vector2(Mathf.Cos(m_ang),Mathf.Sin(m_ang))*m_len;
-		m_t_mov=(ac["m_t_mov"]==null)?1.0f:float.Parse(ac["m_t_mov"].Value);
-		m_t_stp=(ac["m_t_stop"]==null)?1.0f:float.Parse(ac["m_t_stop"].Value);
+		m_t_mov=(ac["m_t_mov"]==null)?1.0f:float.Parse(ac["m_t_mov"].Value, CultureInfo.InvariantCulture);
+		m_t_stp=(ac["m_t_stop"]==null)?1.0f:float.Parse(ac["m_t_stop"].Value, CultureInfo.InvariantCulture);
 		
 		// Вращение
-		wcr_rad=float.Parse(ac["wcr_rad"].Value);
-		wcr_an=float.Parse(ac["wcr_an"].Value);
-		wcr_h=float.Parse(ac["wcr_h"].Value);
+		wcr_rad=float.Parse(ac["wcr_rad"].Value, CultureInfo.InvariantCulture);
+		wcr_an=float.Parse(ac["wcr_an"].Value, CultureInfo.InvariantCulture);
+		wcr_h=float.Parse(ac["wcr_h"].Value, CultureInfo.InvariantCulture);
 		// wcr_rad, wcr_an, wcr_h, wcr_pcnt and wcr_is_dot must be present, because these lines
 		// read them without a null check.
 		wcr_pcnt=int.Parse(ac["wcr_pcnt"].Value);
 		wcr_is_dot=int.Parse(ac["wcr_is_dot"].Value)==1;
 		if(ac["wcr_vel"]!=null)
-			wcr_vel=float.Parse(ac["wcr_vel"].Value)/world.game_timescale; // тоже самое для прощения
+			wcr_vel=float.Parse(ac["wcr_vel"].Value, CultureInfo.InvariantCulture)/world.game_timescale; // тоже самое для прощения
 		
 		jconn=null;
 		vcn=new Vector2[wcr_pcnt];

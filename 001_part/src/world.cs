@@ -599,7 +599,7 @@ public class world : MonoBehaviour
 		
 		// Compared against the stored score before save_info runs, so a best score is detected
 		// only if the stored record has not yet been updated by other code.
-		is_bestscore=(pts_04>info_room.lv_info(lvln,levn).l_score);
+		is_bestscore=(pts_04>info_room.lv_info(room,level).l_score);	// lv_info converts room -1 itself
 		
 		info_room.save_info();
 

@@ -104,7 +104,7 @@ public class wtrace : UnityEngine.MonoBehaviour
             float l_2d = UnityEngine.Mathf.Atan2(vn.y, vn.x);
             // Fraction of the way along the current segment, used to place the dot between v0 and
             // v1.
-            float l_k = _len2d / _lens[_len_num];
+            float l_k = _lens[_len_num] > 0 ? _len2d / _lens[_len_num] : 0;
             UnityEngine.Vector2 v_mid = v0 * (1 - l_k) + v1 * l_k;
             UnityEngine.Vector2 half_x = new UnityEngine.Vector2(UnityEngine.Mathf.Cos(l_2d), UnityEngine.Mathf.Sin(l_2d)) * _half_xs;
             // Perpendicular to the segment direction, giving the dot's width axis.

@@ -580,9 +580,9 @@ public class PluginMessageReciever : MonoBehaviour
 
         if(request.error == null)
         {
-            // If parsing fails, TryParse still writes into currentTime, overwriting the earlier
-            // value.
-            DateTime.TryParse(request.text, out currentTime);
+            // An answer that is not a date keeps the earlier time.
+            DateTime parsed;
+            if(DateTime.TryParse(request.text, out parsed)) currentTime = parsed;
         }
 
         Debug.Log(currentTime.ToString());
@@ -792,18 +792,20 @@ public class PluginMessageReciever : MonoBehaviour
                 if(returnValue == 0)
                 {
                     IntPtr activityClassAddress = AndroidJNI.FindClass(PluginDefine.mainClassName);
-                    if(activityClassAddress.ToInt32() != 0)
+                    if(activityClassAddress != IntPtr.Zero)
                     {
                         // The descriptor must match the Java signature: a static method taking one
                         // String and returning void.
                         IntPtr methodAddress = AndroidJNI.GetStaticMethodID(activityClassAddress, "inicializeBurstly", "(Ljava/lang/String;)V");
-                        if(methodAddress.ToInt32() != 0)
+                        if(methodAddress != IntPtr.Zero)
                         {
                             jvalue[] args = new jvalue[1];
                             args[0] = new jvalue();
                             args[0].l = AndroidJNI.NewStringUTF(String.Empty);
                             AndroidJNI.CallStaticVoidMethod(activityClassAddress, methodAddress, args);
+                            AndroidJNI.DeleteLocalRef(args[0].l);
                         }
+                        AndroidJNI.DeleteLocalRef(activityClassAddress);
                     }
                 }                
             }

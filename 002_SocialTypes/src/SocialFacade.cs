@@ -986,6 +986,7 @@ public class SocialFacade : MonoBehaviour {
 			isLastTransactionToServerSuccessful = false;
 			Debug.Log("Session parce error: "+e.Message+request.text);
 			if (resultDelegate!=null){resultDelegate(SocialTypes.CatchedErrors.ParceError);}
+			if (request.error == null) yield break;
 		}
 		if (request.error != null) {
 			isLastTransactionToServerSuccessful = false;
@@ -1026,6 +1027,7 @@ public class SocialFacade : MonoBehaviour {
 			isLastTransactionToServerSuccessful = false;
 			Debug.Log("Session parce error: "+e.Message+request.text);
 			if (resultDelegate!=null){resultDelegate(SocialTypes.CatchedErrors.ParceError);}
+			if (request.error == null) yield break;
 		}
 		if (request.error != null) {
 			isLastTransactionToServerSuccessful = false;
@@ -1076,6 +1078,7 @@ public class SocialFacade : MonoBehaviour {
 			isLastTransactionToServerSuccessful = false;
 			Debug.Log("Achievments parce error: "+e.Message+request.text);
 			if (resultDelegate!=null){resultDelegate(SocialTypes.CatchedErrors.ParceError);}
+			if (request.error == null) yield break;
 		}
 		if (request.error != null) {
 			isLastTransactionToServerSuccessful = false;
@@ -1139,6 +1142,7 @@ public class SocialFacade : MonoBehaviour {
 			isLastTransactionToServerSuccessful = false;
 			Debug.Log("Bill parce error: "+e.Message+request.text);
 			if (resultDelegate!=null){resultDelegate(SocialTypes.CatchedErrors.ParceError);}
+			if (request.error == null) yield break;
 		}
 		if (request.error != null) {
 			isLastTransactionToServerSuccessful = false;
@@ -1196,6 +1200,7 @@ public class SocialFacade : MonoBehaviour {
 			if (resultReceiver != null){resultReceiver(SocialTypes.CatchedErrors.ParceError);}
 			Debug.Log(e.ToString());
 			isLastTransactionToServerSuccessful = false;
+			if (request.error == null) yield break;
 		}
 		if (request.error != null) {
 			if (resultReceiver != null){resultReceiver(SocialTypes.CatchedErrors.NetworkError);}
@@ -1248,6 +1253,7 @@ public class SocialFacade : MonoBehaviour {
 				if (resultReceiver != null){resultReceiver(SocialTypes.CatchedErrors.ParceError);}
 				Debug.Log(e.ToString());
 				isLastTransactionToServerSuccessful = false;
+				yield break;
 			}
 			Debug.Log("getMessage:"+request.text);
 			if (resultReceiver != null){resultReceiver(SocialTypes.CatchedErrors.None);}
@@ -1410,6 +1416,7 @@ public class SocialFacade : MonoBehaviour {
 					if (resultReceiver != null) {
 						resultReceiver (SocialTypes.CatchedErrors.ParceError);
 					}
+					yield break;
 				}
 				if (resultReceiver != null) {
 					resultReceiver (SocialTypes.CatchedErrors.None);
@@ -1556,6 +1563,7 @@ public class SocialFacade : MonoBehaviour {
 				if (resultReceiver != null) {
 					resultReceiver (SocialTypes.CatchedErrors.ParceError);
 				}
+				yield break;
 			}
 			if (resultReceiver != null) {
 				resultReceiver (SocialTypes.CatchedErrors.None);

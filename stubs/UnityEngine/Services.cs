@@ -189,7 +189,7 @@ namespace UnityEngine
 	}
 
 	// A real HTTP request, done when the answer (or the failure) is in.
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		Task task;
@@ -222,5 +222,6 @@ namespace UnityEngine
 		public bool isDone { get { return task.IsCompleted; } }
 		public string text { get { return isDone ? Encoding.UTF8.GetString(bytes) : ""; } }
 		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+		public void Dispose() { bytes = new byte[0]; }
 	}
 }
