@@ -138,7 +138,7 @@ public class info_room {
 	}
 	public static bool last_room_completed() {
 		// The last room, max_room-1, lives at slot max_room.
-		return rooms[world.max_room-1+1].levels[world.max_level-1].is_completed;
+		return rooms[world.max_room].levels[world.max_level-1].is_completed;
 	}
 	public static int stars2open(int rn) {
 		int s_cnt=0; int _rn=rn;

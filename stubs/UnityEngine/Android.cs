@@ -117,12 +117,10 @@ namespace UnityEngine
 	{
 		public static int AttachCurrentThread() { return 0; }
 		static long handle = 0x7f00000000;	// handles as a 64-bit device gives them, above 32 bits
-		static HashSet<IntPtr> local_refs = new HashSet<IntPtr>();
-		static IntPtr local_ref() { IntPtr r = new IntPtr(++handle); local_refs.Add(r); return r; }
-		public static IntPtr FindClass(string name) { return local_ref(); }
+		public static IntPtr FindClass(string name) { return new IntPtr(++handle); }
 		public static IntPtr GetStaticMethodID(IntPtr cls, string name, string sig) { Console.WriteLine("device: " + name); return new IntPtr(++handle); }
-		public static IntPtr NewStringUTF(string s) { return local_ref(); }
+		public static IntPtr NewStringUTF(string s) { return new IntPtr(++handle); }
 		public static void CallStaticVoidMethod(IntPtr cls, IntPtr method, jvalue[] args) { }
-		public static void DeleteLocalRef(IntPtr r) { local_refs.Remove(r); }
+		public static void DeleteLocalRef(IntPtr r) { }
 	}
 }
