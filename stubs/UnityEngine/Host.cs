@@ -310,7 +310,7 @@ namespace UnityEngine
 		static string find_resources()
 		{
 			for (string d = AppContext.BaseDirectory; d != null; d = Path.GetDirectoryName(d))
-				if (Directory.Exists(Path.Combine(d, "001_part", "Resources"))) return resources_dir = Path.Combine(d, "001_part", "Resources");
+				if (File.Exists(Path.Combine(d, "Game.csproj"))) return resources_dir = Path.Combine(d, "Resources");
 			return resources_dir = "Resources";
 		}
 		// Loads a scene as the engine does: the start builds its objects and fills their fields, then every
