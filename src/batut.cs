@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using System.Globalization;
 
@@ -33,10 +32,9 @@ public class batut:entity {
 		int i = 0;
 		while(i < count && !next) {
 			batut b;
-			// Array entries may come back untyped, so a failed cast falls back to the Boo runtime
-			// coercion.
+			// Array entries may come back untyped, so a failed cast falls back to a direct cast.
 			if(!((b = batuts[i] as batut))) {
-				b = (batut)Boo.Lang.Runtime.RuntimeServices.Coerce(batuts[i], typeof(batut));
+				b = (batut)batuts[i];
 			}
 			if(b) {
 				Vector2 mdl = b.transform.position;
@@ -149,7 +147,7 @@ public class batut:entity {
 					trintakle.w.jbody.make_animation(cmpr_anim.a_batut);
 					trintakle.w.jbody.pdir = a;
 					trintakle.w.come_thru_tlprt(- 1);
-					print(Boo.Lang.Runtime.RuntimeServices.op_Addition("batut j vel:", (object)v_v));
+					print("batut j vel:" + v_v);
 					rel_tm = 3;
 					v = logic.intersect_pos(mdl - d, mdl + d, tp1, tp2);
 					if(!is_helpmode) {
