@@ -1,7 +1,6 @@
 using System;
 using System.Xml;
 using UnityEngine;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using System.Globalization;
 
@@ -205,7 +204,7 @@ public class coin:entity {
 						atl_blink.SetVisible(false);
 					} else {
 						atl_blink.SetVisible(true);
-						atl_blink.SetCadr((int)blink_cr);
+						atl_blink.SetCadr(blink_cr);
 					}
 				}
 			}
