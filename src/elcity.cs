@@ -98,8 +98,8 @@ public class elcity : entity
         transform.position = new Vector3(cnp.x, cnp.y, 1);
         // Kill rect half-extents: the half-length plus 0.05 along the bar and 0.6 across. elc_sh
         // moves the rect toward one end.
-        Vector2 k2 = new Vector2(sz.x + 0.05f, 0.6f);
-        Rect rt = new Rect(cnp.x - (1f - elc_sh) * k2.x, cnp.y - k2.y, k2.x * 2, k2.y * 2);
+        Vector2 half_sz = new Vector2(sz.x + 0.05f, 0.6f);
+        Rect rt = new Rect(cnp.x - (1f - elc_sh) * half_sz.x, cnp.y - half_sz.y, half_sz.x * 2, half_sz.y * 2);
         if (elc_vel != 0)
         {
             rot += elc_vel * dt * 10f;
@@ -156,21 +156,21 @@ public class elcity : entity
 							// every frame.
 							if (cutpar_tm <= 0)
 							{
-					            Vector2 k3 = (logic.intersect_pos(ow1, ow2, tp1, tp2))+ (Vector2)new Vector3(0,0,-2);
+					            Vector2 cut_pos = (logic.intersect_pos(ow1, ow2, tp1, tp2))+ (Vector2)new Vector3(0,0,-2);
 					            switch (kind)
 					            {
 					                case 0:
-					                    particler.create(k3, 0, (int)(2 + UnityEngine.Random.value * 3), 5).prs.startColor = new Color(0,0,0,1);
-					                    particler.create(k3, 3, (int)(4 + UnityEngine.Random.value * 6), 5);
+					                    particler.create(cut_pos, 0, (int)(2 + UnityEngine.Random.value * 3), 5).prs.startColor = new Color(0,0,0,1);
+					                    particler.create(cut_pos, 3, (int)(4 + UnityEngine.Random.value * 6), 5);
 					                    cutpar_tm = 0.2f;
 					                    sounds.play(snd.selcity_get);
 					                    break;
 					                default:
-					                    particler.create(k3, 0, (int)(2 + UnityEngine.Random.value * 3), 5);
+					                    particler.create(cut_pos, 0, (int)(2 + UnityEngine.Random.value * 3), 5);
 					                    cutpar_tm = 0.2f;
-					                    zoomshine k4 = zoomshine.create(2);
-					                    k4.SetScale(0.8f);
-					                    k4.SetLifetime(0.15f);
+					                    zoomshine zsh = zoomshine.create(2);
+					                    zsh.SetScale(0.8f);
+					                    zsh.SetLifetime(0.15f);
 					                    break;
 					            } 
 							}

@@ -47,9 +47,9 @@ public class spike : entity
 						{
 							particler.create(vp, 0, (int)(2 + UnityEngine.Random.value * 3), 5);
 							cutpar_tm = 0.2f;
-							zoomshine k4 = zoomshine.create(1);
-							k4.SetScale(0.8f);
-							k4.SetLifetime(0.15f);
+							zoomshine zsh = zoomshine.create(1);
+							zsh.SetScale(0.8f);
+							zsh.SetLifetime(0.15f);
 						}
                     }
                 }
