@@ -47,7 +47,7 @@ using ex2D;
 		mat.SetScale (0.5f);
 		// Stays hidden until the start delay runs out.
 		mat.SetVisible (stime==0);
-		var mdl=(elcity_death_light)((GameObject)mat.gameObject).AddComponent(typeof(elcity_death_light));
+		var mdl=(elcity_death_light)mat.gameObject.AddComponent(typeof(elcity_death_light));
 		mdl.atl=mat;
 		mdl.ltm=0;
 		mdl.pre_tm=stime;

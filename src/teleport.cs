@@ -243,7 +243,7 @@ public class teleport : entity
 		Vector2 pp = transform.position;
 		if (!is_helpmode)
 		{
-			particler p = particler.create(new Vector3(pp.x, pp.y, -1.8f), (int)(8), 20, 1.3f);
+			particler p = particler.create(new Vector3(pp.x, pp.y, -1.8f), 8, 20, 1.3f);
 			p.transform.eulerAngles = new Vector3(0, 0, rot);
 		}
 	}	
