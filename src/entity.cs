@@ -87,9 +87,9 @@ public class entity : MonoBehaviour
         }
         return nhd;
     }
-    public static int en_sort(entity obj1, entity obj2)
+    public static int en_sort(entity e1, entity e2)
     {
-        return(int)obj1.tp-(int)obj2.tp;
+        return(int)e1.tp-(int)e2.tp;
     }
     /// <summary>
     /// Restart keeps static objects. It destroys the creature, coins and finish and nulls their
@@ -200,12 +200,12 @@ public class entity : MonoBehaviour
             _nhd = (entity)objs[i];
             if (_nhd && _nhd.is_danger)
             {
-                Vector2 k0 = _nhd.transform.position;
-                float min = (__pos - k0).magnitude;
+                Vector2 epos = _nhd.transform.position;
+                float min = (__pos - epos).magnitude;
                 if (min < mln)
                 {
                     mln = min;
-                    np = k0;
+                    np = epos;
                     rhd = _nhd;
                 }
             }
@@ -223,12 +223,12 @@ public class entity : MonoBehaviour
             _nhd = (entity)objs[i];
             if (_nhd && _nhd.tp == w_type.coin)
             {
-                Vector2 k0 = _nhd.transform.position;
-                float min = (__pos - k0).magnitude;
+                Vector2 epos = _nhd.transform.position;
+                float min = (__pos - epos).magnitude;
                 if (min < mln)
                 {
                     mln = min;
-                    np = k0;
+                    np = epos;
                     rhd = _nhd;
                 }
             }
@@ -250,8 +250,8 @@ public class entity : MonoBehaviour
             _nhd = (entity)objs[i];
             if (_nhd && _nhd.is_danger)
             {
-                Vector2 k0 = _nhd.transform.position;
-                Vector2 t0 = k0 - _tp;
+                Vector2 epos = _nhd.transform.position;
+                Vector2 t0 = epos - _tp;
                 float l0 = t0.magnitude;
                 if (l0 < min)
                 {
@@ -289,8 +289,8 @@ public class entity : MonoBehaviour
             _nhd = (entity)objs[(idx + l)%objs.Count];
             if (_nhd && _nhd.is_danger)
             {
-                Vector2 k0 = _nhd.transform.position;
-                Vector2 t0 = k0 - _tp;
+                Vector2 epos = _nhd.transform.position;
+                Vector2 t0 = epos - _tp;
                 float l0 = t0.magnitude;
                 if (l0 < _ln) rhd = _nhd;
             }

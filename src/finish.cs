@@ -52,10 +52,10 @@ public class finish : entity
         }
         if (is_ready && trintakle.w.is_available)
         {
-            Vector2 k0 = trintakle.w.transform.position;
-            Vector2 t0 = transform.position;
+            Vector2 tpos = trintakle.w.transform.position;
+            Vector2 fpos = transform.position;
             // The creature finishes the level when its centre comes within 2.2 units.
-            if ((k0 - t0).magnitude <= 2.2f)
+            if ((tpos - fpos).magnitude <= 2.2f)
             {
                 take();
             }
