@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -12,7 +11,7 @@ public class fps_show : MonoBehaviour
 	private double lastInterval;
 	private int frames;
 	[NonSerialized]
-	public static Vector3 fpsp = new Vector3((float)(-5), (float)14, (float)(-60));
+	public static Vector3 fpsp = new Vector3(-5, 14, -60);
 	public static fps_show create()
 	{
 		fps_show result;
@@ -22,13 +21,13 @@ public class fps_show : MonoBehaviour
 		}
 		else
 		{
-			GameObject gameObject = new GameObject();
-			gameObject.name = "fps_show";
-			gameObject.transform.parent = control.w.transform;
-			gameObject.transform.position = fpsp;
-			fps_show fps_show = (fps_show)gameObject.AddComponent(typeof(fps_show));
-			fps_show.init();
-			result = fps_show;
+			GameObject go = new GameObject();
+			go.name = "fps_show";
+			go.transform.parent = control.w.transform;
+			go.transform.position = fpsp;
+			fps_show fs = (fps_show)go.AddComponent(typeof(fps_show));
+			fs.init();
+			result = fs;
 		}
 		return result;
 	}
@@ -45,28 +44,28 @@ public class fps_show : MonoBehaviour
 	public virtual void init()
 	{
 		fps_show.w = this;
-		this.ml = mlabel.create_label(new Vector2((float)0, (float)0), "0", 0.5f);
-		this.ml.SetColor(new Color(0.8039216f, 0.84313726f, (float)1, (float)1));
+		this.ml = mlabel.create_label(new Vector2(0, 0), "0", 0.5f);
+		this.ml.SetColor(new Color(0.8039216f, 0.84313726f, 1, 1));
 		this.ml.SetSize(0.3f);
 		this.ml.transform.parent = base.transform;
-		this.ml.transform.localPosition = new Vector3((float)0, (float)0, (float)0);
-		this.lastInterval = (double)Time.realtimeSinceStartup;
+		this.ml.transform.localPosition = new Vector3(0, 0, 0);
+		this.lastInterval = Time.realtimeSinceStartup;
 	}
 	public virtual void Update()
 	{
-		Vector2 vector = control.w.mcam.position;
+		Vector2 cam_pos = control.w.mcam.position;
 		// The sum is a Vector2, so only x and y of fpsp are kept and z becomes 0.
-		base.transform.position = (vector + (Vector2)fps_show.fpsp);
+		base.transform.position = (cam_pos + (Vector2)fps_show.fpsp);
 		this.frames++;
-		float realtimeSinceStartup = Time.realtimeSinceStartup;
-		if (realtimeSinceStartup > this.lastInterval + this.updateInterval)
+		float timeNow = Time.realtimeSinceStartup;
+		if (timeNow > this.lastInterval + this.updateInterval)
 		{
 			// Average over the interval, e.g. 61 frames in 1.02 s gives about 59.8, shown as "60
 			// fps".
-			float num = (float)(((float)0 + (float)this.frames) / (realtimeSinceStartup - this.lastInterval));
-			this.ml.SetText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(string.Empty, (object)Mathf.Round(num)), " fps"));
+			float fps = (float)((0 + (float)this.frames) / (timeNow - this.lastInterval));
+			this.ml.SetText(Mathf.Round(fps) + " fps");
 			this.frames = 0;
-			this.lastInterval = (double)realtimeSinceStartup;
+			this.lastInterval = timeNow;
 		}
 	}
 }
