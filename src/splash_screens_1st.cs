@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang;
 
  [Serializable]
     public class splash_screens_1st : MonoBehaviour
@@ -15,31 +14,31 @@ using Boo.Lang;
 
 public virtual void Start()
 {
-int aa=Screen.height;
-print ("Awake first logo screen;  sh="+aa);
+int sh=Screen.height;
+print ("Awake first logo screen;  sh="+sh);
 ccr=0; tm=0;
 is_nmlogo=false;
 bool isAndroid=Application.platform==RuntimePlatform.Android;
 // The macOS editor takes the Android path so that layout can be checked there.
 if (Application.platform==RuntimePlatform.OSXEditor) isAndroid=true;
-switch (aa)
+switch (sh)
       { 
 	  case 480: break; 
 	  case 960: break; 
 	  case 1024: break; 
 	  case 2048: break;
       case 1136: break;
-	  default: aa=1024; break;
+	  default: sh=1024; break;
       }//end switch  
 	  
 if (isAndroid) 
 	{
 	// Android always loads the 320 logo; other platforms use the screen-height variant, e.g.
 	// g5logo960.
-	aa=320;
+	sh=320;
 	}
 	  
-al_splash =atlas.create(transform,new Vector3(0,0,0),(Texture2D)Resources.Load("tex/gui/g5logo"+aa,typeof(Texture2D)),1);
+al_splash =atlas.create(transform,new Vector3(0,0,0),(Texture2D)Resources.Load("tex/gui/g5logo"+sh,typeof(Texture2D)),1);
 al_splash.make_fullatlas();
 if (isAndroid) 
 	{
@@ -49,9 +48,9 @@ if (isAndroid)
 	// Screens wider than 3:2 widen the logo: 1920x1080 gives 1920/1080/1.5 ≈ 1.185.
 	float xscl=w/h/1.5f;
 	if (xscl<1) xscl=1;
-	al_splash.SetScale(960f/aa*xscl);
+	al_splash.SetScale(960f/sh*xscl);
 	}
-else al_splash.SetScale(960f/aa);
+else al_splash.SetScale(960f/sh);
 print ("world.g_xscl()="+world.g_xscl());
 al_splash.Awake();
 
@@ -113,7 +112,7 @@ ccr=2;
 				   is_nmlogo=true;
 				   al_splash.SetTexture((Texture2D)Resources.Load("tex/gui/dortador_23",typeof(Texture2D)));
 				   al_splash.make_fullatlas();
-				   al_splash.SetScale((float)1);
+				   al_splash.SetScale(1);
 				   al_splash.SetVisible(true); 
 					}
 				}
