@@ -12,14 +12,14 @@ public class texture_changer : UnityEngine.MonoBehaviour
         // The materials array needs as many slots as there are non-empty names used, up to index
         // 2.
         UnityEngine.Material[] _mtls = this.renderer.materials;
-        if (!Boo.Lang.Runtime.RuntimeServices.ToBool(string.IsNullOrEmpty(ntex0_name))) {
-            _mtls[0].mainTexture = (UnityEngine.Texture2D) UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("tex/", ntex0_name), typeof(UnityEngine.Texture2D));
+        if (!string.IsNullOrEmpty(ntex0_name)) {
+            _mtls[0].mainTexture = (UnityEngine.Texture2D) UnityEngine.Resources.Load("tex/" + ntex0_name, typeof(UnityEngine.Texture2D));
         }
-        if (!Boo.Lang.Runtime.RuntimeServices.ToBool(string.IsNullOrEmpty(ntex1_name))) {
-            _mtls[1].mainTexture = (UnityEngine.Texture2D) UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("tex/", ntex1_name), typeof(UnityEngine.Texture2D));
+        if (!string.IsNullOrEmpty(ntex1_name)) {
+            _mtls[1].mainTexture = (UnityEngine.Texture2D) UnityEngine.Resources.Load("tex/" + ntex1_name, typeof(UnityEngine.Texture2D));
         }
-        if (!Boo.Lang.Runtime.RuntimeServices.ToBool(string.IsNullOrEmpty(ntex2_name))) {
-            _mtls[2].mainTexture = (UnityEngine.Texture2D) UnityEngine.Resources.Load(Boo.Lang.Runtime.RuntimeServices.op_Addition("tex/", ntex2_name), typeof(UnityEngine.Texture2D));
+        if (!string.IsNullOrEmpty(ntex2_name)) {
+            _mtls[2].mainTexture = (UnityEngine.Texture2D) UnityEngine.Resources.Load("tex/" + ntex2_name, typeof(UnityEngine.Texture2D));
         }
         // Only the component is destroyed; the assigned textures stay on the materials.
         UnityEngine.Object.Destroy(this);

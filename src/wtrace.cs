@@ -19,7 +19,7 @@ public class wtrace : UnityEngine.MonoBehaviour
     /// </summary>
     public static wtrace create_trace(UnityEngine.Color col, string nm) {
         UnityEngine.GameObject _go = new UnityEngine.GameObject();
-        _go.name = Boo.Lang.Runtime.RuntimeServices.op_Addition("trace_", nm);
+        _go.name = "trace_" + nm;
         _go.transform.parent = entity.amb_onlevel.transform;
         wtrace _me = (_go.AddComponent(typeof(wtrace)) as wtrace);
         _me.tu = texpack.tu_byname("fly_path");
@@ -80,11 +80,11 @@ public class wtrace : UnityEngine.MonoBehaviour
             _slen = ulen;
         }
         // Trailing length shorter than one dlen gets no dot.
-        int _num = (int)(_slen / dlen);
-        UnityEngine.Vector2[] vcs = new UnityEngine.Vector2[_num*4];
-        UnityEngine.Color[] cls = new UnityEngine.Color[_num*4];
-        UnityEngine.Vector2[] uvs = new UnityEngine.Vector2[_num*4];
-        int[] trgs = new int[_num*6];
+        int _dot_cnt = (int)(_slen / dlen);
+        UnityEngine.Vector2[] vcs = new UnityEngine.Vector2[_dot_cnt*4];
+        UnityEngine.Color[] cls = new UnityEngine.Color[_dot_cnt*4];
+        UnityEngine.Vector2[] uvs = new UnityEngine.Vector2[_dot_cnt*4];
+        int[] trgs = new int[_dot_cnt*6];
         float _len2d = 0;
         float _fulllen = 0;
         int _len_num = 0;
@@ -96,7 +96,7 @@ public class wtrace : UnityEngine.MonoBehaviour
         float _y_base = 1 - (this.tu.rct.y / msh_texture.height);
         float _x_right = _x_base + (this.tu.rct.z / msh_texture.width);
         float _y_top = _y_base - (this.tu.rct.w / msh_texture.height);
-        for (i=0; i < _num; i++) {
+        for (i=0; i < _dot_cnt; i++) {
             UnityEngine.Vector2 vn;
             UnityEngine.Vector2 v0 = vls[_len_num];
             UnityEngine.Vector2 v1 = vls[_len_num+1];
