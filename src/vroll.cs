@@ -35,6 +35,6 @@ public class vroll
             v_k = (v_mdk + UnityEngine.Random.value * (1f - v_mdk)) * ((v_p <= 0) ? 1 : (-1));
         }
         // The sine runs from -1 to 1 across the period, so the swing eases from v_p to v_p + v_k.
-        this.val = 0.5f + (v_p + ((UnityEngine.Mathf.Sin(((v_dt / v_t - 0.5f) * 3.1415927f)) * 0.5f) + 0.5f) * v_k) * 0.5f;
+        this.val = 0.5f + (v_p + ((UnityEngine.Mathf.Sin(((v_dt / v_t - 0.5f) * UnityEngine.Mathf.PI)) * 0.5f) + 0.5f) * v_k) * 0.5f;
     }
 }
