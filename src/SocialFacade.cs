@@ -292,24 +292,24 @@ public class SocialFacade : MonoBehaviour {
 		return usr;
 	}
 	private static void fbParceFriends (string json) {
-		SocialTypes.User[] fbFriends = new SocialTypes.User[0];
+		SocialTypes.User[] friends = new SocialTypes.User[0];
 		Debug.Log(json);
 		try {
 			JsonData reader = JsonMapper.ToObject(json);
 			if(!reader.ContainsKey("error")){
-				fbFriends = new SocialTypes.User[reader["data"].Count];
+				friends = new SocialTypes.User[reader["data"].Count];
 				for (int i = 0; i < reader["data"].Count;i++){
-					fbFriends[i] = new  SocialTypes.User();
+					friends[i] = new  SocialTypes.User();
 					try {
-						fbFriends[i].social = 0;
-						fbFriends[i].socialId=(string)reader["data"][i]["id"];
-						fbFriends[i].name=(string)reader["data"][i]["name"];
-						fbFriends[i].photo=((string)reader["data"][i]["picture"]["data"]["url"]).Replace("q.jpg","n.jpg");
-						fbFriends[i].appInstalled=reader["data"][i].ContainsKey("installed");
+						friends[i].social = 0;
+						friends[i].socialId=(string)reader["data"][i]["id"];
+						friends[i].name=(string)reader["data"][i]["name"];
+						friends[i].photo=((string)reader["data"][i]["picture"]["data"]["url"]).Replace("q.jpg","n.jpg");
+						friends[i].appInstalled=reader["data"][i].ContainsKey("installed");
 					}catch (JsonException e){
 						Debug.Log(e);
 					}
-					SocialFacade.fbFriends = fbFriends;
+					SocialFacade.fbFriends = friends;
 				}
 			}
 		}catch (JsonException e){
@@ -360,9 +360,9 @@ public class SocialFacade : MonoBehaviour {
 			if (reader != null){
 				if ((reader["response"]!=null)){
 					for (int i=0;i<reader["response"].Count;i++){
-						string uid=((int)reader["response"][i]).ToString();
+						string appUserId=((int)reader["response"][i]).ToString();
 						for (int j=0;j<usr.Length;j++){
-							if (int.Parse(usr[j].socialId)==int.Parse(uid)){
+							if (int.Parse(usr[j].socialId)==int.Parse(appUserId)){
 								usr[j].appInstalled=true;
 								break;
 							}
@@ -1272,28 +1272,28 @@ public class SocialFacade : MonoBehaviour {
 		form.AddField("friends", fid);
 		WWW request = new WWW (atServer(URL_GET_FRIENDS), form);
 		yield return request;
-		SocialTypes.User[] user = new SocialTypes.User[0];
+		SocialTypes.User[] serverUsers = new SocialTypes.User[0];
 		try {
 			JsonData reader = JsonMapper.ToObject (request.text);
 			if (reader["response"]!=null)
 			{
-				user = new SocialTypes.User[reader["response"].Count];
+				serverUsers = new SocialTypes.User[reader["response"].Count];
 				for (int i=0;i<reader["response"].Count;i++)
 				{
-					user[i] = new SocialTypes.User();
-					user[i].serverId = (string)reader["response"][i]["uid"];
+					serverUsers[i] = new SocialTypes.User();
+					serverUsers[i].serverId = (string)reader["response"][i]["uid"];
 					if (reader["response"][i].ContainsKey("fbid")){
-						user[i].socialId = (string)reader["response"][i]["fbid"];
-						user[i].social = 0;
+						serverUsers[i].socialId = (string)reader["response"][i]["fbid"];
+						serverUsers[i].social = 0;
 					}
 					if (reader["response"][i].ContainsKey("vkid")){
-						user[i].socialId = (string)reader["response"][i]["vkid"];
-						user[i].social = 1;
+						serverUsers[i].socialId = (string)reader["response"][i]["vkid"];
+						serverUsers[i].social = 1;
 					}
-					user[i].games = int.Parse((string)reader["response"][i]["games"]);
-					user[i].wins = int.Parse((string)reader["response"][i]["wins"]);
-					user[i].losses = int.Parse((string)reader["response"][i]["losses"]);
-					user[i].points = int.Parse((string)reader["response"][i]["points"]);
+					serverUsers[i].games = int.Parse((string)reader["response"][i]["games"]);
+					serverUsers[i].wins = int.Parse((string)reader["response"][i]["wins"]);
+					serverUsers[i].losses = int.Parse((string)reader["response"][i]["losses"]);
+					serverUsers[i].points = int.Parse((string)reader["response"][i]["points"]);
 
 				}
 			    
@@ -1310,14 +1310,14 @@ public class SocialFacade : MonoBehaviour {
 				if (resultReceiver != null){resultReceiver(SocialTypes.CatchedErrors.NetworkError);}
 				isLastTransactionToServerSuccessful = false;
 			} else {
-				for (int j=0;j<user.Length;j++){
+				for (int j=0;j<serverUsers.Length;j++){
 					for (int i=0;i<friendsWithApp.Length;i++){
-						if (user[j].socialId == friendsWithApp[i].socialId){
-							friendsWithApp[i].games = user[j].games;
-							friendsWithApp[i].serverId = user[j].serverId;
-							friendsWithApp[i].wins = user[j].wins;
-							friendsWithApp[i].losses = user[j].losses;
-							friendsWithApp[i].points = user[j].points;
+						if (serverUsers[j].socialId == friendsWithApp[i].socialId){
+							friendsWithApp[i].games = serverUsers[j].games;
+							friendsWithApp[i].serverId = serverUsers[j].serverId;
+							friendsWithApp[i].wins = serverUsers[j].wins;
+							friendsWithApp[i].losses = serverUsers[j].losses;
+							friendsWithApp[i].points = serverUsers[j].points;
                             break;
 						}
 					}
@@ -1443,10 +1443,10 @@ public class SocialFacade : MonoBehaviour {
 		WWW request = new WWW(atServer(URL_ADD_USER),form);
 		yield return request;
 		if (request.error == null){
-			int Num;
-			bool isInt = int.TryParse(request.text,out Num);
+			int newUid;
+			bool isInt = int.TryParse(request.text,out newUid);
 			if (isInt){
-				uid = Num.ToString();
+				uid = newUid.ToString();
 				GetUser(uid,delegate(SocialTypes.CatchedErrors rec) {
 					if(rec==SocialTypes.CatchedErrors.None){
 						user=userInfo;
@@ -1486,10 +1486,10 @@ public class SocialFacade : MonoBehaviour {
 		WWW request = new WWW(atServer(URL_ADD_USER),form);
 		yield return request;
 		if (request.error == null){
-			int Num;
-			bool isInt = int.TryParse(request.text,out Num);
+			int newUid;
+			bool isInt = int.TryParse(request.text,out newUid);
 			if (isInt){
-				uid = Num.ToString();
+				uid = newUid.ToString();
 				GetUser(uid,delegate(SocialTypes.CatchedErrors rec) {
 					if(rec==SocialTypes.CatchedErrors.None){
 						user=userInfo;
