@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -37,11 +36,11 @@ public class nfc_options : MonoBehaviour
 
 	public static void create()
 	{
-		GameObject gameObject = new GameObject();
-		gameObject.name = "nfc_options";
-		gameObject.transform.parent = control.w.gui_place;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		nfc_options.w = (nfc_options)gameObject.AddComponent(typeof(nfc_options));
+		GameObject go = new GameObject();
+		go.name = "nfc_options";
+		go.transform.parent = control.w.gui_place;
+		go.transform.localPosition = new Vector3(0f, 0f, 0f);
+		nfc_options.w = (nfc_options)go.AddComponent(typeof(nfc_options));
 		nfc_options.w.init();
 	}
 
@@ -107,8 +106,8 @@ public class nfc_options : MonoBehaviour
 		{
 			// The hidden corner is a circle of radius 2 around (-7.5, 11.5); the hold only counts
 			// while ml is 2 and the touch stays inside it.
-			Vector2 lhs = control.mp - new Vector2(-7.5f, 11.5f);
-			if (control.ml == 2 && !(lhs.magnitude >= 2f))
+			Vector2 d_corner = control.mp - new Vector2(-7.5f, 11.5f);
+			if (control.ml == 2 && !(d_corner.magnitude >= 2f))
 			{
 				world.is_cheat_levelopn_tm += Time.deltaTime;
 				// Holding for more than 5.1 seconds flips the mode once and restarts the timer, so
@@ -164,51 +163,46 @@ public class nfc_options : MonoBehaviour
 		{
 			world.is_cheat_levelopn_al.SetText("Cheat mode");
 		}
-		float num = 21.8f;
-		float num2 = -10f;
-		float num3 = 3.2f;
-		float num4 = 0.21f;
+		float y = 21.8f;
+		float z = -10f;
+		float step = 3.2f;
+		float gap = 0.21f;
 		// Achievements and leaderboards appear only when the build is neither Android nor the Nook
 		// variant.
-		bool flag = !world.is_android;
-		if (flag)
-		{
-			flag = !world.is_andr_nook;
-		}
-		bool flag2 = flag;
+		bool is_show_services = !world.is_android && !world.is_andr_nook;
 		nfc_options.opt_snd_check = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_snd_swp, new Vector2(0f, 0f), control.w.gui_place, true, true);
-		nfc_options.opt_snd_check.transform.localPosition = new Vector3(10f, num, num2);
+		nfc_options.opt_snd_check.transform.localPosition = new Vector3(10f, y, z);
 		nfc_options.opt_snd_check.atl.SetCadr(1);
 		// The label shows the current state: the toggle text key plus the on or off key picked
 		// from sounds.snd_on.
-		nfc_options.opt_snd_check.make_label(RuntimeServices.op_Addition(world.string4key("bt_sound"), world.string4key((!sounds.snd_on) ? "bt_off" : "bt_on")), 0.26f, 0.15f);
+		nfc_options.opt_snd_check.make_label(world.string4key("bt_sound") + world.string4key((!sounds.snd_on) ? "bt_off" : "bt_on"), 0.26f, 0.15f);
 		nfc_options.opt_snd_check.make_labelshade(new Vector3(7f, 88f, 0f));
 		nfc_options.opt_snd_check.make_bll(10);
 		nfc_options.opt_snd_check.make_showfromzero();
 		// Each button moves the next one down by its own atlas height plus the 0.21 gap, so hiding
 		// the achievement pair shifts credits and reset up.
-		num -= nfc_options.opt_snd_check.atl.asize.y + num4;
+		y -= nfc_options.opt_snd_check.atl.asize.y + gap;
 		nfc_options.opt_mus_check = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_mus_swp, new Vector2(0f, 0f), control.w.gui_place, true, true);
-		nfc_options.opt_mus_check.transform.localPosition = new Vector3(10f, num, num2);
+		nfc_options.opt_mus_check.transform.localPosition = new Vector3(10f, y, z);
 		nfc_options.opt_mus_check.atl.SetCadr(1);
-		nfc_options.opt_mus_check.make_label(RuntimeServices.op_Addition(world.string4key("bt_music"), world.string4key((!sounds.mus_on) ? "bt_off" : "bt_on")), 0.26f, 0.15f);
+		nfc_options.opt_mus_check.make_label(world.string4key("bt_music") + world.string4key((!sounds.mus_on) ? "bt_off" : "bt_on"), 0.26f, 0.15f);
 		nfc_options.opt_mus_check.make_labelshade(new Vector3(7f, 88f, 0f));
 		nfc_options.opt_mus_check.make_bll(10);
 		nfc_options.opt_mus_check.make_showfromzero();
-		num -= nfc_options.opt_mus_check.atl.asize.y + num4;
-		if (flag2)
+		y -= nfc_options.opt_mus_check.atl.asize.y + gap;
+		if (is_show_services)
 		{
 			nfc_options.gb_ach = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_acheivements, new Vector2(0f, 0f), control.w.gui_place, true, true);
-			nfc_options.gb_ach.transform.localPosition = new Vector3(10f, num, num2);
+			nfc_options.gb_ach.transform.localPosition = new Vector3(10f, y, z);
 			nfc_options.gb_ach.atl.SetCadr(1);
 			nfc_options.gb_ach.make_label(world.string4key("bt_acheivements"), 0.26f, 0.15f);
 			nfc_options.gb_ach.make_labelshade(new Vector3(7f, 88f, 0f));
 			nfc_options.gb_ach.make_showfromzero();
 			nfc_options.gb_ach.make_bll(16);
 			world.t2accurate(nfc_options.gb_ach.transform);
-			num -= nfc_options.gb_ach.atl.asize.y + num4;
+			y -= nfc_options.gb_ach.atl.asize.y + gap;
 			nfc_options.gb_lead = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_lboards, new Vector2(0f, 0f), control.w.gui_place, true, true);
-			nfc_options.gb_lead.transform.localPosition = new Vector3(10f, num, num2);
+			nfc_options.gb_lead.transform.localPosition = new Vector3(10f, y, z);
 			nfc_options.gb_lead.atl.SetCadr(1);
 			// Spanish and European Portuguese get a smaller leaderboard label size, 0.23 instead
 			// of 0.26.
@@ -217,19 +211,19 @@ public class nfc_options : MonoBehaviour
 			nfc_options.gb_lead.make_showfromzero();
 			nfc_options.gb_lead.make_bll(16);
 			world.t2accurate(nfc_options.gb_lead.transform);
-			num -= nfc_options.gb_lead.atl.asize.y + num4;
+			y -= nfc_options.gb_lead.atl.asize.y + gap;
 		}
 		nfc_options.gb_credit = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_credits, new Vector2(0f, 0f), control.w.gui_place, true, true);
-		nfc_options.gb_credit.transform.localPosition = new Vector3(10f, num, num2);
+		nfc_options.gb_credit.transform.localPosition = new Vector3(10f, y, z);
 		nfc_options.gb_credit.atl.SetCadr(1);
 		nfc_options.gb_credit.make_label(world.string4key("bt_credits"), 0.26f, 0.15f);
 		nfc_options.gb_credit.make_labelshade(new Vector3(7f, 88f, 0f));
 		nfc_options.gb_credit.make_showfromzero();
 		nfc_options.gb_credit.make_bll(16);
 		world.t2accurate(nfc_options.gb_credit.transform);
-		num -= nfc_options.gb_credit.atl.asize.y + num4;
+		y -= nfc_options.gb_credit.atl.asize.y + gap;
 		nfc_options.opt_reset = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_reset, new Vector2(0f, 0f), control.w.gui_place, true, true);
-		nfc_options.opt_reset.transform.localPosition = new Vector3(10f, num, num2);
+		nfc_options.opt_reset.transform.localPosition = new Vector3(10f, y, z);
 		nfc_options.opt_reset.atl.SetCadr(0);
 		nfc_options.opt_reset.make_label(world.string4key("bt_reset"), 0.26f, 0.15f);
 		nfc_options.opt_reset.make_labelshade(new Vector3(192f, 110f, 2f));
@@ -242,11 +236,11 @@ public class nfc_options : MonoBehaviour
 		nfc_options.opt_back.make_uplabel(world.string4key("lb_back"));
 		if (menus.is_loadfromserverbutton)
 		{
-			gbutton gbutton = menus.gb_serv = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_loadfromserver, new Vector2(0f, 0f), control.w.gui_place, true, true);
+			gbutton gb = menus.gb_serv = gbutton.make_button(bcn_type.mm_text, menu_funcs.mf_opt_loadfromserver, new Vector2(0f, 0f), control.w.gui_place, true, true);
 			// The server button sits four 3.2 steps, 12.8 units, below the reset button's row.
-			gbutton.transform.localPosition = new Vector3(14f, num - num3 * 4f, num2);
-			gbutton.atl.SetCadr(4);
-			gbutton.make_label(RuntimeServices.op_Addition("Use server: ", (!files.is_use_ftp) ? "off" : "on"));
+			gb.transform.localPosition = new Vector3(14f, y - step * 4f, z);
+			gb.atl.SetCadr(4);
+			gb.make_label("Use server: " + ((!files.is_use_ftp) ? "off" : "on"));
 		}
 	}
 
