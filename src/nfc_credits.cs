@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 [Serializable]
@@ -32,11 +31,11 @@ public class nfc_credits : MonoBehaviour
 
 	public static void create()
 	{
-		GameObject gameObject = new GameObject();
-		gameObject.name = "nfc_credits";
-		gameObject.transform.parent = control.w.gui_place;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		nfc_credits.w = (nfc_credits)gameObject.AddComponent(typeof(nfc_credits));
+		GameObject go = new GameObject();
+		go.name = "nfc_credits";
+		go.transform.parent = control.w.gui_place;
+		go.transform.localPosition = new Vector3(0f, 0f, 0f);
+		nfc_credits.w = (nfc_credits)go.AddComponent(typeof(nfc_credits));
 		nfc_credits.w.init();
 	}
 
@@ -64,18 +63,18 @@ public class nfc_credits : MonoBehaviour
 		this.bg_go.gameObject.name = "transport";
 		this.bg_go.parent = this.transform;
 		this.bg_go.position = new Vector3(0f, 0f, 0f);
-		atlas atlas = atlas.create_single(this.transform, texpack.tu_byname("lvl_pack_back"));
-		atlas.SetOpaqueShader();
+		atlas al_backg = atlas.create_single(this.transform, texpack.tu_byname("lvl_pack_back"));
+		al_backg.SetOpaqueShader();
 		// The shared menu background is rescaled per device family to fill the screen.
 		if (texpack.is_iPh5)
 		{
-			atlas.MulScale(1.109375f);
+			al_backg.MulScale(1.109375f);
 		}
 		else if (texpack.is_android)
 		{
-			atlas.MulScale(0.9375f / world.xscl);
+			al_backg.MulScale(0.9375f / world.xscl);
 		}
-		atlas.transform.position = new Vector3(0f, 0f, 1.3f);
+		al_backg.transform.position = new Vector3(0f, 0f, 1.3f);
 		show_glogo.create();
 		this.tm = 0f;
 		this.y_sh = 1.1f;
@@ -83,149 +82,149 @@ public class nfc_credits : MonoBehaviour
 		Font font = (Font)UnityEngine.Resources.Load("Font/arial_credits");
 		for (int i = 0; i < this.tl_cnt; i++)
 		{
-			GameObject gameObject = new GameObject();
-			gameObject.name = RuntimeServices.op_Addition("text str ", i);
-			gameObject.transform.parent = this.bg_go;
+			GameObject line_go = new GameObject();
+			line_go.name = "text str " + i;
+			line_go.transform.parent = this.bg_go;
 			// Lines are spaced y_sh apart, starting 6 units below the holder, so they enter the
 			// screen one after another as bg_go rises.
-			gameObject.transform.localPosition = new Vector3(0f, -6f - (0f + (float)i) * this.y_sh, 0f);
-			string text = string.Empty;
+			line_go.transform.localPosition = new Vector3(0f, -6f - (0f + (float)i) * this.y_sh, 0f);
+			string str = string.Empty;
 			switch (i)
 			{
 			case 0:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 1:
-				text = "© 2012 Northwind Publishing Ltd";
+				str = "© 2012 Northwind Publishing Ltd";
 				break;
 			case 2:
-				text = "Northwind Publishing is a registered trademark";
+				str = "Northwind Publishing is a registered trademark";
 				break;
 			case 3:
-				text = "of Northwind Publishing Ltd.";
+				str = "of Northwind Publishing Ltd.";
 				break;
 			case 4:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 5:
-				text = "Look for more great games";
+				str = "Look for more great games";
 				break;
 			case 6:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 7:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 8:
-				text = "Producer";
+				str = "Producer";
 				break;
 			case 9:
-				text = "Alex Morgan";
+				str = "Alex Morgan";
 				break;
 			case 10:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 11:
-				text = "Art director";
+				str = "Art director";
 				break;
 			case 12:
-				text = "Jordan “Raven” Blake";
+				str = "Jordan “Raven” Blake";
 				break;
 			case 13:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 14:
-				text = "Artists";
+				str = "Artists";
 				break;
 			case 15:
-				text = "Sam Carter";
+				str = "Sam Carter";
 				break;
 			case 16:
-				text = "Riley Quinn";
+				str = "Riley Quinn";
 				break;
 			case 17:
-				text = "Casey Reed";
+				str = "Casey Reed";
 				break;
 			case 18:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 19:
-				text = "QA";
+				str = "QA";
 				break;
 			case 20:
-				text = "Taylor Brooks";
+				str = "Taylor Brooks";
 				break;
 			case 21:
-				text = "Jamie Lane";
+				str = "Jamie Lane";
 				break;
 			case 22:
-				text = "Drew Parker";
+				str = "Drew Parker";
 				break;
 			case 23:
-				text = "Morgan Hale";
+				str = "Morgan Hale";
 				break;
 			case 24:
-				text = "Chris Dalton";
+				str = "Chris Dalton";
 				break;
 			case 25:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 26:
-				text = "Management";
+				str = "Management";
 				break;
 			case 27:
-				text = "Pat Ellis - CEO";
+				str = "Pat Ellis - CEO";
 				break;
 			case 28:
-				text = "Robin Hayes – COO";
+				str = "Robin Hayes – COO";
 				break;
 			case 29:
-				text = "Dana Whitfield – CFO";
+				str = "Dana Whitfield – CFO";
 				break;
 			case 30:
-				text = "Avery Stone - DD";
+				str = "Avery Stone - DD";
 				break;
 			case 31:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 32:
-				text = "This game was developed by";
+				str = "This game was developed by";
 				break;
 			case 33:
-				text = "Game Studio Bluecrest";
+				str = "Game Studio Bluecrest";
 				break;
 			case 34:
-				text = "Look for more great games from";
+				str = "Look for more great games from";
 				break;
 			case 35:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 36:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 37:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 38:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			case 39:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			default:
-				text = string.Empty;
+				str = string.Empty;
 				break;
 			}
-			this.tline[i] = (TextMesh)gameObject.AddComponent(typeof(TextMesh));
+			this.tline[i] = (TextMesh)line_go.AddComponent(typeof(TextMesh));
 			this.tline[i].font = font;
-			this.tline[i].text = text;
+			this.tline[i].text = str;
 			this.tline[i].anchor = TextAnchor.MiddleCenter;
 			this.tline[i].characterSize = this.scsize;
-			MeshRenderer meshRenderer = gameObject.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
-			meshRenderer.material = this.tline[i].font.material;
+			MeshRenderer rend = line_go.AddComponent(typeof(MeshRenderer)) as MeshRenderer;
+			rend.material = this.tline[i].font.material;
 			// Each material starts fully transparent, so no line shows before Update sets its fade
 			// alpha.
-			meshRenderer.material.color = new Color(1f, 1f, 1f, 0f);
+			rend.material.color = new Color(1f, 1f, 1f, 0f);
 		}
 		// The link buttons are parented to text lines 6 and 35 so they scroll with them; those
 		// indices must match the checks in Update.
@@ -242,45 +241,45 @@ public class nfc_credits : MonoBehaviour
 
 	public virtual void Update()
 	{
-		float deltaTime = Time.deltaTime;
+		float dt = Time.deltaTime;
 		// Scroll speed is 1.3 world units per second, and bg_go moves up by tm, so the text climbs
 		// in step with the fade phase.
-		this.tm += deltaTime * 1.3f;
+		this.tm += dt * 1.3f;
 		this.bg_go.position = new Vector3(0f, this.tm, 0f);
-		float num = 0f;
-		float num2 = 2f;
-		float num3 = 11f;
-		float num4 = 15f;
+		float in_start = 0f;
+		float in_end = 2f;
+		float out_start = 11f;
+		float out_end = 15f;
 		for (int i = 0; i < this.tl_cnt; i++)
 		{
 			// Line i reaches the scroll origin once tm has advanced i * y_sh, so phase is how far
 			// line i has travelled past that point. With y_sh 1.1, line 10 starts fading in at tm
 			// 11.
-			float num5 = this.tm - this.y_sh * (0f + (float)i);
-			float num6 = 0f;
-			float num7 = 1f;
-			Vector3 vector = new Vector3(1f, 1f, 1f);
+			float phase = this.tm - this.y_sh * (0f + (float)i);
+			float alpha = 0f;
+			float size_k = 1f;
+			Vector3 tint = new Vector3(1f, 1f, 1f);
 			// Alpha ramps 0 to 1 over phase 0..2, stays 1 until 11, ramps back to 0 by 15. At
 			// phase 13 alpha is 1 - 2/4 = 0.5.
-			if (num5 < num)
+			if (phase < in_start)
 			{
-				num6 = 0f;
+				alpha = 0f;
 			}
-			else if (num5 < num2)
+			else if (phase < in_end)
 			{
-				num6 = (num5 - num) / (num2 - num);
+				alpha = (phase - in_start) / (in_end - in_start);
 			}
-			else if (num5 < num3)
+			else if (phase < out_start)
 			{
-				num6 = 1f;
+				alpha = 1f;
 			}
-			else if (num5 < num4)
+			else if (phase < out_end)
 			{
-				num6 = 1f - (num5 - num3) / (num4 - num3);
+				alpha = 1f - (phase - out_start) / (out_end - out_start);
 			}
 			else
 			{
-				num6 = 0f;
+				alpha = 0f;
 				// The loop wraps only when the last line has fully faded out, at tm = 39 * 1.1 +
 				// 15, about 57.9, so about 44.5 seconds at 1.3 units per second.
 				if (i == this.tl_cnt - 1)
@@ -288,24 +287,24 @@ public class nfc_credits : MonoBehaviour
 					this.tm = 0f;
 				}
 			}
-			num7 = 1f;
+			size_k = 1f;
 			// Lines 6 and 35 carry the link buttons, so they get the link tint and their button
 			// labels below are faded with the same alpha.
 			if (i == 6 || i == 35)
 			{
-				vector = new Vector3(0.5f, 0.84705883f, 1f);
+				tint = new Vector3(0.5f, 0.84705883f, 1f);
 			}
-			this.tline[i].renderer.material.color = new Color(vector.x, vector.y, vector.z, num6);
-			this.tline[i].characterSize = this.scsize * num7;
+			this.tline[i].renderer.material.color = new Color(tint.x, tint.y, tint.z, alpha);
+			this.tline[i].characterSize = this.scsize * size_k;
 			if (i == 6)
 			{
-				this.gb_g5link.ml.renderer.material.color = new Color(vector.x, vector.y, vector.z, num6);
-				this.gb_g5link.ml.lb_mesh.characterSize = this.scsize * num7;
+				this.gb_g5link.ml.renderer.material.color = new Color(tint.x, tint.y, tint.z, alpha);
+				this.gb_g5link.ml.lb_mesh.characterSize = this.scsize * size_k;
 			}
 			else if (i == 35)
 			{
-				this.gb_maxlink.ml.renderer.material.color = new Color(vector.x, vector.y, vector.z, num6);
-				this.gb_maxlink.ml.lb_mesh.characterSize = this.scsize * num7;
+				this.gb_maxlink.ml.renderer.material.color = new Color(tint.x, tint.y, tint.z, alpha);
+				this.gb_maxlink.ml.lb_mesh.characterSize = this.scsize * size_k;
 			}
 		}
 		// The link buttons keep moving with the text, so they are only clickable inside the
