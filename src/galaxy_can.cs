@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [Serializable]
 public class galaxy_can : MonoBehaviour
@@ -141,7 +140,7 @@ public class galaxy_can : MonoBehaviour
             float slen = Mathf.Sqrt(ilen * ilen + this.w_hh * this.w_hh);
             // asin(10 / 18.87) ≈ 32°. The ropes are turned 90 ∓ 32° so their ends meet above the
             // sign.
-            float sda = Mathf.Asin(ilen / slen) * 180 / 3.1415927f;
+            float sda = Mathf.Asin(ilen / slen) * 180 / Mathf.PI;
             this.al_base = new GameObject().transform;
             this.al_base.gameObject.name = "al_base";
             this.al_base.gameObject.layer = 8;
@@ -491,7 +490,7 @@ public class galaxy_can : MonoBehaviour
                 // The sign moves along an arc of radius w_hh, so the point the ropes meet at stays
                 // still while the sign tilts.
                 this.al_base.transform.localPosition = new Vector3(p_dx + Mathf.Sin(alalpha) * this.w_hh, this.p_hh + (1f - Mathf.Cos(alalpha)) * this.w_hh, -0.2f);
-                this.al_base.localEulerAngles = new Vector3(0, 0, alalpha * 180 / 3.1415927f);
+                this.al_base.localEulerAngles = new Vector3(0, 0, alalpha * 180 / Mathf.PI);
             }
 
         }
@@ -558,7 +557,7 @@ public class galaxy_can : MonoBehaviour
             if (steam_1_vistm > 0)
             {
                 this.steam_1_new_lvl_anim.SetVisible(true);
-                steam_1_new_lvl_anim.SetAlpha(Mathf.Sin((steam_1_vistm / steam_1_vistm0) * 3.1415927f));
+                steam_1_new_lvl_anim.SetAlpha(Mathf.Sin((steam_1_vistm / steam_1_vistm0) * Mathf.PI));
             }
         }
 
@@ -574,7 +573,7 @@ public class galaxy_can : MonoBehaviour
             if (steam_2_vistm > 0)
             {
                 this.steam_2_new_lvl_anim.SetVisible(true);
-                steam_2_new_lvl_anim.SetAlpha(Mathf.Sin((steam_2_vistm / steam_2_vistm0) * 3.1415927f));
+                steam_2_new_lvl_anim.SetAlpha(Mathf.Sin((steam_2_vistm / steam_2_vistm0) * Mathf.PI));
             }
         }
 
@@ -590,7 +589,7 @@ public class galaxy_can : MonoBehaviour
             if (steam_3_vistm > 0)
             {
                 this.steam_3_new_lvl_anim.SetVisible(true);
-                steam_3_new_lvl_anim.SetAlpha(Mathf.Sin((steam_3_vistm / steam_3_vistm0) * 3.1415927f));
+                steam_3_new_lvl_anim.SetAlpha(Mathf.Sin((steam_3_vistm / steam_3_vistm0) * Mathf.PI));
             }
         }
     }
