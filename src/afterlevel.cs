@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 
 /// <summary>
@@ -105,14 +104,14 @@ public class afterlevel : MonoBehaviour
 
 	public static void	create()
 	{
-		var obj = (GameObject)UnityEngine.Object.Instantiate(
+		var go = (GameObject)UnityEngine.Object.Instantiate(
 											Resources.Load("objs/afterlevel_place"));
-		obj.name = "afterlevel_place";
-		obj.transform.parent = control.w.gui_place;
-		obj.transform.localPosition = new Vector3(0,0,0);
+		go.name = "afterlevel_place";
+		go.transform.parent = control.w.gui_place;
+		go.transform.localPosition = new Vector3(0,0,0);
 
 		// init needs the component fields assigned in the prefab.
-		w = (afterlevel)obj.GetComponent(typeof(afterlevel));
+		w = (afterlevel)go.GetComponent(typeof(afterlevel));
 		w.init();
 		clip_final.create();
 	}
@@ -120,10 +119,10 @@ public class afterlevel : MonoBehaviour
 	public static void	delete()
 	{
 		// w is nulled even when the object is already gone, so touch_behaviour then returns false.
-		if ((bool)w)
+		if (w)
 		{
 			// The background is destroyed on its own, in addition to the root object.
-			if ((bool)w.al_backg)
+			if (w.al_backg)
 				UnityEngine.Object.Destroy(w.al_backg.gameObject);
 
 			UnityEngine.Object.Destroy(w.gameObject);
@@ -139,7 +138,7 @@ public class afterlevel : MonoBehaviour
 	/// </summary>
 	public static bool	touch_behaviour()
 	{
-		if (!(bool)w)
+		if (!w)
 			return false;
 
 		var	res = false;
@@ -245,8 +244,8 @@ public class afterlevel : MonoBehaviour
 			// used.
 			if (tun.indx == 0)
 				tun = texpack.tu_byname("best_score_en");
-			atl_bestscore = (atlas)(atlas.create_single(
-					this.transform, tun, new Vector2(1,1), new Vector2(0.5f,0.5f)));
+			atl_bestscore = atlas.create_single(
+					this.transform, tun, new Vector2(1,1), new Vector2(0.5f,0.5f));
 			atl_bestscore.SetColorizedShader();
 			atl_bestscore.SetAlpha(0.7f);
 			atl_bestscore.gameObject.name = "atl_bestscore";
@@ -291,7 +290,7 @@ public class afterlevel : MonoBehaviour
 		world.t2ahueyte(by_level_num.transform);
 
 		by_level_lb.MakeBMFont();
-		if ((bool)by_level_lb.lb_exbf)
+		if (by_level_lb.lb_exbf)
 			((exPlane)by_level_lb.lb_exbf).anchor = exPlane.Anchor.MidRight;
 		by_level_lb.transform.localPosition = by_level_lb_pos;
 		world.t2ahueyte(by_level_lb.transform);
@@ -302,7 +301,7 @@ public class afterlevel : MonoBehaviour
 		world.t2ahueyte(by_crystals_num.transform);
 
 		by_crystals_lb.MakeBMFont();
-		if ((bool)by_crystals_lb.lb_exbf)
+		if (by_crystals_lb.lb_exbf)
 			((exPlane)by_crystals_lb.lb_exbf).anchor = exPlane.Anchor.MidRight;
 		by_crystals_lb.transform.localPosition = by_crystals_lb_pos;
 		world.t2ahueyte(by_crystals_lb.transform);
@@ -313,7 +312,7 @@ public class afterlevel : MonoBehaviour
 		world.t2ahueyte(by_time_num.transform);
 
 		by_time_lb.MakeBMFont();
-		if ((bool)by_time_lb.lb_exbf)
+		if (by_time_lb.lb_exbf)
 			((exPlane)by_time_lb.lb_exbf).anchor = exPlane.Anchor.MidRight;
 		// Keeps the label rows evenly spaced. Ignoring the shared offsets, level 19.918 and candy
 		// 18.441 give time 16.963 rather than 16.868.
@@ -393,7 +392,7 @@ public class afterlevel : MonoBehaviour
 		by_level_lb.lb_mesh.anchor = TextAnchor.MiddleRight;
 		by_crystals_lb.lb_mesh.anchor = TextAnchor.MiddleRight;
 		by_time_lb.lb_mesh.anchor = TextAnchor.MiddleRight;
-		if ((bool)atl_bestscore)
+		if (atl_bestscore)
 			atl_bestscore.SetVisible(false);
 		atl_greats.SetText("");
 
@@ -416,7 +415,7 @@ public class afterlevel : MonoBehaviour
 		tm_tms1 = tm_tms1s;
 		// The badge stage gets no time when there is no badge, so atl_bestscore is only made
 		// visible when it exists.
-		tm_bst0 = (bool)atl_bestscore? tm_bst0s: 0;
+		tm_bst0 = atl_bestscore? tm_bst0s: 0;
 
 		count_tm = 0;
 		count_i = 0;
@@ -526,7 +525,7 @@ public class afterlevel : MonoBehaviour
 			tm_st0-=timem;
 			var	val= 1.0f - tm_st0/tm_st0s;
 			atl_place.SetColor(new Color(1,1,1,val));
-			if ((bool)gb_fbpost)
+			if (gb_fbpost)
 				gb_fbpost.atl.SetColor(new Color(1,1,1,val));
 
 			if (tm_st0 <= 0)
