@@ -400,10 +400,10 @@ public class control : MonoBehaviour
 	
 	// scr coordinators
 	public static Vector2 curpos2scrpos(Vector2 mpcl) {
-			Camera cam = camcontrol.gcam;
-			Vector3 cpos = cam.transform.position;
+			Camera gcam = camcontrol.gcam;
+			Vector3 cpos = gcam.transform.position;
 			// Screen.height/2 is integer division here, unlike curpos2mnupos which uses 2f.
-			float scl = Screen.height/2/cam.orthographicSize;
+			float scl = Screen.height/2/gcam.orthographicSize;
 			return new Vector2((mpcl.x-Screen.width*0.5f)/scl + cpos.x,(mpcl.y-Screen.height*0.5f)/scl + cpos.y);
 	}
 	
