@@ -65,14 +65,14 @@ public class help_sym : MonoBehaviour
 		// Only one helper exists at a time, so repeated calls while it is alive do nothing.
 		if (!help_sym.is_exist)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load("objs/help_sym")) as GameObject;
-			gameObject.transform.parent = entity.scene.transform;
-			gameObject.transform.position = new Vector3(-110f, -110f, 0f);
-			help_sym.w = (gameObject.GetComponent(typeof(help_sym)) as help_sym);
+			GameObject go = UnityEngine.Object.Instantiate(Resources.Load("objs/help_sym")) as GameObject;
+			go.transform.parent = entity.scene.transform;
+			go.transform.position = new Vector3(-110f, -110f, 0f);
+			help_sym.w = (go.GetComponent(typeof(help_sym)) as help_sym);
 			help_sym.w.ptn_ml = 0;
-			atlas atlas = atlas.create_single(help_sym.w.transform, texpack.tu_byname("pointer"));
-			atlas.SetColorizedShader();
-			help_sym.w.sp_finger = atlas.transform;
+			atlas al_finger = atlas.create_single(help_sym.w.transform, texpack.tu_byname("pointer"));
+			al_finger.SetColorizedShader();
+			help_sym.w.sp_finger = al_finger.transform;
 			Vector3 localScale = help_sym.w.sp_finger.localScale;
 			// The offset is scaled by the sprite's own size, so the fingertip rather than the
 			// sprite's centre sits on the tracked point.
@@ -116,13 +116,13 @@ public class help_sym : MonoBehaviour
 			}
 			// Alpha falls from 1 to 0 over tm_off seconds, fading the wall helper, all entities
 			// and the finger together while the restart is pending.
-			float num = this.tm0 / help_sym.tm_off;
+			float alpha = this.tm0 / help_sym.tm_off;
 			foreach (Material material in world.wall_helper.renderer.materials)
 			{
-				material.color = new Color(1f, 1f, 1f, num);
+				material.color = new Color(1f, 1f, 1f, alpha);
 			}
-			entity.make_global_a(num);
-			this.sp_finger.renderer.material.color = new Color(1f, 1f, 1f, num);
+			entity.make_global_a(alpha);
+			this.sp_finger.renderer.material.color = new Color(1f, 1f, 1f, alpha);
 		}
 		if (!this.is_active)
 		{
@@ -134,8 +134,8 @@ public class help_sym : MonoBehaviour
 			// A non-negative fo makes fp an offset from that object's current position, so the
 			// target follows the object while it moves. With fo -1, fp is an offset from the
 			// step's start point, so a zero fp holds the finger still for tm seconds.
-			entity entity = (entity)entity.objs[this.c_fobj];
-			pos += (Vector2)entity.transform.position;
+			entity fo_ent = (entity)entity.objs[this.c_fobj];
+			pos += (Vector2)fo_ent.transform.position;
 		}
 		else
 		{
@@ -145,10 +145,10 @@ public class help_sym : MonoBehaviour
 		// zero; it jumps straight to its target on the next frame.
 		if (this.c_dt < this.c_tm)
 		{
-			float num2 = this.c_dt / this.c_tm;
+			float move_k = this.c_dt / this.c_tm;
 			// Blends linearly from the start point to the target. For example, with c_dt 0.3 and
 			// c_tm 0.6 the finger is halfway there.
-			pos = this.c_spos * (1f - num2) + pos * num2;
+			pos = this.c_spos * (1f - move_k) + pos * move_k;
 			base.transform.position = new Vector3(pos.x, pos.y, -35f);
 			this.c_dt += deltaTime;
 		}
@@ -183,7 +183,7 @@ public class help_sym : MonoBehaviour
 			help_sym.mp0 = help_sym.mp;
 		}
 		help_sym.mp = base.transform.position;
-		float num3 = 24f;
+		float tilt = 24f;
 		// A press and a release each take two frames. A press goes through state 1 (partly tilted)
 		// to state 2 (fully tilted), and a release goes through state 3 to state 0, each state
 		// with its own finger angle.
@@ -192,14 +192,14 @@ public class help_sym : MonoBehaviour
 			if (help_sym.ml != 1)
 			{
 				help_sym.ml = 1;
-				this.sp_finger.localEulerAngles = new Vector3(0f, 0f, num3 * 0.4f);
+				this.sp_finger.localEulerAngles = new Vector3(0f, 0f, tilt * 0.4f);
 				// This is cleared only at the start of a new press.
 				help_sym.ml_use = 0;
 			}
 			else
 			{
 				help_sym.ml = 2;
-				this.sp_finger.localEulerAngles = new Vector3(0f, 0f, num3);
+				this.sp_finger.localEulerAngles = new Vector3(0f, 0f, tilt);
 			}
 		}
 		else if (this.ptn_ml == 0 && help_sym.ml != 0)
@@ -207,7 +207,7 @@ public class help_sym : MonoBehaviour
 			if (help_sym.ml != 3)
 			{
 				help_sym.ml = 3;
-				this.sp_finger.localEulerAngles = new Vector3(0f, 0f, num3 * 0.6f);
+				this.sp_finger.localEulerAngles = new Vector3(0f, 0f, tilt * 0.6f);
 			}
 			else
 			{
@@ -234,12 +234,12 @@ public class help_sym : MonoBehaviour
 		// Frames 0 to 3 play at 0.12 s each, covering the first 0.48 s. The character then rests
 		// on frame 0 until the 1.6 s cycle restarts; at 0.5 s, for example, the index is 4 and is
 		// clamped to 0.
-		int num4 = (int)(this.ju_animt / 0.12f);
-		if (num4 > 3)
+		int cadr = (int)(this.ju_animt / 0.12f);
+		if (cadr > 3)
 		{
-			num4 = 0;
+			cadr = 0;
 		}
-		this.ju_teach.SetCadr(num4);
+		this.ju_teach.SetCadr(cadr);
 		trintakle.w.touch_this();
 	}
 
@@ -256,35 +256,35 @@ public class help_sym : MonoBehaviour
 
 	public static symc[] sym_by_level()
 	{
-		int num = world.w.level;
-		int num2 = world.w.room;
+		int lvl = world.w.level;
+		int rm = world.w.room;
 		// Room -1 is remapped to a room and level through freemium_rl before a script is chosen.
-		if (num2 == -1)
+		if (rm == -1)
 		{
-			Vector2 vector = world.freemium_rl(num);
-			num2 = (int)vector.x;
-			num = (int)vector.y;
+			Vector2 rl = world.freemium_rl(lvl);
+			rm = (int)rl.x;
+			lvl = (int)rl.y;
 		}
 		// If the room is still -1 and the level is 2, the room 2 level 8 script is reused.
-		if (num2 == -1 && num == 2)
+		if (rm == -1 && lvl == 2)
 		{
-			num2 = 2;
-			num = 8;
+			rm = 2;
+			lvl = 8;
 		}
 		// This is the fallback for levels without a script: the finger holds still for 10 s and
 		// then finishes.
-		symc[] array = new symc[]
+		symc[] steps = new symc[]
 		{
 			new symc(10f, -1, new Vector2(0f, 0f), 0)
 		};
-		if (num2 == 0)
+		if (rm == 0)
 		{
-			if (num == 0)
+			if (lvl == 0)
 			{
 				// Each entry gives duration, target object index (-1 for none), offset and pressed
 				// flag. A 0.001 s step with offset 17 jumps the finger 17 units right of its
 				// current point, and the final long hold sets how long it waits before finish.
-				array = new symc[]
+				steps = new symc[]
 				{
 					new symc(0f, 0, new Vector2(-4f, -2f), 0),
 					new symc(0.2f, -1, new Vector2(0f, 0f), 0),
@@ -311,9 +311,9 @@ public class help_sym : MonoBehaviour
 					new symc(0.6f, -1, new Vector2(0f, 0f), 0)
 				};
 			}
-			else if (num == 1)
+			else if (lvl == 1)
 			{
-				array = new symc[]
+				steps = new symc[]
 				{
 					new symc(0f, 0, new Vector2(-4f, -2f), 0),
 					new symc(0.2f, -1, new Vector2(0f, 0f), 0),
@@ -337,9 +337,9 @@ public class help_sym : MonoBehaviour
 					new symc(0.7f, -1, new Vector2(0f, 0f), 0)
 				};
 			}
-			else if (num == 3)
+			else if (lvl == 3)
 			{
-				array = new symc[]
+				steps = new symc[]
 				{
 					new symc(0f, 0, new Vector2(-4f, -2f), 0),
 					new symc(0.2f, -1, new Vector2(0f, 0f), 0),
@@ -356,11 +356,11 @@ public class help_sym : MonoBehaviour
 				};
 			}
 		}
-		else if (num2 == 2)
+		else if (rm == 2)
 		{
-			if (num == 0)
+			if (lvl == 0)
 			{
-				array = new symc[]
+				steps = new symc[]
 				{
 					new symc(0f, 0, new Vector2(-4f, -2f), 0),
 					new symc(0.3f, -1, new Vector2(0f, 0f), 0),
@@ -377,9 +377,9 @@ public class help_sym : MonoBehaviour
 					new symc(9f, -1, new Vector2(0f, 0f), 0)
 				};
 			}
-			else if (num == 8)
+			else if (lvl == 8)
 			{
-				array = new symc[]
+				steps = new symc[]
 				{
 					new symc(0f, 0, new Vector2(-4f, -2f), 0),
 					new symc(0.3f, -1, new Vector2(0f, 0f), 0),
@@ -397,6 +397,6 @@ public class help_sym : MonoBehaviour
 				};
 			}
 		}
-		return array;
+		return steps;
 	}
 }
