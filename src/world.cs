@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang;
 using System;
 
 using System.Collections;
