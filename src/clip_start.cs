@@ -138,7 +138,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 	/// </summary>
 	public static clip_start create()
 	{
-		if(!((UnityEngine.Object)clip_start.w))
+		if(!clip_start.w)
 		{
 			UnityEngine.GameObject go;
 			go = new UnityEngine.GameObject();
@@ -159,7 +159,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 	/// </summary>
 	public static void clear()
 	{
-		if((bool)((UnityEngine.Object)clip_start.w))
+		if(clip_start.w)
 		{
 			UnityEngine.Object.Destroy(clip_start.w.gameObject);
 			clip_start.w = null;
@@ -198,7 +198,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 		this.gb_skip = gbutton.make_button(bcn_type.next, menu_funcs.mf_skip, new UnityEngine.Vector2(0, 0), control.w.gui_place, true, true);
 		// The skip button's position is scaled by world.y2xk and world.xscl, so it tracks whatever
 		// screen proportions those hold.
-		this.gb_skip.transform.position = new UnityEngine.Vector3((float)7*world.y2xk, (float)(-15)/world.xscl+3, (float)(-20));
+		this.gb_skip.transform.position = new UnityEngine.Vector3(7*world.y2xk, -15/world.xscl+3, -20);
 		this.gb_skip.make_uplabel(world.string4key("lb_skip"));
 		this.gb_skip.lb_uplabel.transform.localPosition = new UnityEngine.Vector3(-1.11f, 2.2f, -0.1f);
 		// Removes the button's glow object. Only the button and its label remain.
@@ -223,7 +223,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 		float dt = UnityEngine.Time.deltaTime/world.game_timescale;
 		// al_loading exists only between init() and the first Update(), so this block runs exactly
 		// once. It is set to null inside, which keeps it from running again.
-		if((bool)((UnityEngine.Object)clip_start.al_loading))
+		if(clip_start.al_loading)
 		{
 			UnityEngine.Object.Destroy(clip_start.al_loading.gameObject);
 			clip_start.al_loading = null;
@@ -251,13 +251,13 @@ public class clip_start : UnityEngine.MonoBehaviour
 		}
 		// While the fade runs, dt is zeroed so tm does not advance and no part's timeline starts
 		// until the screen is fully faded in.
-		if(!((double)clip_start.fadeout_tm<=0))
+		if(!(clip_start.fadeout_tm<=0))
 		{
 			clip_start.fadeout_tm -= dt;
 			dt = 0;
 			// Clamps to 0 so the alpha below never goes negative, and moves the fader far
 			// off-screen so it stops covering the clip.
-			if(!((double)clip_start.fadeout_tm>0))
+			if(!(clip_start.fadeout_tm>0))
 			{
 				clip_start.fadeout_tm = 0;
 				world.w.m_fader.localPosition = new UnityEngine.Vector3(-5555, -5555, 60);
@@ -322,7 +322,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 			// Subtracts durations until rest fits inside one. For tm = 0.6: 0.6 > 0.5 leaves 0.1
 			// at idx 1, and 0.1 > 0.2 is false, so idx = 1. The comparison is strict, so a step
 			// starts only after its boundary has passed.
-			for(;(double)rest>(double)durs[idx]; rest-=durs[idx], idx++);
+			for(;rest>durs[idx]; rest-=durs[idx], idx++);
 			bool finished;
 			finished = false;
 			// Catch-up loop: a long frame that jumps several steps still runs each skipped step
@@ -694,7 +694,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 			// trailing 7.
 			durs = new float[]{0.1f,0.05f,0.1f,0.05f,0.1f,0.05f,0.1f,0.05f,0.1f,0.05f,0.1f,0.05f,0.1f,0.1f,0.5f,0.1f,0.1f,0.1f,0.5f,7};
 			rest = this.tm;
-			for(;(double)rest>(double)durs[idx]; rest-=durs[idx], idx++);
+			for(;rest>durs[idx]; rest-=durs[idx], idx++);
 			bool finished;
 			finished = false;
 			for(; idx>this.cr; )
@@ -906,7 +906,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 			// 0.1). Finish is at cr 26, the index of the trailing 7.
 			durs = new float[]{0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.3f,0.1f,0.1f,0.1f,0.2f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,0.1f,7};
 			rest = this.tm;
-			for(;(double)rest>(double)durs[idx]; rest-=durs[idx], idx++);
+			for(;rest>durs[idx]; rest-=durs[idx], idx++);
 			bool finished;
 			finished = false;
 			for(; idx>this.cr; )
@@ -972,7 +972,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 			// 12, the index of the trailing 7.
 			durs = new float[]{0.5f,0.5f,0.1f,0.1f,0.1f,0.1f,0.15f,0.15f,0.15f,0.15f,0.15f,0.15f,7};
 			rest = this.tm;
-			for(;(double)rest>(double)durs[idx]; rest-=durs[idx], idx++);
+			for(;rest>durs[idx]; rest-=durs[idx], idx++);
 			bool finished;
 			finished = false;
 			for(; idx>this.cr; )
@@ -1249,7 +1249,7 @@ public class clip_start : UnityEngine.MonoBehaviour
 			// trailing 7.
 			durs = new float[]{0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,0.12f,7};
 			rest = this.tm;
-			for(;(double)rest>(double)durs[idx]; rest-=durs[idx], idx++);
+			for(;rest>durs[idx]; rest-=durs[idx], idx++);
 			bool finished;
 			finished = false;
 			for(; idx>this.cr; )
