@@ -1,5 +1,4 @@
 using UnityEngine;
-using Boo.Lang.Runtime;
 using System;
 using Random = UnityEngine.Random;
 
@@ -90,10 +89,10 @@ public class jtakle:MonoBehaviour
 		    for (int i=0;i<chains_max_cnt;i++)
 		    {
 		        chains[i]=jtakle_chain.create_jc(this,new Vector3(0,0,0));
-		        chains[i].gameObject.name=RuntimeServices.op_Addition("jtakle_ch_",i);
+		        chains[i].gameObject.name="jtakle_ch_"+i;
 		    }
 		    chain_last=null;
-		    trc_p=wtrace.create_trace(Color.white,RuntimeServices.op_Addition("trn_potential_jt",thisj_idx));
+		    trc_p=wtrace.create_trace(Color.white,"trn_potential_jt"+thisj_idx);
 		    trc_p.transform.position=new Vector3(0,0,-1.8f);
 		    trcp_vs=new Vector2[ 24];
 		    trc_p.apply_vls(trcp_vs);
@@ -139,10 +138,10 @@ public class jtakle:MonoBehaviour
 			Vector2 ddv=dv-chp_p;
 		    // With a zero direction, the link falls back to the base direction and then to
 		    // straight up, so the normalization below never divides by zero.
-		    if ((double) ddv.magnitude == 0.0)
+		    if (ddv.magnitude == 0)
 		    {
 		        ddv = dv - (Vector2) jt_bass.position;
-		        if ((double) ddv.magnitude == 0.0)
+		        if (ddv.magnitude == 0)
 		            ddv = (Vector2) new Vector3(0.0f, 1f, 0.0f);
 		    }
 			ddv=ddv/ddv.magnitude*chain_len;
@@ -155,11 +154,11 @@ public class jtakle:MonoBehaviour
 		    else
 		        jt = chains[chains_cnt].make_tjoint(jt_bass.GetComponent<Rigidbody>());
 		    chains[chains_cnt].trigid.transform.position = new Vector3(chp_p.x, chp_p.y, 0.0f);
-		    if ((bool) (UnityEngine.Object) chains[chains_cnt].tsprite)
+		    if (chains[chains_cnt].tsprite)
 		        chains[chains_cnt].tsprite.localPosition = new Vector3(0.0f, 0.0f, -4f);
 		    // While hooked, only the newest link is kinematic, because the tip is pinned to the
 		    // target. The former tip becomes dynamic again.
-		    if ((UnityEngine.Object) jt_connb != (UnityEngine.Object) null)
+		    if (jt_connb != null)
 		    {
 		        if (is_c0)
 		            chain_last.trigid.isKinematic = false;
@@ -176,12 +175,12 @@ public class jtakle:MonoBehaviour
 		{
             if (chains_cnt == 0)
                 return;
-            if ((UnityEngine.Object) chain_last.jt)
-                UnityEngine.Object.Destroy((UnityEngine.Object) chain_last.jt);
-            if ((UnityEngine.Object) chain_last.jtcom)
-                UnityEngine.Object.Destroy((UnityEngine.Object) chain_last.jtcom);
+            if (chain_last.jt)
+                UnityEngine.Object.Destroy(chain_last.jt);
+            if (chain_last.jtcom)
+                UnityEngine.Object.Destroy(chain_last.jtcom);
             chain_last.trigid.isKinematic = true;
-            if ((bool) (UnityEngine.Object) chain_last.tsprite)
+            if (chain_last.tsprite)
                 chain_last.tsprite.localPosition = new Vector3(-555f, -555f, -4f);
 			chains_cnt--;
 			if(chains_cnt!=0)
@@ -219,7 +218,7 @@ public class jtakle:MonoBehaviour
 		        // is scaled along the remaining distance.
 		        k1 = (0.7f + dmn_l)*k1*k1;
 		        
-                if((double) dst > (double) k1)
+                if(dst > k1)
                 {
                     Vector2 d1n = d1/dst*k1;
                     float rt=Mathf.Atan2(d1.y,d1.x);
@@ -281,30 +280,30 @@ public class jtakle:MonoBehaviour
 		    // stretch_k compares the summed link gaps with the maximum length, then is clamped to
 		    // [0.02, 1] so later math never sees zero.
 		    this.stretch_k = 1f - chains_csz/chains_full_len;
-		    if ((double) this.stretch_k > 1.0)
+		    if (this.stretch_k > 1)
 		        this.stretch_k = 1f;
-		    else if ((double) this.stretch_k < 0.0199999995529652)
+		    else if (this.stretch_k < 0.02f)
 		        this.stretch_k = 0.02f;
 		    float slen = chains_full_len*0.6f;
 		    // stretch_jk is 0 below 60% of the maximum length and rises linearly to 1 at the
 		    // maximum. Example: with a maximum of 5.33, the ramp runs from 3.2 to 5.33.
-		    if ((double) chains_full_len1 > (double) slen)
+		    if (chains_full_len1 > slen)
 		    {
 		        this.stretch_jk = 1f;
-		        if ((double) chains_full_len1 < (double) chains_full_len)
+		        if (chains_full_len1 < chains_full_len)
 		            this.stretch_jk = (chains_full_len1 - slen)/(chains_full_len - slen);
 		    }
 		    else
 		        this.stretch_jk = 0.0f;
-		    if ((int) this.is_just_released != 0)
+		    if (this.is_just_released != 0)
 		        this.is_just_released--;
 		    bool is_pulling = (jtakle.tpulling == this && ml == 2 && !this.jt_connb && !this.is_released) || jtakle.twalling == this || this.is_as_ghost;
 		    if (is_pulling)
 		        this.behave_pulling();
-		    if ((UnityEngine.Object) jtakle.tpulling == (UnityEngine.Object) this && (ml < 1 || ml > 2))
+		    if (jtakle.tpulling == this && (ml < 1 || ml > 2))
 		        this.make_trelease();
-            int min_leng = !((UnityEngine.Object) this.jt_connb) ? jtakle.chains_free_min_cnt : jtakle.chains_min_cnt;
-		    if ((double) this.hold_tm != 0.0)
+            int min_leng = !this.jt_connb ? jtakle.chains_free_min_cnt : jtakle.chains_min_cnt;
+		    if (this.hold_tm != 0)
 		    {
 		        this.hold_tm -= dt;
 		        // told runs from 0 to 1 over the hold. The minimum length grows over two thirds of
@@ -315,7 +314,7 @@ public class jtakle:MonoBehaviour
 		        // Once the hold time has run out, the tentacle detaches and the release logic
 		        // runs. The return skips the rest of this frame's update for the now free
 		        // tentacle.
-		        if ((double) told > 1.0)
+		        if (told > 1)
 		        {
 		            this.tj_detach();
 		            this.make_trelease();
@@ -326,7 +325,7 @@ public class jtakle:MonoBehaviour
 		    }
 		    if (this.chains_cnt != 0)
 		    {
-		        if ((UnityEngine.Object) this.jt_connb != (UnityEngine.Object) null)
+		        if (this.jt_connb != null)
 		        {
 		            // While hooked, the last link is pinned to the target each frame. jt_anc is
 		            // the offset between where the tip actually was and the hook point, and it
@@ -343,38 +342,38 @@ public class jtakle:MonoBehaviour
 		            }
 		            // The swipe cut only applies when no tentacle is being pulled and the swipe
 		            // segment from mp1 to mp crosses this tentacle.
-		            if (!((UnityEngine.Object) jtakle.tpulling) && trintakle.w.is_cutable && (trintakle.w.is_touchable && ml == 2 && (ml_use == 0 && this.test_intersect(mp1, mp))))
+		            if (!jtakle.tpulling && trintakle.w.is_cutable && (trintakle.w.is_touchable && ml == 2 && (ml_use == 0 && this.test_intersect(mp1, mp))))
 		            {
 		                this.tj_detach();
 		                this.make_trelease();
 		                return;
 		            }
-		            if ((double) this.jt_anc.magnitude > 0.0)
+		            if (this.jt_anc.magnitude > 0)
 		            {
 		                this.jt_anc = this.jt_anc*0.7f;
-		                if ((double) this.jt_anc.magnitude < 0.100000001490116)
+		                if (this.jt_anc.magnitude < 0.1f)
 		                    this.jt_anc = new Vector2(0.0f, 0.0f);
 		            }
 		        }
 		        if (!is_pulling)
 		        {
 		            Vector2 smp = (Vector2) this.jt_bass.position;
-		            Vector2 mp_smp = (Vector2) ((Vector2) this.chain_last.trigid.transform.position - smp);
+		            Vector2 mp_smp = (Vector2) this.chain_last.trigid.transform.position - smp;
 		            if (this.chains_cnt > min_leng)
 		            {
-		                if (trintakle.w.jt_conn_cnt != 1 || (UnityEngine.Object) jtakle.tpulling || (UnityEngine.Object) jtakle.twalling)
+		                if (trintakle.w.jt_conn_cnt != 1 || jtakle.tpulling || jtakle.twalling)
 		                    this.takle_stretch(1, smp, mp_smp/this.jt_len, 0.5f);
 		            }
 		            else
 		            {
 		                float sh = 0.9f;
 		                float ll = jtakle.chain_len - (mp_smp.magnitude/(float) (0 + chains_cnt));
-		                if ((double) ll < 0.0)
+		                if (ll < 0)
 		                    ll = 0.0f;
 		                float rt = Mathf.Atan2(mp_smp.y, mp_smp.x) + 1.570796f;
 		                Vector2 oshift = new Vector2(Mathf.Cos(rt), Mathf.Sin(rt))*ll;
 		                float rast_l = 50f;
-		                if ((double) this.hold_tm0 != 0.0)
+		                if (this.hold_tm0 != 0)
 		                    sh = 0.01f;
 		                for (int i = 1; i < this.chains_cnt - 1; ++i)
 		                {
@@ -386,7 +385,7 @@ public class jtakle:MonoBehaviour
 		                    Vector3 rp = this.chains[i].trigid.transform.position;
 		                    Vector3 vl = new Vector3(sp.x - rp.x, sp.y - rp.y, 0.0f)/dt;
 		                    float m = vl.magnitude;
-		                    if ((double) m > (double) rast_l)
+		                    if (m > rast_l)
 		                        vl = vl/m*rast_l;
 		                    // The velocity is blended toward the target. During a timed hold the
 		                    // blend factor drops from 0.9 to 0.01, so the links barely follow it.
@@ -398,19 +397,19 @@ public class jtakle:MonoBehaviour
 		                // addf is the slack: the summed link gaps minus the straight length. When
 		                // hooked, the vam pull strength grows with it.
 		                float addf = chains_csz - chains_full_len1;
-		                if ((double) addf < 0.0)
+		                if (addf < 0)
 		                    addf = 0.0f;
-		                float vam = !((UnityEngine.Object) this.jt_connb) ? 32f : 5f + addf*10f;
+		                float vam = !this.jt_connb ? 32f : 5f + addf*10f;
 		                float bsk = 1.02f;
                         // Links are removed when the tentacle is shorter than its visible length
                         // minus one link by more than 2%, or whenever it is unhooked. Links are
                         // added only while hooked and stretched past visible plus one link. The
                         // one-link dead band on either side prevents add/remove flicker.
-                        if (chains_cnt > min_leng && ((double)chains_full_len1 < ((double)chains_vis_len - (double)jtakle.chain_len * 1.0) * (double)bsk || !(bool)((UnityEngine.Object)this.jt_connb)))
+                        if (chains_cnt > min_leng && ((double)chains_full_len1 < ((double)chains_vis_len - (double)jtakle.chain_len * 1.0) * (double)bsk || !this.jt_connb))
                         {
                             this.make_sub_chain();
                         }
-                        else if (((UnityEngine.Object)this.jt_connb && chains_cnt < chains_max_cnt && (double)chains_full_len1 > ((double)chains_vis_len + (double)jtakle.chain_len * 1.0) * (double)bsk))
+                        else if ((this.jt_connb && chains_cnt < chains_max_cnt && (double)chains_full_len1 > ((double)chains_vis_len + (double)jtakle.chain_len * 1.0) * (double)bsk))
                         {
                             this.make_add_chain(this.pin_pos());
                         }
@@ -420,15 +419,15 @@ public class jtakle:MonoBehaviour
 		                // When a hooked tentacle is stretched beyond jts_len, the base is
 		                // accelerated toward the tip in proportion to the overstretch. The result
 		                // is capped at a speed of 36.
-		                if ((double) chains_full_len1 > (double) vlj && (UnityEngine.Object) this.jt_connb)
+		                if (chains_full_len1 > vlj && this.jt_connb)
 		                {
 		                    Vector2 bv = (Vector2) this.jt_bass.GetComponent<Rigidbody>().velocity;
 		                    Vector2 pin_d = this.pin_pos() - (Vector2) this.jt_bass.position;
 		                    float kk = (float) ((double) chains_full_len1/(double) vlj - 1.0)*1.06f;
 		                    bv = bv + pin_d*kk;
-		                    if ((double) bv.magnitude > 36.0)
+		                    if (bv.magnitude > 36)
 		                        bv = bv/bv.magnitude*36f;
-		                    this.jt_bass.GetComponent<Rigidbody>().velocity = (Vector2) bv;
+		                    this.jt_bass.GetComponent<Rigidbody>().velocity = bv;
 		                }
 		                // Tearing off happens beyond 122% of the maximum length, except in room 2
 		                // at level 18.
@@ -452,7 +451,7 @@ public class jtakle:MonoBehaviour
 		    float dt = Time.deltaTime;
 		    float chains_full_len = jtakle.chain_len*(float) jtakle.chains_max_cnt;
 		    Vector2 mp = new Vector2();
-		    if ((UnityEngine.Object) jtakle.tpulling == (UnityEngine.Object) this)
+		    if (jtakle.tpulling == this)
 		        mp = !world.w.is_helpmode ? control.mp : help_sym.mp;
 		    else if (this.is_as_ghost)
 		        mp = (Vector2) (this.jt_bass.position + (Vector3) this.ghost_p);
@@ -464,17 +463,17 @@ public class jtakle:MonoBehaviour
 		    Vector2 sp = (Vector2) this.jt_bass.position;
 		    Vector2 d_sm = mp - sp;
 		    float l_sm = d_sm.magnitude;
-		    if ((double) l_sm < 0.00100000004749745)
+		    if (l_sm < 0.001f)
 		        l_sm = 0.001f;
-		    if ((UnityEngine.Object) jtakle.tpulling == (UnityEngine.Object) this)
+		    if (jtakle.tpulling == this)
 		    {
-		        if ((double) l_sm > (double) chains_full_len*1.0)
+		        if (l_sm > chains_full_len*1f)
 		            this.is_fullstretch = true;
 		        else
 		            this.is_fullstretch = false;
 		        // The pull target is clamped to the maximum tentacle length along the pull
 		        // direction, so the links never aim past full reach.
-		        if ((double) l_sm > (double) chains_full_len)
+		        if (l_sm > chains_full_len)
 		        {
 		            mp = sp + new Vector2(d_sm.x/l_sm*chains_full_len, d_sm.y/l_sm*chains_full_len);
 		            d_sm = d_sm/l_sm*chains_full_len;
@@ -488,7 +487,7 @@ public class jtakle:MonoBehaviour
 		            // is zero near two links and reaches 1 at full reach. Being squared, it stays
 		            // weak early in the pull.
 		            float mlk = (l_sm - jtakle.chain_len*(float) chb)/(jtakle.chain_len*(float) jtakle.chains_max_cnt);
-		            if ((double) mlk > 1.0)
+		            if (mlk > 1)
 		                mlk = 1f;
 		            Vector2 jt_vel = d_sm*dt*70f*(float) trintakle.w.jt_conn_cnt;
 		            Vector3 trv = this.jt_bass.GetComponent<Rigidbody>().velocity + (Vector3) jt_vel*mlk*mlk;
@@ -502,16 +501,16 @@ public class jtakle:MonoBehaviour
 		            if (trintakle.w.is_helpmode == true)
 		                ch_pullp = help_sym.mp;
 		            entity tp = entity.test_2connect(ch_pullp, this);
-		            if ((UnityEngine.Object) tp && this.tj_attach(tp, entity.t2c_anch))
+		            if (tp && this.tj_attach(tp, entity.t2c_anch))
 		            {
 		                // A successful hook ends the pull immediately, so the code below never
 		                // adds or removes links for this frame.
-		                jtakle.tpulling = (jtakle) null;
+		                jtakle.tpulling = null;
 		                return;
 		            }
 		        }
 		    }
-		    else if ((UnityEngine.Object) jtakle.twalling == (UnityEngine.Object) this)
+		    else if (jtakle.twalling == this)
 		    {
 		        if (this.chains_cnt != 0)
 		            this.chain_last.trigid.transform.position = (Vector3) mp;
@@ -519,10 +518,10 @@ public class jtakle:MonoBehaviour
 		        // A wall grab completes after tw_time_start seconds of countdown, and only then
 		        // does the tentacle attach.
 		        jtakle.tw_time = jtakle.tw_time - dt;
-		        if ((double) jtakle.tw_time <= 0.0)
+		        if (jtakle.tw_time <= 0)
 		        {
 		            this.tj_attach(jtakle.tw_walle, (Vector2) jtakle.tw_anc);
-		            jtakle.twalling = (jtakle) null;
+		            jtakle.twalling = null;
 		            return;
 		        }
 		    }
@@ -548,7 +547,7 @@ public class jtakle:MonoBehaviour
 		        }
 		        this.make_add_chain(mp);
 		    }
-		    else if ((double) l_sm < (double) chains_vis_len && this.chains_cnt != 0)
+		    else if (l_sm < chains_vis_len && this.chains_cnt != 0)
 		        this.make_sub_chain();
 		}
 
@@ -571,7 +570,7 @@ public class jtakle:MonoBehaviour
                 // The jump preview is only drawn at full length. The launch speed mirrors
                 // make_trelease's maxlen branch: twice the tentacle length, clamped to 4..13,
                 // times jmp_pow.
-                if ((double)jbl > (double)0.001f && this.is_maxlen)
+                if (jbl > 0.001f && this.is_maxlen)
                 {
                     float prl = jbl * 2;
                     if (prl < 4)
@@ -594,7 +593,7 @@ public class jtakle:MonoBehaviour
                         // surface it hit.
                         Vector4 collres = !is_mly ? batut.test_intersect(sv, adv) : new Vector4(-5555, 0, 0, 0);
                         // collres.x above -555 marks a hit, and -5555 is used as the no-hit value.
-                        if ((double)collres.x > -555)
+                        if (collres.x > -555)
                         {
                             Vector2 cld1 = sv - adv;
                             adv = new Vector2(collres.x, collres.y);
@@ -643,7 +642,7 @@ public class jtakle:MonoBehaviour
 		            Vector3 vl = new Vector3(sp.x - rp.x, sp.y - rp.y, 0.0f)/dt;
 		            float sm = 50f;
 		            float m = vl.magnitude;
-		            if ((double) m > (double) sm)
+		            if (m > sm)
 		                vl = vl/m*sm;
 		            vl = this.chains[i].trigid.velocity*(1f - st_k) + vl*st_k;
 		            this.chains[i].trigid.velocity = vl;
@@ -660,13 +659,13 @@ public class jtakle:MonoBehaviour
 		        for (int i = 0; i < trintakle.w.n_takles; ++i)
 		        {
 		            jtakle sj = trintakle.w.takles[i];
-		            if ((UnityEngine.Object) sj.jt_connb)
+		            if (sj.jt_connb)
 		                trb = (Vector2) sj.jt_connb.position;
 		        }
 		        // With one hooked tentacle, the distance from the pointer to that hook is scaled
 		        // by twice the maximum tentacle length and capped at 1.
 		        stretch_k = (float) ((double) (trb - mp).magnitude/((double) jtakle.chain_len*(double) jtakle.chains_max_cnt*2.0));
-		        if ((double) stretch_k > 1.0)
+		        if (stretch_k > 1)
 		            stretch_k = 1f;
 		    }
 		    return stretch_k;
@@ -706,7 +705,7 @@ public class jtakle:MonoBehaviour
 		        this.cnp[ 0] = fstp;
 		    for (int i = add_pts; i < need_pts; ++i)
                 cnp[i] = (Vector2)chains[i - add_pts].trigid.position;
-		    if ((UnityEngine.Object) jtakle.twalling == (UnityEngine.Object) this)
+		    if (jtakle.twalling == this)
 		    {
 		        this.cnp[need_pts - 1] = (Vector2) (jtakle.tw_wall.position + jtakle.tw_anc);
 		    }
@@ -717,7 +716,7 @@ public class jtakle:MonoBehaviour
 		    for (int i = 1; i < need_pts - 1; ++i)
 		    {
 		        el_p = this.cnp[i];
-                cnp[i] = (Vector2)((near_p + cnp[i + 1] + cnp[i] * 2f) / 4f);
+                cnp[i] = (near_p + cnp[i + 1] + cnp[i] * 2f) / 4f;
 		        near_p = el_p;
 		    }
 		}
@@ -729,7 +728,7 @@ public class jtakle:MonoBehaviour
 		    Vector2 cp1 = new Vector2();
 		    for (int i = 0; i < this.chains_cnt && !result; ++i)
 		    {
-		        if ((UnityEngine.Object) this.chains[i])
+		        if (this.chains[i])
 		        {
 		            cp0 = (Vector2) this.chains[i].trigid.transform.position;
 		            cp1 = (Vector2) this.chains[i].jt.connectedBody.transform.position;
@@ -754,7 +753,7 @@ public class jtakle:MonoBehaviour
 		{
 		    float midl = (float) this.chains_cnt;
 		    Vector3 summ_v = (Vector3) new Vector2(0.0f, 0.0f);
-		    if (Equals(this.chains, (object) null))
+		    if (Equals(this.chains, null))
 		        return (Vector2) summ_v;
 		    for (int i = 0; i < this.chains_cnt; ++i)
 		    {
@@ -791,16 +790,16 @@ public class jtakle:MonoBehaviour
 		    // tentacle length clamped to 4..13. It is then boosted by 5.6*sqrt(stretch_jk) when
 		    // short of full length, or by jmp_pow at full length, where the jump time is also
 		    // halved.
-		    if (trintakle.w.jt_conn_cnt > 0 && !(bool)((UnityEngine.Object)this.jt_connb) && ((double)this.stretch_jk != 0 && trintakle.w.is_jumpable))
+		    if (trintakle.w.jt_conn_cnt > 0 && !this.jt_connb && (this.stretch_jk != 0 && trintakle.w.is_jumpable))
 		    {
 		        trintakle.w.jump_tm = 0.22f*(float) trintakle.w.jt_conn_cnt*this.stretch_jk;
 		        Vector2 jmpd = new Vector2(0, 0);
 		        if (this.jt_bass && this.chain_last)
-		            jmpd = (Vector2) ((Vector2) this.jt_bass.position - (Vector2) this.chain_last.trigid.transform.position);
+		            jmpd = (Vector2) this.jt_bass.position - (Vector2) this.chain_last.trigid.transform.position;
 		        float jbl = jmpd.magnitude*2f;
-		        if ((double) jbl < 4.0)
+		        if (jbl < 4)
 		            jbl = 4f;
-		        if ((double) jbl > 13.0)
+		        if (jbl > 13)
 		            jbl = 13f;
 		        if (!this.is_maxlen)
 		            jbl *= 5.6f*Mathf.Sqrt(this.stretch_jk);
@@ -811,10 +810,10 @@ public class jtakle:MonoBehaviour
 		        }
 		        trintakle.w.make_jump(jmpd/jmpd.magnitude*jbl, this.is_maxlen);
 		    }
-		    if ((UnityEngine.Object) jtakle.twalling == (UnityEngine.Object) this)
-		        jtakle.twalling = (jtakle) null;
-		    if ((UnityEngine.Object) jtakle.tpulling == (UnityEngine.Object) this)
-		        jtakle.tpulling = (jtakle) null;
+		    if (jtakle.twalling == this)
+		        jtakle.twalling = null;
+		    if (jtakle.tpulling == this)
+		        jtakle.tpulling = null;
 		    // is_just_released counts down by one per explore call.
 		    this.is_just_released = 1 + this.chains_cnt;
 		    this.is_released = true;
@@ -845,14 +844,14 @@ public class jtakle:MonoBehaviour
 		            }
 		            this.chain_last.trigid.isKinematic = true;
 		            this.jt_conne = ab;
-		            this.jt_connb = (Transform)ab.transform;
+		            this.jt_connb = ab.transform;
 		            Vector2 jpos = (Vector2) this.jt_connb.transform.position;
 		            this.jtf_anc = f_anc;
 		            this.jt_conne.make_connect(this, jpos + this.jtf_anc);
 		            // The tip's offset from the hook point is stored so explore can ease it in.
 		            this.jt_anc = pincp - (jpos + this.jtf_anc);
 		            trintakle.w.make_attach(this.thisj_idx);
-		            if ((UnityEngine.Object) jtakle.twalling != (UnityEngine.Object) this && !world.w.is_helpmode)
+		            if (jtakle.twalling != this && !world.w.is_helpmode)
 		                particler.create((Vector3) jpos + new Vector3(0.0f, 0.0f, -2f), 10, 6 + (int) ((double) Random.value*4.0), 1.5f);
 		            sounds.play(snd.scan_hang);
 		        }
@@ -862,13 +861,13 @@ public class jtakle:MonoBehaviour
 
         public virtual void tj_detach()
 		{
-		    if ((UnityEngine.Object) this.jt_connb)
+		    if (this.jt_connb)
 		    {
 		        this.jt_conne.make_unconnect();
 		        this.hold_tm = 0f;
 		        this.hold_tm0 = 0f;
-		        this.jt_connb = (Transform) null;
-		        this.jt_conne = (entity) null;
+		        this.jt_connb = null;
+		        this.jt_conne = null;
 		        this.chain_last.trigid.isKinematic = false;
 		        trintakle.w.make_detach();
 		        this.is_released = true;
@@ -878,11 +877,11 @@ public class jtakle:MonoBehaviour
 
         public virtual void tj_break()
 		{
-		    if ((UnityEngine.Object) this.jt_connb)
+		    if (this.jt_connb)
 		        this.tj_detach();
-		    if ((UnityEngine.Object) this == (UnityEngine.Object) jtakle.tpulling || (UnityEngine.Object) this == (UnityEngine.Object) jtakle.twalling)
+		    if (this == jtakle.tpulling || this == jtakle.twalling)
 		        this.make_trelease();
-		    if (trintakle.w.jt_conn_cnt == 0 && (bool)((UnityEngine.Object)jtakle.tpulling))
+		    if (trintakle.w.jt_conn_cnt == 0 && jtakle.tpulling)
 		        jtakle.tpulling.make_trelease();
 		}
 
@@ -894,19 +893,19 @@ public class jtakle:MonoBehaviour
 		    for (int i = 0; i < trintakle.w.takles.Length && result; ++i)
 		    {
 		        jtakle jk = trintakle.w.takles[i];
-		        if ((UnityEngine.Object) jk != (UnityEngine.Object) this)
+		        if (jk != this)
 		        {
 		            // -555 marks a tentacle with no pin. Hooks within 3 units on both axes of
 		            // another pin or wall grab are refused.
 		            Vector2 jpincp = new Vector2(-555, -555);
-		            if ((UnityEngine.Object) jk.jt_connb)
+		            if (jk.jt_connb)
 		                jpincp = jk.pin_pos();
-		            else if ((UnityEngine.Object) jtakle.twalling == (UnityEngine.Object) jk)
+		            else if (jtakle.twalling == jk)
 		                jpincp = (Vector2) (jtakle.tw_wall.position + jtakle.tw_anc);
-		            if ((double) jpincp.x > -500.0)
+		            if (jpincp.x > -500)
 		            {
 		                Vector2 d_pincp = jpincp - pincp;
-		                if ((double) Mathf.Abs(d_pincp.x) < (double) isc && (double) Mathf.Abs(d_pincp.y) < (double) isc)
+		                if (Mathf.Abs(d_pincp.x) < isc && Mathf.Abs(d_pincp.y) < isc)
 		                    result = false;
 		            }
 		        }
