@@ -169,19 +169,19 @@ public class jujube_body : MonoBehaviour
 	/// </summary>
 	public static jujube_body create(trintakle _trin)
 	{
-		GameObject gameObject = new GameObject();
+		GameObject go = new GameObject();
 
-        gameObject.name = "jujube body";
+        go.name = "jujube body";
 		if (_trin)
 		{
-			gameObject.transform.parent = _trin.transform;
+			go.transform.parent = _trin.transform;
 		}
-		gameObject.transform.localPosition = new Vector3(0, 0, 0);
-		jujube_body jujube_body = (jujube_body) gameObject.AddComponent(typeof(jujube_body));
+		go.transform.localPosition = new Vector3(0, 0, 0);
+		jujube_body body = (jujube_body) go.AddComponent(typeof(jujube_body));
 
-        jujube_body.trin = _trin;
-		jujube_body.init();
-		return jujube_body;
+        body.trin = _trin;
+		body.init();
+		return body;
 	}
 	
 	/// <summary>
@@ -315,21 +315,21 @@ public class jujube_body : MonoBehaviour
 		Vector2[] aptr4 = fcom_c.cmp_v;
 		Vector2[] aptr5 = fcom_c.cmp_h;
 		// Horizontal bulge, blended between the left and right edge values by xk. The sine of
-		// fsh(yk, num) is 0 at yk 0 and 1, so the top and bottom rows never get pushed sideways.
+		// fsh(yk, hpk) is 0 at yk 0 and 1, so the top and bottom rows never get pushed sideways.
 		float fch3 = (aptr5[0].x + scl_h.x) * fcy0 + (aptr5[2].x - scl_h.z) * xk;
-		// Vertical bulge, blended by yk between cmp_h[3] and cmp_h[1], with the peak set by num2
+		// Vertical bulge, blended by yk between cmp_h[3] and cmp_h[1], with the peak set by vpk
 		// along x.
 		float fch4 = (aptr5[3].x + scl_h.y) * fcy1 + (aptr5[1].x - scl_h.w) * yk;
-		float num = aptr5[0].y * fcy0 + aptr5[2].y * xk;
-		float num2 = aptr5[3].y * fcy1 + aptr5[1].y * yk;
-		float num3 = Mathf.Sin(fsh(yk, num) * 3.1415927f) * fch3;
-		float num4 = Mathf.Sin(fsh(xk, num2) * 3.1415927f) * fch4;
+		float hpk = aptr5[0].y * fcy0 + aptr5[2].y * xk;
+		float vpk = aptr5[3].y * fcy1 + aptr5[1].y * yk;
+		float hbulge = Mathf.Sin(fsh(yk, hpk) * Mathf.PI) * fch3;
+		float vbulge = Mathf.Sin(fsh(xk, vpk) * Mathf.PI) * fch4;
 		Vector2 point = aptr4[0] * fcy0 + aptr4[3] * xk;
 		Vector2 point2 = aptr4[1] * fcy0 + aptr4[2] * xk;
 		// Halving means corners at ±1 give a body spanning -0.5..0.5. That matches the (v - 0.5)
 		// layout used when the mesh is first built.
-		Vector2 vector2 = (point * fcy1 + point2 * yk) * 0.5f + new Vector2(num3, num4);
-		return new Vector2(vector2.x * scl_r.x, vector2.y * scl_r.y);
+		Vector2 pnt = (point * fcy1 + point2 * yk) * 0.5f + new Vector2(hbulge, vbulge);
+		return new Vector2(pnt.x * scl_r.x, pnt.y * scl_r.y);
 	}
 	
 	/// <summary>
@@ -347,11 +347,11 @@ public class jujube_body : MonoBehaviour
 		blink_tm = 1.5f + UnityEngine.Random.value * 2f;
 		bot_sz = new Vector2(197, 211);
 		top_sz = new Vector2(168, 179);
-		float num = 0.03125f;
-		float num2 = 0.25f * entity.gscl;
+		float px_k = 0.03125f;
+		float spr_scl = 0.25f * entity.gscl;
 		// World units per texture pixel: 1/32 * 0.25 * entity.gscl. Every mesh coordinate and mesh
 		// size is multiplied by this.
-		fscl = num * num2;
+		fscl = px_k * spr_scl;
 		breathe_t0 = 1.9f;
 		brth_h = 0.034f;
 		brth_t = 0;
@@ -409,7 +409,7 @@ public class jujube_body : MonoBehaviour
 		// match the image heights, so the v coordinate flips into texture space.
 		Vector2 bt_ofs = new Vector2(0, 211);
 		Vector2 tp_ofs = new Vector2(344, 179);
-		int num = sg_xc - 1;
+		int cl_xc = sg_xc - 1;
 		float tx_sz = 512;
 		GameObject gox = new GameObject();
 		gox.name = "bottom form";
@@ -432,22 +432,22 @@ public class jujube_body : MonoBehaviour
         	mask_txmain = texpack.a_tex4name(tex_n);
         	sh_add_a = Shader.Find("Castom/AlfaMask" + (world.w.is_helpmode ? "_col" : ""));
         }
-        MeshRenderer meshRenderer = (MeshRenderer) gox.AddComponent(typeof(MeshRenderer));
-        meshRenderer.castShadows = false;
-        meshRenderer.receiveShadows = false;
-        meshRenderer.material = new Material(sh_add_a);
-        meshRenderer.material.SetTexture("_MainTex", txmain);
+        MeshRenderer mr_b = (MeshRenderer) gox.AddComponent(typeof(MeshRenderer));
+        mr_b.castShadows = false;
+        mr_b.receiveShadows = false;
+        mr_b.material = new Material(sh_add_a);
+        mr_b.material.SetTexture("_MainTex", txmain);
         if (mask_txmain)
         {
-        	meshRenderer.material.SetTexture("_Mask", mask_txmain);
+        	mr_b.material.SetTexture("_Mask", mask_txmain);
         }
         mesh_b = new Mesh();
         ((MeshFilter) gox.AddComponent(typeof(MeshFilter))).mesh = mesh_b;
         // Half-size of the bottom body in world units after trimming a 17 px margin on each side.
         abot_sz = new Vector2(bot_sz.x - 34, bot_sz.y - 34) * 0.5f * fscl;
         vls_b = new Vector3[sg_xc * sg_yc];
-        Vector2[] array = new Vector2[sg_xc * sg_yc];
-        int[] array2 = new int[(sg_xc - 1) * (sg_yc - 1) * 6];
+        Vector2[] uvs_b = new Vector2[sg_xc * sg_yc];
+        int[] tris_b = new int[(sg_xc - 1) * (sg_yc - 1) * 6];
         // Vertex index is r + 13*c, with r across x and c across y. explore_form and the triangle
         // loop rely on this same ordering.
         for (r = 0; r < sg_xc; r++)
@@ -462,26 +462,26 @@ public class jujube_body : MonoBehaviour
                 vls_b[i] = new Vector2(bot_sz.x * (v - 0.5f), bot_sz.y * (u - 0.5f)) * fscl;
                 // UV example: r = 12 gives v = 1 and u = (0 + 197)/512. With c = 0, y = (512 -
                 // 211)/512, so the grid covers exactly the 197x211 image.
-                array[i] = new Vector2((bt_ofs.x + bot_sz.x * v) / tx_sz,
+                uvs_b[i] = new Vector2((bt_ofs.x + bot_sz.x * v) / tx_sz,
                     (tx_sz - bt_ofs.y + bot_sz.y * u) / tx_sz);
             }
         }
-        // Two triangles per cell, 12*12*6 = 864 indices. num is the cell count per row, so the
+        // Two triangles per cell, 12*12*6 = 864 indices. cl_xc is the cell count per row, so the
         // cell at (r, c) starts at (r + 12c)*6.
         r = 0;
-        while (r < num)
+        while (r < cl_xc)
         {
             c = 0;
             while (c < sg_yc - 1)
             {
-                int num8 = (r + c * num) * 6;
+                int tri_idx = (r + c * cl_xc) * 6;
                 i = r + c * sg_xc;
-                array2[num8 + 0] = i;
-                array2[num8 + 1] = i + sg_xc;
-                array2[num8 + 2] = i + sg_xc + 1;
-                array2[num8 + 3] = i;
-                array2[num8 + 4] = i + sg_xc + 1;
-                array2[num8 + 5] = i + 1;
+                tris_b[tri_idx + 0] = i;
+                tris_b[tri_idx + 1] = i + sg_xc;
+                tris_b[tri_idx + 2] = i + sg_xc + 1;
+                tris_b[tri_idx + 3] = i;
+                tris_b[tri_idx + 4] = i + sg_xc + 1;
+                tris_b[tri_idx + 5] = i + 1;
                 c++;
             }
 
@@ -490,8 +490,8 @@ public class jujube_body : MonoBehaviour
         // Vertices must be set before triangles. Assigning triangles that point past the vertex
         // count raises an error in Unity.
         mesh_b.vertices = vls_b;
-        mesh_b.uv = array;
-        mesh_b.triangles = array2;
+        mesh_b.uv = uvs_b;
+        mesh_b.triangles = tris_b;
         GameObject gox2 = new GameObject();
         gox2.name = "top form";
         tf_top = gox2.transform;
@@ -499,21 +499,21 @@ public class jujube_body : MonoBehaviour
         // The top layer sits 0.2 in front of the bottom layer, and its rigidbody is pulled back
         // toward it in FixedUpdate, so it trails slightly.
         tf_top.localPosition = new Vector3(0, 0, -0.3f);
-        MeshRenderer meshRenderer2 = (MeshRenderer) gox2.AddComponent(typeof(MeshRenderer));
-        meshRenderer2.castShadows = false;
-        meshRenderer2.receiveShadows = false;
-        meshRenderer2.material = new Material(sh_add_a);
-        meshRenderer2.material.SetTexture("_MainTex", txmain);
+        MeshRenderer mr_t = (MeshRenderer) gox2.AddComponent(typeof(MeshRenderer));
+        mr_t.castShadows = false;
+        mr_t.receiveShadows = false;
+        mr_t.material = new Material(sh_add_a);
+        mr_t.material.SetTexture("_MainTex", txmain);
         if (mask_txmain)
         {
-        	meshRenderer2.material.SetTexture("_Mask", mask_txmain);
+        	mr_t.material.SetTexture("_Mask", mask_txmain);
         }
         mesh_t = new Mesh();
         ((MeshFilter) gox2.AddComponent(typeof(MeshFilter))).mesh = mesh_t;
         atop_sz = new Vector2(top_sz.x - 36, top_sz.y - 32) * 0.5f * fscl;
         vls_t = new Vector3[sg_xc * sg_yc];
-        Vector2[] array3 = new Vector2[sg_xc * sg_yc];
-        int[] array4 = new int[(sg_xc - 1) * (sg_yc - 1) * 6];
+        Vector2[] uvs_t = new Vector2[sg_xc * sg_yc];
+        int[] tris_t = new int[(sg_xc - 1) * (sg_yc - 1) * 6];
         for (r = 0; r < sg_xc; r++)
         {
             for (c = 0; c < sg_yc; c++)
@@ -522,32 +522,32 @@ public class jujube_body : MonoBehaviour
                 v = (0 + r) / (-1f + sg_xc);
                 u = (0 + c) / (-1f + sg_yc);
                 vls_t[i] = new Vector2(top_sz.x * (v - 0.5f), top_sz.y * (u - 0.5f)) * fscl;
-                array3[i] = new Vector2((tp_ofs.x + top_sz.x * v) / tx_sz,
+                uvs_t[i] = new Vector2((tp_ofs.x + top_sz.x * v) / tx_sz,
                     (tx_sz - tp_ofs.y + top_sz.y * u) / tx_sz);
             }
         }
         r = 0;
-        while (r < num)
+        while (r < cl_xc)
         {
             c = 0;
             while (c < sg_yc - 1)
             {
-                int num9 = (r + c * num) * 6;
+                int tri_idx = (r + c * cl_xc) * 6;
                 i = r + c * sg_xc;
-                array4[num9 + 0] = i;
-                array4[num9 + 1] = i + sg_xc;
-                array4[num9 + 2] = i + sg_xc + 1;
-                array4[num9 + 3] = i;
-                array4[num9 + 4] = i + sg_xc + 1;
-                array4[num9 + 5] = i + 1;
+                tris_t[tri_idx + 0] = i;
+                tris_t[tri_idx + 1] = i + sg_xc;
+                tris_t[tri_idx + 2] = i + sg_xc + 1;
+                tris_t[tri_idx + 3] = i;
+                tris_t[tri_idx + 4] = i + sg_xc + 1;
+                tris_t[tri_idx + 5] = i + 1;
                 c++;
             }
 
             r++;
         }
         mesh_t.vertices = vls_t;
-        mesh_t.uv = array3;
-        mesh_t.triangles = array4;
+        mesh_t.uv = uvs_t;
+        mesh_t.triangles = tris_t;
         // Gravity is off because this body only follows the spring in FixedUpdate.
         r_top = (Rigidbody) gox2.AddComponent(typeof(Rigidbody));
         r_top.useGravity = false;
@@ -623,19 +623,18 @@ public class jujube_body : MonoBehaviour
 	/// </summary>
 	public virtual void init_compress()
 	{
-		int num = 20;
+		int grp_cnt = 20;
 		Vector2[] p_v4 = new Vector2[4];
 		Vector2[] p_v5 = new Vector2[4];
 		Vector2[] p_v6 = new Vector2[4];
 		Vector2[] p_v7 = new Vector2[4];
-		jbcom1 = new int[num];
-		jbcom_cnt = new int[num];
-		int num2 = 0;
+		jbcom1 = new int[grp_cnt];
+		jbcom_cnt = new int[grp_cnt];
+		int frm_cnt = 0;
 		int r;
-		for (r = 0; r < num; r++)
+		for (r = 0; r < grp_cnt; r++)
 		{
-			int num3;
-			switch (num3 = r)
+			switch (r)
 			{
 				case 0: jbcom_cnt[r] = 1; break;
 				case 1: jbcom_cnt[r] = 2; break;
@@ -660,75 +659,74 @@ public class jujube_body : MonoBehaviour
 			}
 			// jbcom1 has to be filled before it is used as an offset below. Changing one count
 			// shifts the start index of every later group.
-			jbcom1[r] = num2;
-			num2 += jbcom_cnt[r];
+			jbcom1[r] = frm_cnt;
+			frm_cnt += jbcom_cnt[r];
 		}
-		jbcoms = new jb_composit[num2];
-		jb_composit jb_composit = jb_composit.jb4anim(cmpr_anim.a_static, 0);
-		int num4 = 0;
-		for (r = 0; r < num; r++)
+		jbcoms = new jb_composit[frm_cnt];
+		jb_composit static_frm = jb_composit.jb4anim(cmpr_anim.a_static, 0);
+		int frm_idx = 0;
+		for (r = 0; r < grp_cnt; r++)
 		{
-			num4 = jbcom1[r];
+			frm_idx = jbcom1[r];
 			// Each group's first slot gets the a_static form by default. Groups not listed in the
 			// switch (6, 11, 12) keep it.
-			jbcoms[num4] = jb_composit;
-			int num5;
-			switch (num5 = r)
+			jbcoms[frm_idx] = static_frm;
+			switch (r)
 			{
 				case 0:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 2:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 3:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 4:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 5:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 1:
-					jbcoms[num4 + 0] = jb_composit.jb4anim((cmpr_anim) r, 0);
-					jbcoms[num4 + 1] = jb_composit.jb4anim((cmpr_anim) r, 1);
+					jbcoms[frm_idx + 0] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx + 1] = jb_composit.jb4anim((cmpr_anim) r, 1);
 					break;
 				case 7:
-					jbcoms[num4 + 0] = jb_composit.jb4anim((cmpr_anim) r, 0);
-					jbcoms[num4 + 1] = jb_composit.jb4anim((cmpr_anim) r, 1);
-					jbcoms[num4 + 2] = jb_composit.jb4anim((cmpr_anim) r, 2);
-					jbcoms[num4 + 3] = jb_composit.jb4anim((cmpr_anim) r, 3);
+					jbcoms[frm_idx + 0] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx + 1] = jb_composit.jb4anim((cmpr_anim) r, 1);
+					jbcoms[frm_idx + 2] = jb_composit.jb4anim((cmpr_anim) r, 2);
+					jbcoms[frm_idx + 3] = jb_composit.jb4anim((cmpr_anim) r, 3);
 					break;
 				case 8:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 13:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 14:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 15:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 16:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 17:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 18:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 19:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 9:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 				case 10:
-					jbcoms[num4] = jb_composit.jb4anim((cmpr_anim) r, 0);
+					jbcoms[frm_idx] = jb_composit.jb4anim((cmpr_anim) r, 0);
 					break;
 			}
 		}
