@@ -812,11 +812,10 @@ public class jujube_body : MonoBehaviour
 	/// </summary>
 	public virtual bool make_animation(cmpr_anim _nan)
 	{
-		bool flag = true;
-		Vector2 card;
-		entity entity = null;
-		cmpr_anim c_anm = this.c_anm;
-		int num = 0;
+		bool is_make = true;
+		Vector2 pos;
+		entity aim = null;
+		int mth_set = 0;
 		switch (_nan)
 		{
 			case cmpr_anim.a_show:
@@ -829,112 +828,112 @@ public class jujube_body : MonoBehaviour
 
             case cmpr_anim.a_candy:
 				atl_mounth.SetTexture(tex_mounth[1]);
-				num = 4;
+				mth_set = 4;
 				break;
 
             case cmpr_anim.a_smile:
                 // A smile is refused while any tentacle is connected to a wall_circle_h.
-                jtakle[] array = trin.takles;
-                int num2 = array.Length;
-                int num3 = 0;
-                while (num3 < num2 && flag !=false)
+                jtakle[] takles = trin.takles;
+                int takle_cnt = takles.Length;
+                int ti = 0;
+                while (ti < takle_cnt && is_make !=false)
                 {
-                    jtakle jtakle = array[num3];
-                    flag = !(jtakle && jtakle.jt_conne && jtakle.jt_conne.tp == w_type.wall_circle_h);
-                    num3++;
+                    jtakle jt = takles[ti];
+                    is_make = !(jt && jt.jt_conne && jt.jt_conne.tp == w_type.wall_circle_h);
+                    ti++;
                 }
-                if (flag)
+                if (is_make)
                 {
                     atl_mounth.SetTexture(tex_mounth[0]);
                     atl_mounth.transform.localScale = new Vector3(1, 1, 1);
                     atl_mounth.transform.localPosition = new Vector3(0.44f, -0.78f, -0.1f);
-                    num = 2;
+                    mth_set = 2;
                 }
                 break;
 
             case cmpr_anim.a_fear:
-				flag = false;
-				card = transform.position;
-				entity = entity.find_neardanger(card);
-				if (entity)
+				is_make = false;
+				pos = transform.position;
+				aim = entity.find_neardanger(pos);
+				if (aim)
 				{
-					wch_aim = entity;
-					flag = true;
+					wch_aim = aim;
+					is_make = true;
 					atl_mounth.SetTexture(tex_mounth[0]);
 					atl_mounth.transform.localScale = new Vector3(1, 1, 1);
 					atl_mounth.transform.localPosition = new Vector3(0, -1.09f, -0.1f);
-					num = 3;
+					mth_set = 3;
 				}
 				break;
 
             case cmpr_anim.a_hungry:
-                flag = false;
-                card = transform.position;
-                entity = entity.find_candy(card);
-                if (entity)
+                is_make = false;
+                pos = transform.position;
+                aim = entity.find_candy(pos);
+                if (aim)
                 {
-                    wch_aim = entity;
-                    flag = true;
-                    Vector2 vector2 = wch_aim.transform.position - transform.position;
-                    float num4 = Mathf.Atan2(vector2.y, vector2.x);
-                    while (num4 < - 3.1415927f)
-                        num4 += 6.2831855f;
+                    wch_aim = aim;
+                    is_make = true;
+                    Vector2 to_aim = wch_aim.transform.position - transform.position;
+                    float ang = Mathf.Atan2(to_aim.y, to_aim.x);
+                    while (ang < - Mathf.PI)
+                        ang += 6.2831855f;
 
-                    while (num4 > 3.1415927f)
-                        num4 -= 6.2831855f;
+                    while (ang > Mathf.PI)
+                        ang -= 6.2831855f;
 
                     // The mouth points sideways toward candy unless the candy lies within 45
                     // degrees of +x, where it is mirrored. Example: candy straight up (pi/2) gives
                     // scale 1 and offset +0.5.
-                    float num5 = Mathf.Abs(num4) >= 0.7853982f ? 1 : -1;
+                    float side = Mathf.Abs(ang) >= 0.7853982f ? 1 : -1;
                     atl_mounth.SetTexture(tex_mounth[0]);
-                    atl_mounth.transform.localScale = new Vector3(num5, 1, 1);
-                    atl_mounth.transform.localPosition = new Vector3(num5 * 0.5f, -0.85f, -0.1f);
-                    num = 1;
+                    atl_mounth.transform.localScale = new Vector3(side, 1, 1);
+                    atl_mounth.transform.localPosition = new Vector3(side * 0.5f, -0.85f, -0.1f);
+                    mth_set = 1;
                 }
                 break;
 
             case cmpr_anim.a_spyeyes:
-                flag = false;
+                is_make = false;
                 break;
 
             case cmpr_anim.a_pulls1:
                 // Pull moods only start with exactly one or two connections. explore_anim stops
                 // them as soon as the count changes.
-                flag = (trin.jt_conn_cnt == 1);
+                is_make = (trin.jt_conn_cnt == 1);
                 break;
 
             case cmpr_anim.a_pulls2:
-                flag = (trin.jt_conn_cnt == 2);
-                if (flag)
+                is_make = (trin.jt_conn_cnt == 2);
+                if (is_make)
                 {
-                    int num6 = 0;
-                    Vector2 point4 = new Vector2();
-                    Vector2 point5 = new Vector2();
-                    for (int i = 0; i < trin.n_takles && num6 < 2; i++)
+                    int pin_n = 0;
+                    Vector2 pin_a = new Vector2();
+                    Vector2 pin_b = new Vector2();
+                    for (int i = 0; i < trin.n_takles && pin_n < 2; i++)
                     {
                         jtakle jt = trin.takles[i];
                         if (jt.jt_connb)
                         {
-                            if (num6 == 0)
-                                point4 = jt.jt_connb.position;
+                            if (pin_n == 0)
+                                pin_a = jt.jt_connb.position;
 
-                            if (num6 == 1)
-                                point5 = jt.jt_connb.position;
+                            if (pin_n == 1)
+                                pin_b = jt.jt_connb.position;
 
-                            num6++;
+                            pin_n++;
                         }
                     }
                     // Orders the two anchors left to right, then turns their direction a quarter
                     // turn clockwise. This keeps t2bbl_o pointing the same way whichever tentacle
                     // is found first.
-                    if (point5.x < point4.x)
+                    if (pin_b.x < pin_a.x)
                     {
-                        Vector2 point6 = point4;
-                        point4 = point5;
-                        point5 = point6;
+                        Vector2 swp = pin_a;
+                        pin_a = pin_b;
+                        pin_b = swp;
                     }
-                    this.t2bbl_o = (point5 - point4).normalized;
+                    this.t2bbl_o = (pin_b - pin_a).normalized;
                     this.t2bbl_o = new Vector2(this.t2bbl_o.y, - this.t2bbl_o.x);
                 }
                 break;
@@ -969,15 +968,15 @@ public class jujube_body : MonoBehaviour
         }
 
         // Only a successful request resets atm. A refused mood keeps the current timing.
-        if (flag)
+        if (is_make)
         {
             this.c_anm = _nan;
             this.atm = 0;
             this.tm_wait = -3;
-            this.atl_mounth.SetAtlas(num);
+            this.atl_mounth.SetAtlas(mth_set);
         }
  
-		return flag;
+		return is_make;
 	}
 	
 	/// <summary>
@@ -1025,9 +1024,9 @@ public class jujube_body : MonoBehaviour
 	public virtual void make_dropparts(int _cnt, int _txn)
 	{
         Texture2D atparts = null;
-        atlas atlas = null;
-        atlas atlas2 = null;
-        Vector2 vector2 = transform.position;
+        atlas part0 = null;
+        atlas part = null;
+        Vector2 pos = transform.position;
         switch (_txn)
         {
             case 0:
@@ -1043,30 +1042,30 @@ public class jujube_body : MonoBehaviour
         {
             if (i == 0)
             {
-                atlas = atlas.create(entity.amb_onlevel.transform, new Vector3(0, 0, 0), atparts, 1);
-                atlas.make_atlasset(0, new Vector2(0, 85), new Vector2(85, 85), new Vector2(3, 3), new Vector2(42, 42));
-                atlas.SetScale(0.6f - UnityEngine.Random.value * 0.2f);
-                atlas2 = atlas;
+                part0 = atlas.create(entity.amb_onlevel.transform, new Vector3(0, 0, 0), atparts, 1);
+                part0.make_atlasset(0, new Vector2(0, 85), new Vector2(85, 85), new Vector2(3, 3), new Vector2(42, 42));
+                part0.SetScale(0.6f - UnityEngine.Random.value * 0.2f);
+                part = part0;
             }
             else
             {
-                atlas2 = atlas.copy_from(atlas);
+                part = atlas.copy_from(part0);
             }
-            atlas2.transform.position = vector2;
+            part.transform.position = pos;
             // Frame 0..8. For set 2, frames 5 and 8 are replaced by 4 and 7.
-            int num = (int)(UnityEngine.Random.value * 9);
-            if (_txn == 2 && (num == 5 || num == 8))
+            int cadr = (int)(UnityEngine.Random.value * 9);
+            if (_txn == 2 && (cadr == 5 || cadr == 8))
             {
-                num--;
+                cadr--;
             }
-            atlas2.SetCadr(num);
+            part.SetCadr(cadr);
             // Hands the sprite to fall_szero with two random values, 0.3–0.5 and 0.3–0.8.
-            fall_szero.create_at(atlas2.gameObject, 0.3f + UnityEngine.Random.value * 0.2f, 0.3f + UnityEngine.Random.value * 0.5f);
-            float f = UnityEngine.Random.value * 3.1415927f * 2f;
-            Vector2 vector3 = new Vector2(Mathf.Cos(f), Mathf.Sin(f)) * (3 + UnityEngine.Random.value * 7);
-            Rigidbody rigidbody = (Rigidbody)atlas2.gameObject.AddComponent(typeof(Rigidbody));
-            rigidbody.velocity = vector3;
-            rigidbody.angularVelocity = new Vector3(0, 0, UnityEngine.Random.value * 30 - 15);
+            fall_szero.create_at(part.gameObject, 0.3f + UnityEngine.Random.value * 0.2f, 0.3f + UnityEngine.Random.value * 0.5f);
+            float ang = UnityEngine.Random.value * Mathf.PI * 2f;
+            Vector2 vel = new Vector2(Mathf.Cos(ang), Mathf.Sin(ang)) * (3 + UnityEngine.Random.value * 7);
+            Rigidbody rb = (Rigidbody)part.gameObject.AddComponent(typeof(Rigidbody));
+            rb.velocity = vel;
+            rb.angularVelocity = new Vector3(0, 0, UnityEngine.Random.value * 30 - 15);
         }
 	}
 	
@@ -1087,42 +1086,42 @@ public class jujube_body : MonoBehaviour
 	/// </summary>
 	public virtual entity find_watchable(entity _from)
 	{
-		entity entity = null;
-		entity entity2 = null;
-        bool flag = !_from;
+		entity found = null;
+		entity first = null;
+        bool is_past = !_from;
         UnityScript.Lang.Array objs = entity.objs;
         int length = objs.length;
 
-        for (int i = 0; i < length && !entity; i++)
+        for (int i = 0; i < length && !found; i++)
         {
-            entity entity3 = (entity)objs[i];
-            if ((bool)entity3)
+            entity ent = (entity)objs[i];
+            if ((bool)ent)
             {
-                switch (entity3.tp)
+                switch (ent.tp)
                 {
                     case w_type.coin:
                     case w_type.spike:
                     case w_type.elcity:
-                        if (!(bool)entity2)
+                        if (!(bool)first)
                         {
-                            entity2 = entity3;
+                            first = ent;
                         }
-                        if (flag)
+                        if (is_past)
                         {
-                            entity = entity3;
+                            found = ent;
                         }
-                        if (entity3 == _from)
+                        if (ent == _from)
                         {
-                            flag = true;
+                            is_past = true;
                         }
                         break;
                 }
             }
         } 
 
-        if (!(bool)entity) entity = entity2; 
+        if (!(bool)found) found = first; 
 
-        return entity;
+        return found;
 	}
 	
 	/// <summary>
