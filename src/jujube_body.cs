@@ -1156,13 +1156,12 @@ public class jujube_body : MonoBehaviour
 			fsi_k = 0;
 			int jt_conn_cnt = trin.jt_conn_cnt;
 			jtakle[] takles = trin.takles;
-			int num = takles.Length;
-			jtakle jtakle = null;
-			jtakle jtakle2 = null;
+			int takle_cnt = takles.Length;
+			jtakle jt1 = null;
+			jtakle jt2 = null;
 			pvel = trin.rigidbody.velocity;
 			rta = 1.5707964f;
-			int num2 = jt_conn_cnt;
-			if (num2 == 0)
+			if (jt_conn_cnt == 0)
 			{
 				if (!trin.rigidbody.isKinematic && trin.is_alive)
 				{
@@ -1180,105 +1179,105 @@ public class jujube_body : MonoBehaviour
 					c_pose = j_pose.p_static;
 				}
 			}
-			else if (num2 == 1)
+			else if (jt_conn_cnt == 1)
 			{
 				c_pose = j_pose.p_tensed1;
-				int num3 = 0;
-				while (num3 < num && (!jtakle))
+				int ti = 0;
+				while (ti < takle_cnt && (!jt1))
 				{
-					if (takles[num3].jt_connb)
+					if (takles[ti].jt_connb)
 					{
-						jtakle = takles[num3];
+						jt1 = takles[ti];
 					}
-					num3++;
+					ti++;
 				}
-				// Assumes one tentacle has jt_connb whenever jt_conn_cnt is 1. Otherwise jtakle
+				// Assumes one tentacle has jt_connb whenever jt_conn_cnt is 1. Otherwise jt1
 				// stays null here.
-				Vector2 vector = jtakle.pin_pos() - (Vector2) trin.transform.position;
-				rta = Mathf.Atan2(vector.y, vector.x);
-				float num4 = Mathf.Atan2(pvel.y, pvel.x) - rta;
-                pvel = new Vector2(-Mathf.Sin(num4), -Mathf.Cos(num4)) * pvel.magnitude;
+				Vector2 to_pin = jt1.pin_pos() - (Vector2) trin.transform.position;
+				rta = Mathf.Atan2(to_pin.y, to_pin.x);
+				float vel_a = Mathf.Atan2(pvel.y, pvel.x) - rta;
+                pvel = new Vector2(-Mathf.Sin(vel_a), -Mathf.Cos(vel_a)) * pvel.magnitude;
 			}
-			else if (num2 == 2)
+			else if (jt_conn_cnt == 2)
 			{
 				c_pose = j_pose.p_tensed2;
-				int num5 = 0;
-				while (num5 < num && ((!jtakle) || (!jtakle2)))
+				int ti = 0;
+				while (ti < takle_cnt && ((!jt1) || (!jt2)))
 				{
-					if (!jtakle)
+					if (!jt1)
 					{
-						if (takles[num5].jt_connb)
+						if (takles[ti].jt_connb)
 						{
-							jtakle = takles[num5];
+							jt1 = takles[ti];
 						}
 					}
-					else if (takles[num5].jt_connb)
+					else if (takles[ti].jt_connb)
 					{
-						jtakle2 = takles[num5];
+						jt2 = takles[ti];
 					}
-					num5++;
+					ti++;
 				}
-				Vector2 vector2 = jtakle.pin_pos() - jtakle2.pin_pos();
-				rta = Mathf.Atan2(vector2.y, vector2.x) + 1.5707964f;
-				float num6 = Mathf.Atan2(pvel.y, pvel.x) - rta;
-                pvel = new Vector2(-Mathf.Sin(num6), -Mathf.Cos(num6)) * pvel.magnitude;
+				Vector2 pin_d = jt1.pin_pos() - jt2.pin_pos();
+				rta = Mathf.Atan2(pin_d.y, pin_d.x) + 1.5707964f;
+				float vel_a = Mathf.Atan2(pvel.y, pvel.x) - rta;
+                pvel = new Vector2(-Mathf.Sin(vel_a), -Mathf.Cos(vel_a)) * pvel.magnitude;
 			}
-			else if (num2 == 3)
+			else if (jt_conn_cnt == 3)
 			{
 				c_pose = j_pose.p_tensed3;
 			}
 			// The body turns at up to 540 degrees per second. The target is rta in degrees minus
 			// 90, because the sprite's up axis is its facing.
-			float num7 = 540f;
-			float num8 = rta * 180f / 3.1415927f - 90f;
-			while (num8 < - 180)
-				num8 += 360;
+			float turn_spd = 540f;
+			float aim_z = rta * 180f / Mathf.PI - 90f;
+			while (aim_z < - 180)
+				aim_z += 360;
 			while (rta > 180)
 				rta -= 360;
 			float z = transform.eulerAngles.z;
 			// Shifts the current angle by whole turns to within 180 of the target, so it turns the
 			// short way.
-			while (z < num8 - 180)
+			while (z < aim_z - 180)
 				z += 360;
-			while (z > num8 + 180)
+			while (z > aim_z + 180)
 				z -= 360;
-			if (z < num8)
+			if (z < aim_z)
 			{
-				z += deltaTime * num7;
-				if (z > num8)
-					z = num8;
+				z += deltaTime * turn_spd;
+				if (z > aim_z)
+					z = aim_z;
 			}
-			else if (z > num8)
+			else if (z > aim_z)
 			{
-				z -= deltaTime * num7;
-				if (z < num8)
-					z = num8;
+				z -= deltaTime * turn_spd;
+				if (z < aim_z)
+					z = aim_z;
 			}
 			transform.eulerAngles = new Vector3(0, 0, z);
 			// The eye group turns at 370 degrees per second. Its target is 0 (upright) unless the
 			// body is flying or a tentacle is being pulled, when it follows the body.
-			num7 = 370f;
-			float num9 = 0;
+			turn_spd = 370f;
+			float eye_z = 0;
 			if (c_pose == j_pose.p_free || jtakle.tpulling != null)
 			{
-				num9 = z;
+				eye_z = z;
 			}
 			float z2 = atl_eyegray.transform.eulerAngles.z;
-			while (z2 < num9 - 180)
+			while (z2 < eye_z - 180)
 				z2 += 360;
-			while (z2 > num9 + 180)
+			while (z2 > eye_z + 180)
 				z2 -= 360;
-			if (z2 < num9)
+			if (z2 < eye_z)
 			{
-				z2 += deltaTime * num7;
-				if (z2 > num9)
-					z2 = num9;
+				z2 += deltaTime * turn_spd;
+				if (z2 > eye_z)
+					z2 = eye_z;
 			}
-			else if (z2 > num9)
+			else if (z2 > eye_z)
 			{
-				z2 -= deltaTime * num7;
-				if (z2 < num9)
-					z2 = num9;
+				z2 -= deltaTime * turn_spd;
+				if (z2 < eye_z)
+					z2 = eye_z;
 			}
 			atl_eyegray.transform.eulerAngles = new Vector3(0, 0, z2);
 		}
@@ -1294,9 +1293,9 @@ public class jujube_body : MonoBehaviour
 		float deltaTime = Time.deltaTime;
 		atm += deltaTime;
 		is_brow_arr = false;
-		float num = 0;
-		cmpr_anim cmpr_anim = this.c_anm;
-		switch (cmpr_anim)
+		float fk = 0;
+		cmpr_anim anm = this.c_anm;
+		switch (anm)
 		{
 			case cmpr_anim.a_static:
 			case cmpr_anim.a_tensed1:
@@ -1307,74 +1306,74 @@ public class jujube_body : MonoBehaviour
 				break;
 
 			default:
-				if (cmpr_anim == cmpr_anim.a_free)
+				if (anm == cmpr_anim.a_free)
 				{
 					explore_anim_free();
 				}
-				else if (cmpr_anim == cmpr_anim.a_show)
+				else if (anm == cmpr_anim.a_show)
 				{
 					// The show-in waits until the trintakle is available and started, with the
 					// clock held at 0 until then. It runs 0.62 s, stepping through the 4 forms of
 					// group 7 and dropping from 1.3 units up during the first half.
 					if (trin.is_available && trin.is_started)
 					{
-						float num2 = 0.62f;
-						num = atm / num2;
-						if (num > 1)
+						float show_t = 0.62f;
+						fk = atm / show_t;
+						if (fk > 1)
 						{
-							num = 1;
+							fk = 1;
 							make_animation(cmpr_anim.a_free);
-							Vector2 vector = transform.position;
-							particler.create(new Vector3(vector.x, vector.y, 0.5f), 6, 28, 2);
+							Vector2 pos = transform.position;
+							particler.create(new Vector3(pos.x, pos.y, 0.5f), 6, 28, 2);
 							if (!world.w.is_helpmode)
 							{
-								particler particler = particler.create(new Vector3(vector.x, vector.y, -4.2f), 10, (int)(16 + UnityEngine.Random.value * 3), 1.5f);
-								particler.prs.startSpeed = particler.prs.startSpeed * 1.2f;
-								particler.prs.startLifetime = 1.9f;
+								particler pcr = particler.create(new Vector3(pos.x, pos.y, -4.2f), 10, (int)(16 + UnityEngine.Random.value * 3), 1.5f);
+								pcr.prs.startSpeed = pcr.prs.startSpeed * 1.2f;
+								pcr.prs.startLifetime = 1.9f;
 							}
 							make_bubble(0.23f, 18, 1.5f);
 						}
 						else
 						{
-							// num < 1 here, so num3 stays in 0..3 and within the 4 forms of group
+							// fk < 1 here, so frm stays in 0..3 and within the 4 forms of group
 							// 7.
-							int num3 = (int) (num * 4);
-							fcom_n = jbcoms[jbcom1[7] + num3];
+							int frm = (int) (fk * 4);
+							fcom_n = jbcoms[jbcom1[7] + frm];
 						}
-						float num4 = num >= 0.5f ? 0 : 1f - num * 2;
-						transform.localPosition = new Vector3(0, 1.3f * num4, 0);
+						float drop_k = fk >= 0.5f ? 0 : 1f - fk * 2;
+						transform.localPosition = new Vector3(0, 1.3f * drop_k, 0);
 					}
 					else
 					{
 						atm = 0;
 					}
-					scl_r = new Vector2(num, num);
-					atl_eyegray.transform.localScale = new Vector3(num, num, 1);
+					scl_r = new Vector2(fk, fk);
+					atl_eyegray.transform.localScale = new Vector3(fk, fk, 1);
 				}
-				else if (cmpr_anim == cmpr_anim.a_batut)
+				else if (anm == cmpr_anim.a_batut)
 				{
 					fcom_n = jbcoms[jbcom1[8]];
-					transform.eulerAngles = new Vector3(0, 0, pdir * 180f / 3.1415927f);
+					transform.eulerAngles = new Vector3(0, 0, pdir * 180f / Mathf.PI);
 					if (atm > 0.1f)
 					{
 						make_animation(cmpr_anim.a_free);
 					}
 				}
-				else if (cmpr_anim == cmpr_anim.a_teleport_in)
+				else if (anm == cmpr_anim.a_teleport_in)
 				{
 					is_brow_arr = true;
 					fcom_n = jbcoms[jbcom1[1]];
 					fcom_s = jbcoms[jbcom1[9]];
-					float num5 = 1.2f;
-					num = atm / num5;
+					float tp_t = 1.2f;
+					fk = atm / tp_t;
 					// fsi_k ramps 0→1 during the first 15% of the 1.2 s, holds at 1, then ramps
-					// back to 0 over the last 30%. Example: num 0.85 gives 0.5.
-					if (num < 1)
+					// back to 0 over the last 30%. Example: fk 0.85 gives 0.5.
+					if (fk < 1)
 					{
-						if (num < 0.15f)
-							fsi_k = num / 0.15f;
-						else if (num > 0.7f)
-							fsi_k = (1f - num) / 0.3f;
+						if (fk < 0.15f)
+							fsi_k = fk / 0.15f;
+						else if (fk > 0.7f)
+							fsi_k = (1f - fk) / 0.3f;
 						else
 							fsi_k = 1;
 					}
@@ -1388,20 +1387,20 @@ public class jujube_body : MonoBehaviour
 						make_animation(cmpr_anim.a_free);
 					}
 				}
-				else if (cmpr_anim == cmpr_anim.a_teleport_out)
+				else if (anm == cmpr_anim.a_teleport_out)
 				{
 					is_brow_arr = true;
 					fcom_n = jbcoms[jbcom1[10]];
 					fcom_s = jbcoms[jbcom1[1]];
-					float num6 = 0.7f;
-					if (atm < num6)
+					float tp_t = 0.7f;
+					if (atm < tp_t)
 					{
-						num = atm / num6;
+						fk = atm / tp_t;
 						// The pupil circles twice (4π) during the 0.7 s teleport-out while the
 						// blend goes 0→1.
-						float num7 = num * 3.1415927f * 4f;
-						fcom_n.eybr_p = fcom_n.eybr_p + new Vector2(Mathf.Cos(num7), Mathf.Sin(num7)) * 0.69f;
-						fsi_k = num;
+						float ang = fk * Mathf.PI * 4f;
+						fcom_n.eybr_p = fcom_n.eybr_p + new Vector2(Mathf.Cos(ang), Mathf.Sin(ang)) * 0.69f;
+						fsi_k = fk;
 					}
 					else
 					{
@@ -1410,7 +1409,7 @@ public class jujube_body : MonoBehaviour
 					}
 					if(trtrace) trtrace.startWidth = g_scl * (1f + fsi_k * 1f);
 				}
-				else if (cmpr_anim == cmpr_anim.a_elcity_death)
+				else if (anm == cmpr_anim.a_elcity_death)
 				{
 					// After the effect ends, atm is set to -100 so this branch stops running and
 					// debris is dropped only once.
@@ -1434,7 +1433,7 @@ public class jujube_body : MonoBehaviour
 						}
 					}
 				}
-				else if (cmpr_anim == cmpr_anim.a_spike_death)
+				else if (anm == cmpr_anim.a_spike_death)
 				{
 					if (atm >= 0)
 					{
@@ -1451,11 +1450,11 @@ public class jujube_body : MonoBehaviour
 						}
 					}
 				}
-				else if (cmpr_anim == cmpr_anim.a_candy)
+				else if (anm == cmpr_anim.a_candy)
 				{
 					// Seven eating frames at 0.1 s each, then back to idle.
-					float num8 = atm / 0.1f;
-					int cadr = (int) num8;
+					float fcadr = atm / 0.1f;
+					int cadr = (int) fcadr;
 					if (cadr < 7)
 					{
 						atl_mounth.SetCadr(cadr);
@@ -1465,43 +1464,43 @@ public class jujube_body : MonoBehaviour
 						make_animation(cmpr_anim.a_free);
 					}
 				}
-				else if (cmpr_anim == cmpr_anim.a_smile)
+				else if (anm == cmpr_anim.a_smile)
 				{
 					fcom_n = jbcoms[jbcom1[2]];
 					fcom_s = jbcoms[jbcom1[14]];
-					float num8 = atm / 0.06f;
-					int cadr = (int) num8;
+					float fcadr = atm / 0.06f;
+					int cadr = (int) fcadr;
 					// The smile plays frames 0..13 and then back down, 27 steps of 0.06 s. From
-					// frame 8 the mouth holds and the right eye winks, closed while num8 > 8,
+					// frame 8 the mouth holds and the right eye winks, closed while fcadr > 8,
 					// while the brows tilt by up to 3 steps.
 					if (cadr < 27)
 					{
 						if (cadr > 13)
 						{
 							cadr = 26 - cadr;
-							num8 = 26 - num8;
+							fcadr = 26 - fcadr;
 						}
-						fsi_k = (0 + num8) / 4f;
+						fsi_k = (0 + fcadr) / 4f;
 						if (fsi_k > 1)
 							fsi_k = 1;
 
 						if (cadr >= 8)
 						{
 							cadr = 8;
-							bool flag2 = num8 > 8;
-							atl_reye.SetAtlas(!flag2 ? 0 : 1);
-							atl_reyb.SetVisible(!flag2);
-							num8 -= 8;
-							if (num8 < 0)
-								num8 = 0;
-							if (num8 > 3)
-								num8 = 3;
-							fcom_s.brwl_p = new Vector2(- 0.5f - 0.04f * num8, 0.62f + 0.03f * num8);
-							fcom_s.brwl_r = 20 + num8 * 5;
+							bool is_wink = fcadr > 8;
+							atl_reye.SetAtlas(!is_wink ? 0 : 1);
+							atl_reyb.SetVisible(!is_wink);
+							fcadr -= 8;
+							if (fcadr < 0)
+								fcadr = 0;
+							if (fcadr > 3)
+								fcadr = 3;
+							fcom_s.brwl_p = new Vector2(- 0.5f - 0.04f * fcadr, 0.62f + 0.03f * fcadr);
+							fcom_s.brwl_r = 20 + fcadr * 5;
 							atl_lbrow.transform.localPosition = new Vector3(fcom_s.brwl_p.x, fcom_s.brwl_p.y, -0.2f);
 							atl_lbrow.transform.localEulerAngles = new Vector3(0, 0, fcom_s.brwl_r);
-							fcom_s.brwr_p = new Vector2(0.45f, 0.61f - 0.05f * num8);
-							fcom_s.brwr_r = - 25 + num8 * 10;
+							fcom_s.brwr_p = new Vector2(0.45f, 0.61f - 0.05f * fcadr);
+							fcom_s.brwr_r = - 25 + fcadr * 10;
 							atl_rbrow.transform.localPosition = new Vector3(fcom_s.brwr_p.x, fcom_s.brwr_p.y, -0.2f);
 							atl_rbrow.transform.localEulerAngles = new Vector3(0, 0, fcom_s.brwr_r);
 						}
@@ -1512,121 +1511,121 @@ public class jujube_body : MonoBehaviour
 						make_animation(cmpr_anim.a_free);
 					}
 				}
-				else if (cmpr_anim == cmpr_anim.a_hungry)
+				else if (anm == cmpr_anim.a_hungry)
 				{
 					fcom_n = jbcoms[jbcom1[16]];
-					float num8 = atm / 0.1f;
-					int cadr = (int) num8;
+					float fcadr = atm / 0.1f;
+					int cadr = (int) fcadr;
 					if (cadr < 25)
 					{
 						atl_mounth.SetCadr(cadr);
-						Vector2 vector = new Vector2(0, - 1);
+						Vector2 aim_d = new Vector2(0, - 1);
 						if (wch_aim)
 						{
-							vector = wch_aim.transform.position - transform.position;
-							vector.Normalize();
+							aim_d = wch_aim.transform.position - transform.position;
+							aim_d.Normalize();
 						}
 						// The eye swing runs 2.5 s in 12 phases. It rises to 0.7, then pulses
 						// 0.7↔1 three times, holds at 0.7 for four phases and eases to 0. The
 						// mouth runs 25 frames of 0.1 s, so it outlasts this by 0.
-						num = atm / 2.5f;
-						cadr = (int)Mathf.Floor(num * 12);
-						float pfb = num * 12 - cadr;
-						float num9 = 0.7f;
-						float num10 = 1f - num9;
+						fk = atm / 2.5f;
+						cadr = (int)Mathf.Floor(fk * 12);
+						float pfb = fk * 12 - cadr;
+						float hold_k = 0.7f;
+						float pulse_k = 1f - hold_k;
 						switch (cadr)
 						{
 							case 0:
-								num = pfb * num9;
+								fk = pfb * hold_k;
 								break;
 
 							case 1:
-								num = pfb * num10 + num9;
+								fk = pfb * pulse_k + hold_k;
 								break;
 
 							case 2:
-								num = 1f - pfb * num10;
+								fk = 1f - pfb * pulse_k;
 								break;
 
 							case 3:
-								num = pfb * num10 + num9;
+								fk = pfb * pulse_k + hold_k;
 								break;
 
 							case 4:
-								num = 1f - pfb * num10;
+								fk = 1f - pfb * pulse_k;
 								break;
 
 							case 5:
-								num = pfb * num10 + num9;
+								fk = pfb * pulse_k + hold_k;
 								break;
 
 							case 6:
-								num = 1f - pfb * num10;
+								fk = 1f - pfb * pulse_k;
 								break;
 
 							case 7:
 							case 8:
 							case 9:
 							case 10:
-								num = num9;
+								fk = hold_k;
 								break;
 
 							case 11:
-								num = num9 * (1f - pfb);
+								fk = hold_k * (1f - pfb);
 								break;
 						}
 						// The body leans toward the candy: the sine bulge offsets point along the
 						// aim direction on one side and against it on the other.
-						this.scl_h.x = vector.x * 0.07f;
-						this.scl_h.y = vector.y * 0.07f;
-						this.scl_h.z = - vector.x * 0.07f;
-						this.scl_h.w = - vector.y * 0.07f;
-						vector *= num;
-						fcom_n.eyel_p = new Vector2(- 0.35f + vector.x * 0.72f, - 0.07f + vector.y * 0.36f);
-						fcom_n.eyer_p = new Vector2(0.35f + vector.x * 0.72f, - 0.07f + vector.y * 0.36f);
+						this.scl_h.x = aim_d.x * 0.07f;
+						this.scl_h.y = aim_d.y * 0.07f;
+						this.scl_h.z = - aim_d.x * 0.07f;
+						this.scl_h.w = - aim_d.y * 0.07f;
+						aim_d *= fk;
+						fcom_n.eyel_p = new Vector2(- 0.35f + aim_d.x * 0.72f, - 0.07f + aim_d.y * 0.36f);
+						fcom_n.eyer_p = new Vector2(0.35f + aim_d.x * 0.72f, - 0.07f + aim_d.y * 0.36f);
 						atl_leye.transform.localPosition = new Vector3(fcom_n.eyel_p.x, fcom_n.eyel_p.y, -0.1f);
 						atl_reye.transform.localPosition = new Vector3(fcom_n.eyer_p.x, fcom_n.eyer_p.y, -0.1f);
-						fcom_n.eybl_p = new Vector2(- 0.35f + vector.x * 0.98f, - 0.07f + vector.y * 0.72f);
-						fcom_n.eybr_p = new Vector2(0.35f + vector.x * 0.98f, - 0.07f + vector.y * 0.72f);
-						fcom_n.brwl_p = new Vector2(- 0.51f - 0.28f * num, 0.7f + 0.34f * num);
-						fcom_n.brwr_p = new Vector2(0.51f + 0.28f * num, 0.7f + 0.34f * num);
+						fcom_n.eybl_p = new Vector2(- 0.35f + aim_d.x * 0.98f, - 0.07f + aim_d.y * 0.72f);
+						fcom_n.eybr_p = new Vector2(0.35f + aim_d.x * 0.98f, - 0.07f + aim_d.y * 0.72f);
+						fcom_n.brwl_p = new Vector2(- 0.51f - 0.28f * fk, 0.7f + 0.34f * fk);
+						fcom_n.brwr_p = new Vector2(0.51f + 0.28f * fk, 0.7f + 0.34f * fk);
 					}
 					else
 					{
 						make_animation(cmpr_anim.a_free);
 					}
 				}
-				else if (cmpr_anim == cmpr_anim.a_fear)
+				else if (anm == cmpr_anim.a_fear)
 				{
 					fcom_n = jbcoms[jbcom1[15]];
-					float num11 = 1.6f;
-					// num rises to 0.56, falls back to 0, climbs to the peak again and falls, so
+					float fear_t = 1.6f;
+					// fk rises to 0.56, falls back to 0, climbs to the peak again and falls, so
 					// the fear face pulses twice in 1.6 s. After division it spans 0..1 and the
 					// mouth uses frames 0..5.
-					if (atm < num11)
+					if (atm < fear_t)
 					{
-						num = atm;
-						if (num > num11 * 0.5f)
-							num = num11 - num;
+						fk = atm;
+						if (fk > fear_t * 0.5f)
+							fk = fear_t - fk;
 
-						if (num > num11 * 0.5f * 0.7f)
-							num = num11 * 0.5f * 1.4f - num;
+						if (fk > fear_t * 0.5f * 0.7f)
+							fk = fear_t * 0.5f * 1.4f - fk;
 
-						num /= num11 * 0.5f * 0.7f;
-						scl_r.y = scl_r.y * (1 + num * 0.18f);
-						int num12 = (int) (num * 5);
-						atl_mounth.SetCadr(num12);
-						Vector2 vector = new Vector2(0, - 1);
+						fk /= fear_t * 0.5f * 0.7f;
+						scl_r.y = scl_r.y * (1 + fk * 0.18f);
+						int cadr = (int) (fk * 5);
+						atl_mounth.SetCadr(cadr);
+						Vector2 aim_d = new Vector2(0, - 1);
 						if (wch_aim)
 						{
-							vector = wch_aim.transform.position - transform.position;
-							vector.Normalize();
+							aim_d = wch_aim.transform.position - transform.position;
+							aim_d.Normalize();
 						}
-						vector = new Vector2(vector.x * 0.16f, vector.y * 0.33f);
-						fcom_n.eybl_p = new Vector2(- 0.37f + vector.x, - 0.07f + vector.y);
-						fcom_n.eybr_p = new Vector2(0.37f + vector.x, - 0.07f + vector.y);
-						fcom_n.brwl_p = new Vector2(- 0.51f - 0.16f * num, 0.7f + 0.28f * num);
-						fcom_n.brwr_p = new Vector2(0.51f + 0.16f * num, 0.7f + 0.28f * num);
+						aim_d = new Vector2(aim_d.x * 0.16f, aim_d.y * 0.33f);
+						fcom_n.eybl_p = new Vector2(- 0.37f + aim_d.x, - 0.07f + aim_d.y);
+						fcom_n.eybr_p = new Vector2(0.37f + aim_d.x, - 0.07f + aim_d.y);
+						fcom_n.brwl_p = new Vector2(- 0.51f - 0.16f * fk, 0.7f + 0.28f * fk);
+						fcom_n.brwr_p = new Vector2(0.51f + 0.16f * fk, 0.7f + 0.28f * fk);
 					}
 					else
 					{
@@ -1635,49 +1634,49 @@ public class jujube_body : MonoBehaviour
 				}
 				else
 				{
-					if (cmpr_anim == cmpr_anim.a_spyeyes)
+					if (anm == cmpr_anim.a_spyeyes)
 						break;
-					if (cmpr_anim == cmpr_anim.a_pulls1)
+					if (anm == cmpr_anim.a_pulls1)
 					{
 						// Tenth-of-second steps. Alternating up and down pushes make the wobble,
 						// and the mood ends at step 24, on a pull, or when the connection count
 						// changes.
-						int num12 = (int) (atm * 10f);
-						if (num12 > 23 || (bool) jtakle.tpulling || trin.jt_conn_cnt != 1)
+						int step = (int) (atm * 10f);
+						if (step > 23 || (bool) jtakle.tpulling || trin.jt_conn_cnt != 1)
 							make_animation(cmpr_anim.a_free);
-						else if (num12 > 0 && num12 < 3)
+						else if (step > 0 && step < 3)
 							prigid.AddForce(new Vector3(0, 9, 0));
-						else if (num12 > 5 && num12 < 7)
+						else if (step > 5 && step < 7)
 							prigid.AddForce(new Vector3(0, - 9, 0));
-						else if (num12 > 8 && num12 < 12)
+						else if (step > 8 && step < 12)
 							prigid.AddForce(new Vector3(0, 10, 0));
-						else if (num12 > 13 && num12 < 16)
+						else if (step > 13 && step < 16)
 							prigid.AddForce(new Vector3(0, - 9, 0));
-						else if (num12 > 17 && num12 < 20)
+						else if (step > 17 && step < 20)
 							prigid.AddForce(new Vector3(0, 4, 0));
-						else if (num12 > 20 && num12 < 23)
+						else if (step > 20 && step < 23)
 							prigid.AddForce(new Vector3(0, - 4, 0));
 					}
-					else if (cmpr_anim == cmpr_anim.a_pulls2)
+					else if (anm == cmpr_anim.a_pulls2)
 					{
-						int num12 = (int) (atm * 10f);
-						if (num12 >= 20 || (bool) jtakle.tpulling || trin.jt_conn_cnt != 2)
+						int step = (int) (atm * 10f);
+						if (step >= 20 || (bool) jtakle.tpulling || trin.jt_conn_cnt != 2)
 							make_animation(cmpr_anim.a_free);
 						else
 						{
 							// Pushes back and forth along the perpendicular found in
 							// make_animation, with strength factors 0.6, 1, 1.5, 1.5 and 0.9.
-							Vector2 vector = this.t2bbl_o * 22f;
-							if (num12 > 0 && num12 < 3)
-								prigid.AddForce(new Vector3(vector.x, vector.y, 0) * 0.6f);
-							else if (num12 > 4 && num12 < 7)
-								prigid.AddForce(new Vector3(- vector.x, - vector.y, 0));
-							else if (num12 > 8 && num12 < 11)
-								prigid.AddForce(new Vector3(vector.x, vector.y, 0) * 1.5f);
-							else if (num12 > 12 && num12 < 15)
-								prigid.AddForce(new Vector3(- vector.x, - vector.y, 0) * 1.5f);
-							else if (num12 > 16 && num12 < 19)
-								prigid.AddForce(new Vector3(vector.x, vector.y, 0) * 0.9f);
+							Vector2 push = this.t2bbl_o * 22f;
+							if (step > 0 && step < 3)
+								prigid.AddForce(new Vector3(push.x, push.y, 0) * 0.6f);
+							else if (step > 4 && step < 7)
+								prigid.AddForce(new Vector3(- push.x, - push.y, 0));
+							else if (step > 8 && step < 11)
+								prigid.AddForce(new Vector3(push.x, push.y, 0) * 1.5f);
+							else if (step > 12 && step < 15)
+								prigid.AddForce(new Vector3(- push.x, - push.y, 0) * 1.5f);
+							else if (step > 16 && step < 19)
+								prigid.AddForce(new Vector3(push.x, push.y, 0) * 0.9f);
 						}
 					}
 				}
@@ -1748,10 +1747,10 @@ public class jujube_body : MonoBehaviour
 			{
 				// Wobble fades linearly. Example: 0.23 power, 18 rad/s, 1.5 s: halfway through,
 				// the amplitude is 0.115. Width and height change in opposite directions.
-				num = atm_bbl / atm_bbl0;
-				float num14 = atm_bbl0 - atm_bbl;
-				float num15 = Mathf.Sin(num14 * an_bbl_fq) * an_bbl_pw * num;
-				scl_r = new Vector2(scl_r.x + num15, scl_r.y - num15);
+				fk = atm_bbl / atm_bbl0;
+				float bbl_t = atm_bbl0 - atm_bbl;
+				float bbl_d = Mathf.Sin(bbl_t * an_bbl_fq) * an_bbl_pw * fk;
+				scl_r = new Vector2(scl_r.x + bbl_d, scl_r.y - bbl_d);
 			}
 		}
 		if (brth_h > 0)
@@ -1761,9 +1760,9 @@ public class jujube_body : MonoBehaviour
 			// instead of 50%, so the rise is shorter than the fall. Amplitude ±3.4%.
 			while (brth_t > breathe_t0)
 				brth_t -= breathe_t0;
-			num = brth_t / breathe_t0;
-			float num15 = - Mathf.Cos(fsh(num, 0.42f) * 3.1415927f * 2f) * brth_h;
-			scl_r = new Vector2(scl_r.x * (1f + num15), scl_r.y * (1f - num15));
+			fk = brth_t / breathe_t0;
+			float brth_d = - Mathf.Cos(fsh(fk, 0.42f) * Mathf.PI * 2f) * brth_h;
+			scl_r = new Vector2(scl_r.x * (1f + brth_d), scl_r.y * (1f - brth_d));
 		}
 		explore_anim_eyes();
 	}
