@@ -1775,74 +1775,74 @@ public class jujube_body : MonoBehaviour
 	public virtual void explore_anim_eyes()
 	{
 		float deltaTime = Time.deltaTime;
-		Vector2 vector;
-		Vector2 vector2;
-		Vector2 point;
-		float num;
-		Vector2 card = new Vector2(0.18f, 0.36f);
-		Vector2 vector3 = rb_leyb.velocity;
-		Vector2 vector4 = rb_reyb.velocity;
-		Vector2 vector5 = rb_leyb.transform.localPosition;
-		Vector2 vector6 = rb_reyb.transform.localPosition;
-		Vector2 vector7 = atl_leye.transform.localPosition;
-		Vector2 vector8 = atl_reye.transform.localPosition;
-		Vector2 vector9 = new Vector2(card.x * fcom_c.eyel_s.x, card.y * fcom_c.eyel_s.y);
-        Vector2 vector10 = new Vector2(card.x * fcom_c.eyer_s.x, card.y * fcom_c.eyer_s.y);
-        Vector3 position = rb_leyb.transform.position;
-		Vector3 position2 = rb_reyb.transform.position;
-		Debug.DrawLine(position, atl_leye.transform.position, Color.red);
-		Debug.DrawLine(position2, atl_reye.transform.position, Color.red);
-		vector = vector5 - vector7;
+		Vector2 ofs;
+		Vector2 nofs;
+		Vector2 back;
+		float dist;
+		Vector2 rad = new Vector2(0.18f, 0.36f);
+		Vector2 vel_l = rb_leyb.velocity;
+		Vector2 vel_r = rb_reyb.velocity;
+		Vector2 pos_l = rb_leyb.transform.localPosition;
+		Vector2 pos_r = rb_reyb.transform.localPosition;
+		Vector2 eye_l = atl_leye.transform.localPosition;
+		Vector2 eye_r = atl_reye.transform.localPosition;
+		Vector2 rad_l = new Vector2(rad.x * fcom_c.eyel_s.x, rad.y * fcom_c.eyel_s.y);
+        Vector2 rad_r = new Vector2(rad.x * fcom_c.eyer_s.x, rad.y * fcom_c.eyer_s.y);
+        Vector3 wp_l = rb_leyb.transform.position;
+		Vector3 wp_r = rb_reyb.transform.position;
+		Debug.DrawLine(wp_l, atl_leye.transform.position, Color.red);
+		Debug.DrawLine(wp_r, atl_reye.transform.position, Color.red);
+		ofs = pos_l - eye_l;
 		// Dividing by the radii turns the ellipse into a unit circle, so magnitude > 1 means
 		// outside it.
-		vector2 = new Vector2(vector.x / vector9.x, vector.y / vector9.y);
-		num = vector2.magnitude;
+		nofs = new Vector2(ofs.x / rad_l.x, ofs.y / rad_l.y);
+		dist = nofs.magnitude;
 
-		if (num > 1)
+		if (dist > 1)
 		{
-			vector2 /= num;
-			vector2 = new Vector2(vector2.x * vector9.x, vector2.y * vector9.y);
-			vector5 = vector7 + vector2;
-			point = atl_leye.transform.position - position;
+			nofs /= dist;
+			nofs = new Vector2(nofs.x * rad_l.x, nofs.y * rad_l.y);
+			pos_l = eye_l + nofs;
+			back = atl_leye.transform.position - wp_l;
 			// The push-back grows with how far outside the pupil went, along the pupil-to-eye
 			// vector. The -999 value in x means no push is pending.
-			is_mdf_ldv = point * (num - 1) / 0.05f;
+			is_mdf_ldv = back * (dist - 1) / 0.05f;
 		}
-		vector = vector6 - vector8;
-        vector2 = new Vector2(vector.x / vector10.x, vector.y / vector10.y);
-        num = vector2.magnitude;
+		ofs = pos_r - eye_r;
+        nofs = new Vector2(ofs.x / rad_r.x, ofs.y / rad_r.y);
+        dist = nofs.magnitude;
 
-		if (num > 1)
+		if (dist > 1)
 		{
-			vector2 /= num;
-			vector2 = new Vector2(vector2.x * vector10.x, vector2.y * vector10.y);
-			vector6 = vector8 + vector2;
-			point = atl_reye.transform.position - position2;
-			is_mdf_rdv = point * (num - 1) / 0.05f;
+			nofs /= dist;
+			nofs = new Vector2(nofs.x * rad_r.x, nofs.y * rad_r.y);
+			pos_r = eye_r + nofs;
+			back = atl_reye.transform.position - wp_r;
+			is_mdf_rdv = back * (dist - 1) / 0.05f;
 		}
-		rb_leyb.transform.localPosition = new Vector3(vector5.x, vector5.y, -0.2f);
-		rb_reyb.transform.localPosition = new Vector3(vector6.x, vector6.y, -0.2f);
-		Vector2 point2 = new Vector2(0, 0);
+		rb_leyb.transform.localPosition = new Vector3(pos_l.x, pos_l.y, -0.2f);
+		rb_reyb.transform.localPosition = new Vector3(pos_r.x, pos_r.y, -0.2f);
+		Vector2 body_vel = new Vector2(0, 0);
 		if (prigid && !prigid.isKinematic)
 		{
-			point2 = prigid.velocity;
+			body_vel = prigid.velocity;
 		}
-        float num2 = 0.4f;
-        float num3 = 1f - num2;
+        float keep_k = 0.4f;
+        float push_k = 1f - keep_k;
 		if (is_mdf_ldv.x > - 900)
 		{
             // Keeps 40% of the pupil's own velocity and takes 60% from the push-back. After that
             // both pupils are damped to 40% every frame.
-            vector3 = vector3 * num2 + is_mdf_ldv * num3;
+            vel_l = vel_l * keep_k + is_mdf_ldv * push_k;
 			is_mdf_ldv.x = - 999;
 		}
 		if (is_mdf_rdv.x > - 900)
 		{
-            vector4 = vector4 * num2 + is_mdf_rdv * num3;
+            vel_r = vel_r * keep_k + is_mdf_rdv * push_k;
 			is_mdf_rdv.x = - 999;
 		}
-        rb_leyb.velocity = vector3 * 0.4f;
-        rb_reyb.velocity = vector4 * 0.4f;
+        rb_leyb.velocity = vel_l * 0.4f;
+        rb_reyb.velocity = vel_r * 0.4f;
 	}
 	
 	/// <summary>
@@ -1852,13 +1852,13 @@ public class jujube_body : MonoBehaviour
 	/// </summary>
 	public virtual void explore_anim_free()
 	{
-		bool flag = false;
-		bool flag2 = false;
+		bool can_mood = false;
+		bool is_stretched = false;
 		float deltaTime = Time.deltaTime;
-		j_pose j_pose = this.c_pose;
-		int num;
+		j_pose pose = this.c_pose;
+		int pick;
 		float num2;
-		switch (j_pose)
+		switch (pose)
 		{
 			case j_pose.p_static:
 				fcom_n = jbcoms[jbcom1[0]];
@@ -1872,9 +1872,9 @@ public class jujube_body : MonoBehaviour
 				{
 					fcom_n = jbcoms[jbcom1[1] + 0];
 					is_brow_arr = true;
-					float num3 = Mathf.Sin(atm * 22) * 24;
-					fcom_n.brwl_r = 27 + num3;
-					fcom_n.brwr_r = 20 + num3;
+					float brw_sw = Mathf.Sin(atm * 22) * 24;
+					fcom_n.brwl_r = 27 + brw_sw;
+					fcom_n.brwr_r = 20 + brw_sw;
 					atl_lbrow.transform.localEulerAngles = new Vector3(0, 0, fcom_n.brwl_r);
 					atl_rbrow.transform.localEulerAngles = new Vector3(0, 0, fcom_n.brwr_r);
 				}
@@ -1900,18 +1900,18 @@ public class jujube_body : MonoBehaviour
                     // A pull stretched beyond 0.35 blends toward form group 5. Example: stretch
                     // 0.675 gives fsi_k = 0.5, and full stretch gives 0.
                     num2 = jtakle.stretch_k_from(!world.w.is_helpmode ? control.mp : help_sym.mp);
-                    float num12 = 0.35f;
-                    flag2 = num2 > num12;
-                    if (flag2)
+                    float strch0 = 0.35f;
+                    is_stretched = num2 > strch0;
+                    if (is_stretched)
                     {
                         fcom_n = jbcoms[jbcom1[5]];
                         fcom_s = jbcoms[jbcom1[2]];
-                        fsi_k = 1f - (num2 - num12) / (1f - num12);
+                        fsi_k = 1f - (num2 - strch0) / (1f - strch0);
                     }
                 }
                 else
                 {
-                    flag = true;
+                    can_mood = true;
                     // Stores the largest upward speed above 1.4. Once the speed drops, one wobble
                     // is fired with strength based on that peak, capped at 10 after subtracting
                     // 1.4. Setting it to -1 blocks a repeat until a new peak.
@@ -1950,27 +1950,27 @@ public class jujube_body : MonoBehaviour
 
             case j_pose.p_tensed2:
                 this.fcom_n = this.jbcoms[this.jbcom1[3]];
-                flag = true;
+                can_mood = true;
                 break;
 
             case j_pose.p_tensed3:
                 this.fcom_n = this.jbcoms[this.jbcom1[4]];
-                float num4 = this.atm * 2.7f;
-                float num5 = 1.9f - this.atm * 2.9f;
+                float eyl_a = this.atm * 2.7f;
+                float eyr_a = 1.9f - this.atm * 2.9f;
                 // Pupils and brows drift on unrelated frequencies, so the dangling face never
                 // visibly repeats.
-                this.fcom_n.eybl_p = this.fcom_n.eybl_p + new Vector2(Mathf.Cos(num4), Mathf.Sin(num4)) * 0.19f;
-                this.fcom_n.eybr_p = this.fcom_n.eybr_p + new Vector2(Mathf.Cos(num5), Mathf.Sin(num5)) * 0.19f;
-                float num6 = this.atm * 1.9f;
-                float num7 = this.atm * 2.1f;
-                float num8 = this.atm * 1.3f;
-                float num9 = this.atm * 2.8f;
-                float num10 = this.atm * 2.5f;
-                float num11 = this.atm * 1.2f;
-                this.fcom_n.brwl_r = this.fcom_n.brwl_r + Mathf.Cos(num6) * 6f;
-                this.fcom_n.brwl_p = this.fcom_n.brwl_p + new Vector2(Mathf.Cos(num8) * 0.03f, Mathf.Cos(num7) * 0.12f);
-                this.fcom_n.brwr_r = this.fcom_n.brwr_r + Mathf.Cos(num9) * 9f;
-                this.fcom_n.brwr_p = this.fcom_n.brwr_p + new Vector2(Mathf.Cos(num11) * 0.07f, Mathf.Cos(num10) * 0.08f);
+                this.fcom_n.eybl_p = this.fcom_n.eybl_p + new Vector2(Mathf.Cos(eyl_a), Mathf.Sin(eyl_a)) * 0.19f;
+                this.fcom_n.eybr_p = this.fcom_n.eybr_p + new Vector2(Mathf.Cos(eyr_a), Mathf.Sin(eyr_a)) * 0.19f;
+                float bl_ra = this.atm * 1.9f;
+                float bl_ya = this.atm * 2.1f;
+                float bl_xa = this.atm * 1.3f;
+                float br_ra = this.atm * 2.8f;
+                float br_ya = this.atm * 2.5f;
+                float br_xa = this.atm * 1.2f;
+                this.fcom_n.brwl_r = this.fcom_n.brwl_r + Mathf.Cos(bl_ra) * 6f;
+                this.fcom_n.brwl_p = this.fcom_n.brwl_p + new Vector2(Mathf.Cos(bl_xa) * 0.03f, Mathf.Cos(bl_ya) * 0.12f);
+                this.fcom_n.brwr_r = this.fcom_n.brwr_r + Mathf.Cos(br_ra) * 9f;
+                this.fcom_n.brwr_p = this.fcom_n.brwr_p + new Vector2(Mathf.Cos(br_xa) * 0.07f, Mathf.Cos(br_ya) * 0.08f);
                 if (!world.w.is_helpmode)
                 {
                     this.pot_tm += deltaTime * 6.3f;
@@ -1983,7 +1983,7 @@ public class jujube_body : MonoBehaviour
                 break;
         }
 
-        if (flag)
+        if (can_mood)
         {
             this.tm_wait += deltaTime;
             if (this.tm_wait >= 0)
@@ -1997,10 +1997,10 @@ public class jujube_body : MonoBehaviour
                     // One of seven choices, about 1 in 7 each, with case 0 doing nothing. A
                     // refused mood costs nothing: tm_wait stays ≥ 0, so another is tried next
                     // frame.
-                    num = (int)(UnityEngine.Random.value * 7f);
+                    pick = (int)(UnityEngine.Random.value * 7f);
                     bool is_make = false;
 
-                    switch (num)
+                    switch (pick)
                     {
                         case 0:
                             break;
@@ -2048,8 +2048,8 @@ public class jujube_body : MonoBehaviour
     public virtual void explore_form()
 	{
 		float deltaTime = Time.deltaTime;
-		bool flag = false;
-		int num;
+		bool is_rebuild = false;
+		int i;
 		if (!is_dbg_lockform)
 		{
 			if (is_dbg_setform)
@@ -2057,42 +2057,40 @@ public class jujube_body : MonoBehaviour
 				fcom_n = jbcoms[dbg_setform];
 			}
 			fcom_c.lerp_vh(fcom_n, true, fcom_s, fsi_k);
-			num = 0;
-			while (num < 4)
+			i = 0;
+			while (i < 4)
 			{
-				Vector2 vector = fcom_c.cmp_v[num];
-				dbg_fcm_v[num] = vector;
-				Vector2 vector2 = fcom_c.cmp_h[num];
-				dbg_fcm_h[num] = vector2;
-				num++;
+				dbg_fcm_v[i] = fcom_c.cmp_v[i];
+				dbg_fcm_h[i] = fcom_c.cmp_h[i];
+				i++;
 			}
 		}
 		else
 		{
-			num = 0;
-			while (num < 4)
+			i = 0;
+			while (i < 4)
 			{
-				fcom_c.cmp_v[num] = dbg_fcm_v[num];
-				fcom_c.cmp_h[num] = dbg_fcm_h[num];
-				num++;
+				fcom_c.cmp_v[i] = dbg_fcm_v[i];
+				fcom_c.cmp_h[i] = dbg_fcm_h[i];
+				i++;
 			}
 		}
 
-        flag = true;
-        if (flag)
+        is_rebuild = true;
+        if (is_rebuild)
         {
             for (int r = 0; r < sg_xc; r++)
             {
                 for (int c = 0; c < sg_yc; c++)
                 {
-                    num = r + c * sg_xc;
+                    i = r + c * sg_xc;
                     float fcx = (0 + r) / (-1f + sg_xc);
                     float fcy = (0 + c) / (-1f + sg_yc);
-                    Vector2 vector3 = pnt_by_pcm(fcx, fcy);
+                    Vector2 pnt = pnt_by_pcm(fcx, fcy);
                     // Vertex order must match init_forms (r + 13c), or the shape will not line up
                     // with the UVs.
-                    vls_b[num] = new Vector2(bot_sz.x * vector3.x, bot_sz.y * vector3.y) * fscl;
-                    vls_t[num] = new Vector2(top_sz.x * vector3.x, top_sz.y * vector3.y) * fscl;
+                    vls_b[i] = new Vector2(bot_sz.x * pnt.x, bot_sz.y * pnt.y) * fscl;
+                    vls_t[i] = new Vector2(top_sz.x * pnt.x, top_sz.y * pnt.y) * fscl;
                 }
             }
             mesh_b.vertices = vls_b;
@@ -2108,54 +2106,53 @@ public class jujube_body : MonoBehaviour
 	public virtual void explore_face()
 	{
 		float deltaTime = Time.deltaTime;
-		float num = 1.6f * deltaTime;
-		bool flag = false;
-		Vector2 zerov = atl_eyegray.transform.localPosition;
-		Vector2 zerov2 = atl_leye.transform.localPosition;
-		Vector2 zerov3 = atl_leye.transform.localScale;
-		Vector2 zerov4 = atl_reye.transform.localPosition;
-		Vector2 zerov5 = atl_reye.transform.localScale;
-		Vector2 zerov6 = atl_leyb.transform.localPosition;
-		float y = atl_leyb.transform.localScale.y;
-		Vector2 zerov7 = atl_reyb.transform.localPosition;
-		float y2 = atl_reyb.transform.localScale.y;
-		Vector2 zerov8 = atl_lbrow.transform.localPosition;
-		float z = atl_lbrow.transform.localEulerAngles.z;
-		Vector2 zerov9 = atl_rbrow.transform.localPosition;
-		float z2 = atl_rbrow.transform.localEulerAngles.z;
+		float step = 1.6f * deltaTime;
+		Vector2 grp_p = atl_eyegray.transform.localPosition;
+		Vector2 leye_p = atl_leye.transform.localPosition;
+		Vector2 leye_s = atl_leye.transform.localScale;
+		Vector2 reye_p = atl_reye.transform.localPosition;
+		Vector2 reye_s = atl_reye.transform.localScale;
+		Vector2 leyb_p = atl_leyb.transform.localPosition;
+		float leyb_s = atl_leyb.transform.localScale.y;
+		Vector2 reyb_p = atl_reyb.transform.localPosition;
+		float reyb_s = atl_reyb.transform.localScale.y;
+		Vector2 lbrow_p = atl_lbrow.transform.localPosition;
+		float lbrow_r = atl_lbrow.transform.localEulerAngles.z;
+		Vector2 rbrow_p = atl_rbrow.transform.localPosition;
+		float rbrow_r = atl_rbrow.transform.localEulerAngles.z;
 		if (!is_dbg_lockform)
 		{
-			zerov = vmv(zerov, new Vector2(0, fcom_c.eys_h), num * 10f);
-            zerov2 = vmv(zerov2, fcom_c.eyel_p, num * 0.4f);
-            zerov3 = vmv(zerov3, fcom_c.eyel_s, num);
-            zerov4 = vmv(zerov4, fcom_c.eyer_p, num * 0.4f);
-            zerov5 = vmv(zerov5, fcom_c.eyer_s, num);
-            zerov6 = vmmv(zerov6, fcom_c.eybl_p,0.28f);
-            y = fmf(y, fcom_c.eybl_s, num);
-            zerov7 = vmmv(zerov7, fcom_c.eybr_p,0.28f);
-            y2 = fmf(y2, fcom_c.eybr_s, num);
-            zerov8 = vmv(zerov8, fcom_c.brwl_p, num);
-            z = ama(z, fcom_c.brwl_r, num * 140f);
-            zerov9 = vmv(zerov9, fcom_c.brwr_p, num);
-            z2 = ama(z2, fcom_c.brwr_r, num * 140f);
+			grp_p = vmv(grp_p, new Vector2(0, fcom_c.eys_h), step * 10f);
+            leye_p = vmv(leye_p, fcom_c.eyel_p, step * 0.4f);
+            leye_s = vmv(leye_s, fcom_c.eyel_s, step);
+            reye_p = vmv(reye_p, fcom_c.eyer_p, step * 0.4f);
+            reye_s = vmv(reye_s, fcom_c.eyer_s, step);
+            leyb_p = vmmv(leyb_p, fcom_c.eybl_p,0.28f);
+            leyb_s = fmf(leyb_s, fcom_c.eybl_s, step);
+            reyb_p = vmmv(reyb_p, fcom_c.eybr_p,0.28f);
+            reyb_s = fmf(reyb_s, fcom_c.eybr_s, step);
+            lbrow_p = vmv(lbrow_p, fcom_c.brwl_p, step);
+            lbrow_r = ama(lbrow_r, fcom_c.brwl_r, step * 140f);
+            rbrow_p = vmv(rbrow_p, fcom_c.brwr_p, step);
+            rbrow_r = ama(rbrow_r, fcom_c.brwr_r, step * 140f);
         }
-		atl_eyegray.transform.localPosition = new Vector3(zerov.x, zerov.y, -0.1f);
-		atl_leye.transform.localPosition = new Vector3(zerov2.x, zerov2.y, -0.1f);
-		atl_leye.transform.localScale = new Vector3(zerov3.x, zerov3.y, 1);
-		atl_reye.transform.localPosition = new Vector3(zerov4.x, zerov4.y, -0.1f);
-		atl_reye.transform.localScale = new Vector3(zerov5.x, zerov5.y, 1);
+		atl_eyegray.transform.localPosition = new Vector3(grp_p.x, grp_p.y, -0.1f);
+		atl_leye.transform.localPosition = new Vector3(leye_p.x, leye_p.y, -0.1f);
+		atl_leye.transform.localScale = new Vector3(leye_s.x, leye_s.y, 1);
+		atl_reye.transform.localPosition = new Vector3(reye_p.x, reye_p.y, -0.1f);
+		atl_reye.transform.localScale = new Vector3(reye_s.x, reye_s.y, 1);
 		// Stone eyes keep the pupils where physics left them, and only their scale follows the
 		// form.
 		if(!is_stoneeye)
-		   atl_leyb.transform.localPosition = new Vector3(zerov6.x, zerov6.y, -0.2f);
-        atl_leyb.transform.localScale = new Vector3(y, y, 1);
+		   atl_leyb.transform.localPosition = new Vector3(leyb_p.x, leyb_p.y, -0.2f);
+        atl_leyb.transform.localScale = new Vector3(leyb_s, leyb_s, 1);
         if(!is_stoneeye)
-		   atl_reyb.transform.localPosition = new Vector3(zerov7.x, zerov7.y, -0.2f);
-        atl_reyb.transform.localScale = new Vector3(y2, y2, 1);
-		atl_lbrow.transform.localPosition = new Vector3(zerov8.x, zerov8.y, -0.2f);
-		atl_lbrow.transform.localEulerAngles = new Vector3(0, 0, z);
-		atl_rbrow.transform.localPosition = new Vector3(zerov9.x, zerov9.y, -0.2f);
-		atl_rbrow.transform.localEulerAngles = new Vector3(0, 0, z2);
+		   atl_reyb.transform.localPosition = new Vector3(reyb_p.x, reyb_p.y, -0.2f);
+        atl_reyb.transform.localScale = new Vector3(reyb_s, reyb_s, 1);
+		atl_lbrow.transform.localPosition = new Vector3(lbrow_p.x, lbrow_p.y, -0.2f);
+		atl_lbrow.transform.localEulerAngles = new Vector3(0, 0, lbrow_r);
+		atl_rbrow.transform.localPosition = new Vector3(rbrow_p.x, rbrow_p.y, -0.2f);
+		atl_rbrow.transform.localEulerAngles = new Vector3(0, 0, rbrow_r);
 	}
 
     /// <summary>
@@ -2165,11 +2162,11 @@ public class jujube_body : MonoBehaviour
     /// </summary>
     public virtual void FixedUpdate()
     {
-        Vector2 vector = tf_top.position - tf_bot.position;
+        Vector2 gap = tf_top.position - tf_bot.position;
         float fixedDeltaTime = Time.fixedDeltaTime;
-        Vector2 point = r_top.velocity;
-        point = point * 0.7f - vector / fixedDeltaTime * 0.3f;
-        r_top.velocity = point;
+        Vector2 vel = r_top.velocity;
+        vel = vel * 0.7f - gap / fixedDeltaTime * 0.3f;
+        r_top.velocity = vel;
     }
 
     /// <summary>
