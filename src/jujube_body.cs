@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
 
 
@@ -324,11 +323,11 @@ public class jujube_body : MonoBehaviour
 		float vpk = aptr5[3].y * fcy1 + aptr5[1].y * yk;
 		float hbulge = Mathf.Sin(fsh(yk, hpk) * Mathf.PI) * fch3;
 		float vbulge = Mathf.Sin(fsh(xk, vpk) * Mathf.PI) * fch4;
-		Vector2 point = aptr4[0] * fcy0 + aptr4[3] * xk;
-		Vector2 point2 = aptr4[1] * fcy0 + aptr4[2] * xk;
+		Vector2 edge_b = aptr4[0] * fcy0 + aptr4[3] * xk;
+		Vector2 edge_t = aptr4[1] * fcy0 + aptr4[2] * xk;
 		// Halving means corners at ±1 give a body spanning -0.5..0.5. That matches the (v - 0.5)
 		// layout used when the mesh is first built.
-		Vector2 pnt = (point * fcy1 + point2 * yk) * 0.5f + new Vector2(hbulge, vbulge);
+		Vector2 pnt = (edge_b * fcy1 + edge_t * yk) * 0.5f + new Vector2(hbulge, vbulge);
 		return new Vector2(pnt.x * scl_r.x, pnt.y * scl_r.y);
 	}
 	
