@@ -1,7 +1,5 @@
 using UnityEngine;
 using System;
-using SocialGame.FiniteStateMachine;
-using ex2D;
 
 /// <summary>
 /// Quad sprite that shows one frame (cadr) from a grid of frames cut out of a texture. Several

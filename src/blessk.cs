@@ -1,5 +1,4 @@
 using UnityEngine;
-using SocialGame.FiniteStateMachine;
 
 /// <summary>
 /// Bless - движущиеся точки на фоне

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SocialGame.FiniteStateMachine;
 
  public class cadring : MonoBehaviour {
 	public Vector2 cadrs=new Vector2(1,1);

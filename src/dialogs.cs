@@ -1,4 +1,3 @@
-using SocialGame.FiniteStateMachine;
 using UnityEngine;
 using System;
 using SocialTypes;

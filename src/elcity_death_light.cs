@@ -1,6 +1,4 @@
 using UnityEngine;
-using SocialGame.FiniteStateMachine;
-using ex2D;
 
  public class elcity_death_light : MonoBehaviour {
 	public float ltm=0;

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using GooglePlayGames;
-using GooglePlayGames.BasicApi;
-using GooglePlayGames.BasicApi.SavedGame;
 using SocialTypes;
 
 [Serializable]
