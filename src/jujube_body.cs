@@ -54,7 +54,7 @@ public class jujube_body : MonoBehaviour
 	
 	public jb_composit[] jbcoms;
 	
-	public int[] jbcom1;
+	public int[] jbcom_first;
 	
 	public int[] jbcom_cnt;
 	
@@ -122,9 +122,9 @@ public class jujube_body : MonoBehaviour
 	
 	public bool is_brow_arr1;
 	
-	public Vector2 is_mdf_ldv;
+	public Vector2 mdf_ldv;
 	
-	public Vector2 is_mdf_rdv;
+	public Vector2 mdf_rdv;
 	
 	public float bub_bx_hv;
 	
@@ -362,8 +362,8 @@ public class jujube_body : MonoBehaviour
 		init_compress();
 		// fcom_n and fcom_s must point at a real form before any animation frame runs, because
 		// explore_form blends between them.
-		fcom_n = jbcoms[jbcom1[0]];
-		fcom_s = jbcoms[jbcom1[0]];
+		fcom_n = jbcoms[jbcom_first[0]];
+		fcom_s = jbcoms[jbcom_first[0]];
 		// A body with a trintakle plays the show-in; a free body starts idle.
 		if (trin)
 		{
@@ -616,8 +616,8 @@ public class jujube_body : MonoBehaviour
     }
 	
 	/// <summary>
-	/// Builds the form table. jbcom_cnt holds how many forms each animation owns, and jbcom1 holds
-	/// its first index. Running sums give jbcom1 = 0,1,3,4,5,6,7,8,12,... for 24 forms in total, so
+	/// Builds the form table. jbcom_cnt holds how many forms each animation owns, and jbcom_first holds
+	/// its first index. Running sums give jbcom_first = 0,1,3,4,5,6,7,8,12,... for 24 forms in total, so
 	/// group 1 has 2 forms and group 7 has 4.
 	/// </summary>
 	public virtual void init_compress()
@@ -627,7 +627,7 @@ public class jujube_body : MonoBehaviour
 		Vector2[] p_v5 = new Vector2[4];
 		Vector2[] p_v6 = new Vector2[4];
 		Vector2[] p_v7 = new Vector2[4];
-		jbcom1 = new int[grp_cnt];
+		jbcom_first = new int[grp_cnt];
 		jbcom_cnt = new int[grp_cnt];
 		int frm_cnt = 0;
 		int r;
@@ -656,9 +656,9 @@ public class jujube_body : MonoBehaviour
 				case 18: jbcom_cnt[r] = 1; break;
 				case 19: jbcom_cnt[r] = 1; break;
 			}
-			// jbcom1 has to be filled before it is used as an offset below. Changing one count
+			// jbcom_first has to be filled before it is used as an offset below. Changing one count
 			// shifts the start index of every later group.
-			jbcom1[r] = frm_cnt;
+			jbcom_first[r] = frm_cnt;
 			frm_cnt += jbcom_cnt[r];
 		}
 		jbcoms = new jb_composit[frm_cnt];
@@ -666,7 +666,7 @@ public class jujube_body : MonoBehaviour
 		int frm_idx = 0;
 		for (r = 0; r < grp_cnt; r++)
 		{
-			frm_idx = jbcom1[r];
+			frm_idx = jbcom_first[r];
 			// Each group's first slot gets the a_static form by default. Groups not listed in the
 			// switch (6, 11, 12) keep it.
 			jbcoms[frm_idx] = static_frm;
@@ -818,11 +818,11 @@ public class jujube_body : MonoBehaviour
 		switch (_nan)
 		{
 			case cmpr_anim.a_show:
-				make_immediateform(jbcom1[7]);
+				make_immediateform(jbcom_first[7]);
 				break;
 
             case cmpr_anim.a_batut:
-                make_immediateform(jbcom1[8]);
+                make_immediateform(jbcom_first[8]);
                 break;
 
             case cmpr_anim.a_candy:
@@ -962,7 +962,7 @@ public class jujube_body : MonoBehaviour
                 break;
 
             case cmpr_anim.a_teleport_out:
-                make_immediateform(jbcom1[10]);
+                make_immediateform(jbcom_first[10]);
                 break;
         }
 
@@ -1337,7 +1337,7 @@ public class jujube_body : MonoBehaviour
 							// fk < 1 here, so frm stays in 0..3 and within the 4 forms of group
 							// 7.
 							int frm = (int) (fk * 4);
-							fcom_n = jbcoms[jbcom1[7] + frm];
+							fcom_n = jbcoms[jbcom_first[7] + frm];
 						}
 						float drop_k = fk >= 0.5f ? 0 : 1f - fk * 2;
 						transform.localPosition = new Vector3(0, 1.3f * drop_k, 0);
@@ -1351,7 +1351,7 @@ public class jujube_body : MonoBehaviour
 				}
 				else if (anm == cmpr_anim.a_batut)
 				{
-					fcom_n = jbcoms[jbcom1[8]];
+					fcom_n = jbcoms[jbcom_first[8]];
 					transform.eulerAngles = new Vector3(0, 0, pdir * 180f / Mathf.PI);
 					if (atm > 0.1f)
 					{
@@ -1361,8 +1361,8 @@ public class jujube_body : MonoBehaviour
 				else if (anm == cmpr_anim.a_teleport_in)
 				{
 					is_brow_arr = true;
-					fcom_n = jbcoms[jbcom1[1]];
-					fcom_s = jbcoms[jbcom1[9]];
+					fcom_n = jbcoms[jbcom_first[1]];
+					fcom_s = jbcoms[jbcom_first[9]];
 					float tp_t = 1.2f;
 					fk = atm / tp_t;
 					// fsi_k ramps 0→1 during the first 15% of the 1.2 s, holds at 1, then ramps
@@ -1389,8 +1389,8 @@ public class jujube_body : MonoBehaviour
 				else if (anm == cmpr_anim.a_teleport_out)
 				{
 					is_brow_arr = true;
-					fcom_n = jbcoms[jbcom1[10]];
-					fcom_s = jbcoms[jbcom1[1]];
+					fcom_n = jbcoms[jbcom_first[10]];
+					fcom_s = jbcoms[jbcom_first[1]];
 					float tp_t = 0.7f;
 					if (atm < tp_t)
 					{
@@ -1465,8 +1465,8 @@ public class jujube_body : MonoBehaviour
 				}
 				else if (anm == cmpr_anim.a_smile)
 				{
-					fcom_n = jbcoms[jbcom1[2]];
-					fcom_s = jbcoms[jbcom1[14]];
+					fcom_n = jbcoms[jbcom_first[2]];
+					fcom_s = jbcoms[jbcom_first[14]];
 					float fcadr = atm / 0.06f;
 					int cadr = (int) fcadr;
 					// The smile plays frames 0..13 and then back down, 27 steps of 0.06 s. From
@@ -1512,7 +1512,7 @@ public class jujube_body : MonoBehaviour
 				}
 				else if (anm == cmpr_anim.a_hungry)
 				{
-					fcom_n = jbcoms[jbcom1[16]];
+					fcom_n = jbcoms[jbcom_first[16]];
 					float fcadr = atm / 0.1f;
 					int cadr = (int) fcadr;
 					if (cadr < 25)
@@ -1596,7 +1596,7 @@ public class jujube_body : MonoBehaviour
 				}
 				else if (anm == cmpr_anim.a_fear)
 				{
-					fcom_n = jbcoms[jbcom1[15]];
+					fcom_n = jbcoms[jbcom_first[15]];
 					float fear_t = 1.6f;
 					// fk rises to 0.56, falls back to 0, climbs to the peak again and falls, so
 					// the fear face pulses twice in 1.6 s. After division it spans 0..1 and the
@@ -1805,7 +1805,7 @@ public class jujube_body : MonoBehaviour
 			back = atl_leye.transform.position - wp_l;
 			// The push-back grows with how far outside the pupil went, along the pupil-to-eye
 			// vector. The -999 value in x means no push is pending.
-			is_mdf_ldv = back * (dist - 1) / 0.05f;
+			mdf_ldv = back * (dist - 1) / 0.05f;
 		}
 		ofs = pos_r - eye_r;
         nofs = new Vector2(ofs.x / rad_r.x, ofs.y / rad_r.y);
@@ -1817,7 +1817,7 @@ public class jujube_body : MonoBehaviour
 			nofs = new Vector2(nofs.x * rad_r.x, nofs.y * rad_r.y);
 			pos_r = eye_r + nofs;
 			back = atl_reye.transform.position - wp_r;
-			is_mdf_rdv = back * (dist - 1) / 0.05f;
+			mdf_rdv = back * (dist - 1) / 0.05f;
 		}
 		rb_leyb.transform.localPosition = new Vector3(pos_l.x, pos_l.y, -0.2f);
 		rb_reyb.transform.localPosition = new Vector3(pos_r.x, pos_r.y, -0.2f);
@@ -1828,17 +1828,17 @@ public class jujube_body : MonoBehaviour
 		}
         float keep_k = 0.4f;
         float push_k = 1f - keep_k;
-		if (is_mdf_ldv.x > - 900)
+		if (mdf_ldv.x > - 900)
 		{
             // Keeps 40% of the pupil's own velocity and takes 60% from the push-back. After that
             // both pupils are damped to 40% every frame.
-            vel_l = vel_l * keep_k + is_mdf_ldv * push_k;
-			is_mdf_ldv.x = - 999;
+            vel_l = vel_l * keep_k + mdf_ldv * push_k;
+			mdf_ldv.x = - 999;
 		}
-		if (is_mdf_rdv.x > - 900)
+		if (mdf_rdv.x > - 900)
 		{
-            vel_r = vel_r * keep_k + is_mdf_rdv * push_k;
-			is_mdf_rdv.x = - 999;
+            vel_r = vel_r * keep_k + mdf_rdv * push_k;
+			mdf_rdv.x = - 999;
 		}
         rb_leyb.velocity = vel_l * 0.4f;
         rb_reyb.velocity = vel_r * 0.4f;
@@ -1860,16 +1860,16 @@ public class jujube_body : MonoBehaviour
 		switch (pose)
 		{
 			case j_pose.p_static:
-				fcom_n = jbcoms[jbcom1[0]];
+				fcom_n = jbcoms[jbcom_first[0]];
 				break;
 			case j_pose.p_free:
 				if (flightform == 0)
 				{
-					fcom_n = jbcoms[jbcom1[1] + 1];
+					fcom_n = jbcoms[jbcom_first[1] + 1];
 				}
 				else
 				{
-					fcom_n = jbcoms[jbcom1[1] + 0];
+					fcom_n = jbcoms[jbcom_first[1] + 0];
 					is_brow_arr = true;
 					float brw_sw = Mathf.Sin(atm * 22) * 24;
 					fcom_n.brwl_r = 27 + brw_sw;
@@ -1893,7 +1893,7 @@ public class jujube_body : MonoBehaviour
                 break;
 
             case j_pose.p_tensed1:
-                fcom_n = jbcoms[jbcom1[2]];
+                fcom_n = jbcoms[jbcom_first[2]];
                 if (jtakle.tpulling != null)
                 {
                     // A pull stretched beyond 0.35 blends toward form group 5. Example: stretch
@@ -1903,8 +1903,8 @@ public class jujube_body : MonoBehaviour
                     is_stretched = num2 > strch0;
                     if (is_stretched)
                     {
-                        fcom_n = jbcoms[jbcom1[5]];
-                        fcom_s = jbcoms[jbcom1[2]];
+                        fcom_n = jbcoms[jbcom_first[5]];
+                        fcom_s = jbcoms[jbcom_first[2]];
                         fsi_k = 1f - (num2 - strch0) / (1f - strch0);
                     }
                 }
@@ -1948,12 +1948,12 @@ public class jujube_body : MonoBehaviour
                 break;
 
             case j_pose.p_tensed2:
-                this.fcom_n = this.jbcoms[this.jbcom1[3]];
+                this.fcom_n = this.jbcoms[this.jbcom_first[3]];
                 can_mood = true;
                 break;
 
             case j_pose.p_tensed3:
-                this.fcom_n = this.jbcoms[this.jbcom1[4]];
+                this.fcom_n = this.jbcoms[this.jbcom_first[4]];
                 float eyl_a = this.atm * 2.7f;
                 float eyr_a = 1.9f - this.atm * 2.9f;
                 // Pupils and brows drift on unrelated frequencies, so the dangling face never
