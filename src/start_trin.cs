@@ -51,7 +51,7 @@ public class start_trin:MonoBehaviour {
 				bool f = UnityEngine.Random.value < 0.5f;
 				// The launch point is x in [-8, 8] at y -18, with depth -8 or -20 chosen by a coin
 				// flip.
-				transform.position = new Vector3((1 - UnityEngine.Random.value*2)*8, - 18, !System.Convert.ToBoolean(f) ? -8 : -20);
+				transform.position = new Vector3((1 - UnityEngine.Random.value*2)*8, - 18, !f ? -8 : -20);
 				float sx = (1 - UnityEngine.Random.value*2)*4;
 				float sy = 7 + UnityEngine.Random.value*17;
 				rbody.velocity = new Vector3(sx, sy, 0);

@@ -577,8 +577,8 @@ public class world : MonoBehaviour
 		float tslv = g_time;			// в начале - сколько проходим +- выше - растет
 		// урезаем до до нужных границ
 		float t_max =1;
-		// Despite the name this is the upper clamp (60 s); t_max is the lower clamp (1 s).
-		// Swapping the values would flip the sign of the divisor on line 541.
+		// t_max is the time that earns the whole speed bonus (1 s) and t_min the time that earns none
+		// (60 s); they also clamp the time. Swapping the values would flip the sign of the divisor below.
 		float t_min =60;	// это все в это время и будет и больше - растет (+)
 		
 		if(tslv<t_max) tslv=t_max;
@@ -934,8 +934,8 @@ public class world : MonoBehaviour
 
 	public virtual void explore_pre_final(){
 		
-		// A value above 5000 only occurs right after line 863 reset the timer, so this branch runs
-		// once per finish: it builds the final menu, clears the level and plays the win sound.
+		// A value above 5000 only occurs right after the countdown below set the timer to 5999, so this
+		// branch runs once per finish: it builds the final menu, clears the level and plays the win sound.
 		if(r_timer>5000){					// в первый тик - создаем финал!
 			
 			if(!files.is_tryhelper_loaded)
