@@ -31,11 +31,7 @@ public class batut:entity {
 		int count = batuts.length;
 		int i = 0;
 		while(i < count && !next) {
-			batut b;
-			// Array entries may come back untyped, so a failed cast falls back to a direct cast.
-			if(!((b = batuts[i] as batut))) {
-				b = (batut)batuts[i];
-			}
+			batut b = (batut)batuts[i];
 			if(b) {
 				Vector2 mdl = b.transform.position;
 				float a = b.transform.eulerAngles.z*3.141593f/180;
